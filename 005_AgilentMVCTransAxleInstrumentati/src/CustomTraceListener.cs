@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.IO;
+
+namespace Agilent.MVC.TransAxle.Instrumentation.TraceHandling
+{
+    public class CustomTraceListener : System.Diagnostics.TextWriterTraceListener
+    {
+        private string traceFileName;
+
+        public CustomTraceListener(System.IO.Stream stream, string name)
+            : base(stream, name)
+        { }
+        public CustomTraceListener(System.IO.Stream stream)
+            : base(stream)
+        { }
+        public CustomTraceListener(string fileName, string name)
+            : base(fileName, name)
+        {
+                try
+                {
+                // This changes the process-wide current directory to the parent of the entry
+                // assembly's folder. Any exception leaves traceFileName null.
+                System.Uri uriPath = new System.Uri(System.Reflection.Assembly.GetEntryAssembly().CodeBase);
+                Environment.CurrentDirectory = Directory.GetParent(Path.GetDirectoryName(uriPath.LocalPath)).FullName;
+                traceFileName = Path.GetFullPath(fileName);
+                }
+                catch
+                { }
+            
+        }
+        public CustomTraceListener(string fileName)
+            : base(fileName)
+        {
+            
+                try
+                {
+                System.Uri uriPath = new System.Uri(System.Reflection.Assembly.GetEntryAssembly().CodeBase);
+                Environment.CurrentDirectory = Directory.GetParent(Path.GetDirectoryName(uriPath.LocalPath)).FullName;
+                traceFileName = Path.GetFullPath(fileName);
+                }
+                catch
+                { }
+           
+        }
+        public CustomTraceListener(System.IO.TextWriter writer, string name)
+            : base(writer, name)
+        { }
+        public CustomTraceListener(System.IO.TextWriter writer)
+            : base(writer)
+        { }
+
+        public override void Write(string message)
+        {
+            base.Write(getMessage() + message);
+        }
+        public override void WriteLine(string message)
+        {
+            base.WriteLine(getMessage() + message);
+        }
+
+        /// <summary>
+        /// NoInlining keeps getMessage as its own stack frame, so the frame walk below starts one
+        /// frame above it and stays correct.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string getMessage()
+        {
+            StringBuilder messageToWrite = new StringBuilder();
+            System.Diagnostics.StackTrace callStack = new System.Diagnostics.StackTrace(true);
+            System.Diagnostics.StackFrame callerFrame;
+            MethodBase callerMethod;
+            int frameCount = 0;
+            string typeName;
+
+            // The walk starts at frame 1 to skip getMessage. It then passes over System.* frames
+            // and this listener's own frames, so the first other caller is the one reported.
+            do
+            {
+                frameCount++;
+                callerFrame = callStack.GetFrame(frameCount);
+                callerMethod = callerFrame.GetMethod();
+                typeName = callerMethod.ReflectedType.FullName;
+            } while (typeName.StartsWith("System") || typeName.EndsWith("CustomTraceListener"));
+            messageToWrite.Append(AppDomain.GetCurrentThreadId().ToString()); //thread
+            messageToWrite.Append(" | ");
+            messageToWrite.Append(DateTime.Now.ToString());     //timestamp
+            messageToWrite.Append(" | ");
+            messageToWrite.Append(typeName);
+            messageToWrite.Append(".");
+            messageToWrite.Append(callerMethod.Name);
+            messageToWrite.Append("( ");
+
+            // Only parameter types and names are written, never values. For example, Foo(int a,
+            // string b) gives "( Int32 a, String b ) | ", and a method with no parameters gives "(
+            // ) | ".
+            var paramsInfo = callerMethod.GetParameters();
+            for (int i = 0; i < paramsInfo.Length; i++)
+            {
+                messageToWrite.Append(paramsInfo[i].ParameterType.Name);
+                messageToWrite.Append(" ");
+                messageToWrite.Append(paramsInfo[i].Name);
+                if (i != paramsInfo.Length - 1)
+                {
+                    messageToWrite.Append(", ");
+                }
+            }
+            messageToWrite.Append(" ) | ");
+            return messageToWrite.ToString();
+        }
+        ~CustomTraceListener()
+        {
+            // traceFileName is null for stream and writer listeners, and also when path resolution
+            // failed. File.Exists then returns false, so archiving is skipped.
+            if (File.Exists(traceFileName))
+            {
+                // The archive is named name_yyyyMMMdd.hh.mm.ss.ext next to the original. Two
+                // shutdowns within the same second share a name, and the overwriting copy keeps
+                // only the latest one.
+                string traceFileNameWithDateTime = Path.GetFileNameWithoutExtension(traceFileName) + "_" + DateTime.Now.ToString("yyyyMMMdd.hh.mm.ss") + Path.GetExtension(traceFileName);
+                traceFileNameWithDateTime = Path.Combine(Path.GetDirectoryName(traceFileName), traceFileNameWithDateTime);
+                File.Copy(traceFileName, traceFileNameWithDateTime, true);// force-copy it
+                try
+                {
+                    // Delete errors are swallowed so the finalizer never throws. The archive copy
+                    // already exists at this point.
+                    File.Delete(traceFileName);
+                }
+                catch
+                { }
+
+
+            }
+
+        }
+
+
+
+    }
+}
