@@ -480,4 +480,30 @@ namespace Helper
 
         static TraceSwitch traceSwitch = new TraceSwitch("Helper", "Switch for Helper Trace");
     }
+    /// <summary>
+    /// Returns the value of a token found in an expression (see ExpressionEvaluator.GetToken).
+    /// </summary>
+    public delegate string GetTokenDelegate(string tokenName);
+
+    /// <summary>
+    /// The kinds of comparison ExpressionEvaluator.CompareObjects makes.
+    /// </summary>
+    public enum Comparison
+    {
+        Equals,
+        GreaterThen,
+        GreaterThenEqual,
+        LessThen,
+        LessThenEqual,
+        NotEqual
+    }
+
+    /// <summary>
+    /// A compiled expression in the cache app domain: the expression and the assembly that evaluates it.
+    /// </summary>
+    internal struct BufferEntry
+    {
+        public string expression;
+        public string assemblyName;
+    }
 }
