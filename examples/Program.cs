@@ -17,8 +17,10 @@ namespace Examples
                     return LoggersExample.Run(rest);
                 case "discovery":
                     return DiscoveryExample.Run(rest);
+                case "xmldata":
+                    return XmlDataExample.Run(rest);
                 default:
-                    Console.Error.WriteLine("usage: mono Examples.exe loggers <in.xml> [out.xml] | discovery [url]");
+                    Console.Error.WriteLine("usage: mono Examples.exe loggers <in.xml> [out.xml] | discovery [url] | xmldata <command> <files...>");
                     return 2;
             }
         }

@@ -229,7 +229,7 @@ namespace Helper
             {
                 CodeDomProvider cpd = CodeDomProvider.CreateProvider("CSharp");
                 CompilerParameters cp = new CompilerParameters();
-                cp.ReferencedAssemblies.Add("system.dll");
+                cp.ReferencedAssemblies.Add("System.dll");
                 cp.GenerateExecutable = false;
                 cp.GenerateInMemory = true;
 

@@ -165,9 +165,9 @@ namespace Helper
                 return string.Empty;
             }
             string myNumber = System.Convert.ToString(Convert.ToInt64(CRC), 16);
-            if (myNumber.Length == 3)
+            if (myNumber.Length < 4)
             {
-                myNumber = myNumber.Insert(0, "0");
+                myNumber = myNumber.PadLeft(4, '0');
             }
             return myNumber.ToUpper();
         }
@@ -227,9 +227,9 @@ namespace Helper
                 return string.Empty;
             }
             string myNumber = System.Convert.ToString(Convert.ToInt64(CRC), 16);
-            if (myNumber.Length == 3)
+            if (myNumber.Length < 4)
             {
-                myNumber = myNumber.Insert(0, "0");
+                myNumber = myNumber.PadLeft(4, '0');
             }
             return myNumber.ToUpper();
         }

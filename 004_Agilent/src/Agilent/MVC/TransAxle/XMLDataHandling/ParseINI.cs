@@ -84,11 +84,12 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     bufferSize = 1024;
                     do
                     {
-                        // The buffer doubles on each pass: 2048, 4096, 8192 bytes and so on. The
-                        // Win32 call returns the size minus two when the names did not fit, so the
-                        // loop grows the buffer until they do.
+                        // The buffer doubles on each pass: 2048, 4096, 8192 characters (two bytes
+                        // each, as nSize counts UTF-16 characters) and so on. The Win32 call returns
+                        // the size minus two when the names did not fit, so the loop grows the
+                        // buffer until they do.
                         bufferSize *= 2;
-                        buffer = new byte[bufferSize];
+                        buffer = new byte[bufferSize * 2];
                         intReturn = Win32Wrapper.GetPrivateProfileSectionNames(buffer, bufferSize, strINIFile);
                     } while (intReturn == bufferSize - 2);
 
@@ -120,7 +121,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                         do
                         {
                             bufferSize *= 2;
-                            buffer = new byte[bufferSize];
+                            buffer = new byte[bufferSize * 2];
                             // Same doubling rule as for the section names. The section is returned
                             // as a run of NUL-separated "name=value" lines.
                             intReturn = Win32Wrapper.GetPrivateProfileSection(strBlock, buffer, bufferSize, strINIFile);
@@ -340,7 +341,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             do
             {
                 bufferSize *= 2;
-                buffer = new byte[bufferSize];
+                buffer = new byte[bufferSize * 2];
                 // Same doubling buffer and NUL-separated layout as in ConvertToXML. A section that
                 // is missing or empty gives an empty collection.
                 intReturn = Win32Wrapper.GetPrivateProfileSection(sectionName, buffer, bufferSize, iniFilePath);
@@ -377,7 +378,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             do
             {
                 bufferSize *= 2;
-                buffer = new byte[bufferSize];
+                buffer = new byte[bufferSize * 2];
                 returnValue = Win32Wrapper.GetPrivateProfileSectionNames(buffer, bufferSize, INIFilePath);
             } while (returnValue == bufferSize - 2);
 
