@@ -19,8 +19,10 @@ namespace Examples
                     return DiscoveryExample.Run(rest);
                 case "xmldata":
                     return XmlDataExample.Run(rest);
+                case "report":
+                    return ReportExample.Run(rest);
                 default:
-                    Console.Error.WriteLine("usage: mono Examples.exe loggers <in.xml> [out.xml] | discovery [url] | xmldata <command> <files...>");
+                    Console.Error.WriteLine("usage: mono Examples.exe loggers <in.xml> [out.xml] | discovery [url] | xmldata <command> <files...> | report generate <template.pdf> <out.pdf> [token...] | report view <report.pdf> [seconds]");
                     return 2;
             }
         }

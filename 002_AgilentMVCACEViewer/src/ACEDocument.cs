@@ -1268,11 +1268,11 @@ namespace Agilent.MVC.ACEViewer
         internal void GoToNextField()
         {
             bool eventFired = false;
+            try
+            {
             int pageNumber = CurrentFieldAppearance.Page.PageNumber;
             ACEPage acePage = CurrentFieldAppearance.Page;
             ACEFieldAppearance resultAppearance = null;
-            try
-            {
                 do
                 {
                     foreach (ACEFieldAppearance fieldApp in acePage.FieldAppearances)
@@ -1373,12 +1373,12 @@ namespace Agilent.MVC.ACEViewer
         internal void GoToPreviousField()
         {
             bool eventFired = false;
+            try
+            {
             int pageNumber = CurrentFieldAppearance.Page.PageNumber;
             // Here pageNumber is a 0-based list index, unlike GoToNextField. Page 3 is index 2.
             ACEPage acePage = (ACEPage)_pageList[--pageNumber];
             ACEFieldAppearance resultAppearance = null;
-            try
-            {
                 do
                 {
                     foreach (ACEFieldAppearance fieldApp in acePage.FieldAppearances)
