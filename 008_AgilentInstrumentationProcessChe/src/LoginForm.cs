@@ -481,7 +481,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     
                     this.m_IsLocal = false;
                     this.m_SelectedProduct = ddlSelectSoftware.Text;
-                    this.m_ProductCinfigPath = ddlSelectSoftware.SelectedValue.ToString();
+                    this.m_ProductCinfigPath = Convert.ToString(ddlSelectSoftware.SelectedValue);
                     if (string.IsNullOrEmpty(m_UserName))
                     {
                         if (IsSilentModeOn == false)
@@ -625,7 +625,13 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                     // In local mode m_MachineName comes from SetUserDetails, so the report name
                     // carries the WMI computer name. In remote mode it is the typed machine name.
-                    PreparePDFReportName(this.executionUnit, this.m_reportsavepath, this.m_reportname);
+                    // XML mode has no report name of its own: it takes the default of the batch path.
+                    string reportName = this.m_reportname;
+                    if (m_executionMode == EXECUTION_MODE.XML && string.IsNullOrEmpty(reportName))
+                    {
+                        reportName = "SitePrepReportFor_" + ((Product)ddlSelectSoftware.SelectedItem).ProductName + ".pdf";
+                    }
+                    PreparePDFReportName(this.executionUnit, this.m_reportsavepath, reportName);
 
                     // The login form stays disabled while MainForm runs. MainForm raises
                     // EnableControls to call showReport_EnableLogin, which re-enables the form and

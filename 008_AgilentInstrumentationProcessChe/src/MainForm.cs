@@ -10,7 +10,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Management;
 using System.IO;
-using System.Reflection.Emit;
 using Infragistics.Win.UltraWinTabControl;
 using O2S.Components.PDF4NET;
 using O2S.Components.PDF4NET.Forms;
@@ -125,10 +124,6 @@ namespace Agilent.Instrumentation.ProcessChecks
         private void CreateTabForProduct(ProductExecutionUnit prdExUnit, LoginForm loginForm,bool showSystemdetails)
         {
             ShowReport sreport = new ShowReport(loginForm, prdExUnit,showSystemdetails);
-            if (!loginForm.IsSilentModeOn)
-            {
-                sreport.Show();
-            }
             // A form must stop being top-level before it can be parented inside another control.
             // Windows Forms throws otherwise.
             sreport.TopLevel = false;
@@ -141,6 +136,12 @@ namespace Agilent.Instrumentation.ProcessChecks
             this.ultraTabControl1.Tabs.Add(tab);
 
             tab.TabPage.Controls.Add(sreport);
+            // Shown once it sits in its tab: Mono hides a shown form when it stops being top-level
+            // (and loads it again when shown again), so the report would never appear.
+            if (!loginForm.IsSilentModeOn)
+            {
+                sreport.Show();
+            }
 
             // tabList is the only link from a tab to its report. Every later loop looks tabs up
             // here, in tab order.

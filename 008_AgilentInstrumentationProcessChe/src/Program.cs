@@ -185,7 +185,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                             Product productObj;
                             if (loginForm.ValidateProductXmlPath(cfgObj))
                             {
-                                productObj = new Product(configFilePath, correctiveXmlPath);
+                                productObj = new Product(cfgObj.ProductXmlFilename, correctiveXmlPath);
 
                                 exUnit = loginForm.PrepareExecutionUnit(null, productObj);
                             }

@@ -273,8 +273,7 @@ namespace Agilent.Instrumentation.ProcessChecks
             {
                 if (this.InvokeRequired)
                 {
-                    this.Invoke(new DlgtToGetPdfField(objProcessInfo_GetCheckToken), new object[] { tokenName });
-                    return null;
+                    return (string)this.Invoke(new DlgtToGetPdfField(objProcessInfo_GetCheckToken), new object[] { tokenName });
                 }
 
                 // Returns null when the field is not on the form.
