@@ -515,6 +515,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                                 MessageBox.Show(objRM.GetString("msgMcNameLimit", Thread.CurrentThread.CurrentUICulture), objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
+                        // The run stops here like the other refused fields (it went on after the message).
+                        isValidationSuccessful = false;
+                        txtMCName.Focus();
                     }
 
                     else if (m_UserName.Contains("\\"))

@@ -109,6 +109,7 @@ namespace Infragistics.Win.UltraWinTabControl
         private TabControl m_tabControl = new TabControl();
         private UltraTabsCollection m_tabs;
         private UltraTabSharedControlsPage m_sharedControlsPage;
+        private bool m_shown;
 
         /// <summary>Creates an empty tab control.</summary>
         public UltraTabControl()
@@ -143,6 +144,21 @@ namespace Infragistics.Win.UltraWinTabControl
         /// <summary>Ends designer initialisation.</summary>
         public void EndInit()
         {
+        }
+
+        /// <summary>
+        /// The first time the control shows, every tab page is shown once (last to first), so the
+        /// controls of every tab are created as with the real control, not only those of the first tab.
+        /// </summary>
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible && !m_shown)
+            {
+                m_shown = true;
+                for (int i = m_tabControl.TabCount - 1; i >= 0; i--)
+                    m_tabControl.SelectedIndex = i;
+            }
         }
 
         /// <summary>
