@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Agilent.Instrumentation.ProcessChecks;
@@ -99,6 +100,37 @@ namespace Tests
             return fields;
         }
 
+        /// <summary>
+        /// Renders page 1 of a PDF in grey at 72 dpi (one pixel a point) with pdftoppm (poppler-utils) and counts the
+        /// dark pixels of a rectangle given in points from the top left.
+        /// </summary>
+        private static int DarkPixels(string pdf, int x, int y, int width, int height)
+        {
+            string image = Path.Combine(Path.GetDirectoryName(pdf), "page1");
+            ProcessStartInfo info = new ProcessStartInfo("pdftoppm", "-gray -r 72 -f 1 -l 1 -singlefile \"" + pdf + "\" \"" + image + "\"");
+            info.UseShellExecute = false;
+            using (Process process = Process.Start(info))
+                process.WaitForExit();
+            byte[] pgm = File.ReadAllBytes(image + ".pgm");
+            // P5 header: magic, width, height and maximum value, each ended by one white-space character.
+            int pos = 0;
+            int[] header = new int[4];
+            for (int i = 0; i < 4; i++)
+            {
+                int start = pos;
+                while (!char.IsWhiteSpace((char)pgm[pos]))
+                    pos++;
+                header[i] = i == 0 ? 0 : int.Parse(Encoding.ASCII.GetString(pgm, start, pos - start));
+                pos++;
+            }
+            int dark = 0;
+            for (int row = y; row < y + height; row++)
+                for (int col = x; col < x + width; col++)
+                    if (pgm[pos + row * header[1] + col] < 128)
+                        dark++;
+            return dark;
+        }
+
         [Fact]
         public void SilentRunOfSampleProductWritesReportsAndFailsOnTheWrongLanguage()
         {
@@ -125,6 +157,10 @@ namespace Tests
             Assert.Equal("Fail", fields["software_sta"]);
             Assert.Equal("Fail", fields["summary_sta"]);
             Assert.Equal("ACME", fields["sp_org_name"]);
+            // Page 1 shows its title and the nine labels: no field drawn over them hides them.
+            Assert.True(DarkPixels(pdf, 40, 30, 150, 14) > 0, "title hidden");
+            foreach (int top in new[] { 53, 73, 93, 113, 143, 163, 183, 203, 233 })
+                Assert.True(DarkPixels(pdf, 40, top, 50, 9) > 0, "label at " + top + " hidden");
 
             string text = File.ReadAllText(Path.Combine(m_reports, "demo.txt"));
             Assert.Contains("Free disk space is 50 GB (minimum 20 GB).", text);

@@ -48,7 +48,8 @@ namespace Agilent.Instrumentation.ProcessChecks.Tools
 
             // Page 1: header, copied whole into every report.
             PdfPage p = NewPage(m_doc);
-            Text(p, 30, 40, 552, 300, "%header_section%", RO, null, false);
+            // The header marker is hidden: it only gives the header's extent, and drawn it would cover the labels.
+            Text(p, 30, 40, 552, 300, "%header_section%", RO, null, false).Elements["/F"] = new PdfInteger(2);
             Text(p, 160, 50, 300, 16, "%sp_software_type%", RO, PassColor, true);
             Text(p, 160, 70, 300, 16, "%sp_system_check%", RO, White, true);
             Text(p, 160, 90, 300, 16, "%sp_system_hostnam%", RO, White, true);
@@ -63,9 +64,9 @@ namespace Agilent.Instrumentation.ProcessChecks.Tools
             Text(p, 30, 760, 400, 14, "%footer_copyright_nam%", RO, null, false);
             Text(p, 480, 760, 100, 14, "%sp_section_page_number_h%", RO, null, false);
             Content(p, "Site Preparation Report", 40, 30, 14,
-                "Product:", 40, 62, 9, "Check type:", 40, 82, 9, "Host:", 40, 102, 9, "Administrator:", 40, 122, 9,
-                "Organisation:", 40, 152, 9, "Location:", 40, 172, 9, "Contact name:", 40, 192, 9, "Job title:", 40, 212, 9,
-                "Minimum free disk (GB):", 40, 242, 9);
+                "Product:", 40, 53, 9, "Check type:", 40, 73, 9, "Host:", 40, 93, 9, "Administrator:", 40, 113, 9,
+                "Organisation:", 40, 143, 9, "Location:", 40, 163, 9, "Contact name:", 40, 183, 9, "Job title:", 40, 203, 9,
+                "Minimum free disk (GB):", 40, 233, 9);
 
             // Page 2: the bands, never copied as a page.
             p = NewPage(m_doc);
@@ -164,7 +165,7 @@ namespace Agilent.Instrumentation.ProcessChecks.Tools
             return f;
         }
 
-        static void Text(PdfPage p, double x, double y, double w, double h, string name, int flags, double[] bg, bool border, string value = null)
+        static PdfDictionary Text(PdfPage p, double x, double y, double w, double h, string name, int flags, double[] bg, bool border, string value = null)
         {
             PdfDictionary f = Widget(p, x, y, w, h, name, "/Tx", flags);
             if (value != null)
@@ -172,6 +173,7 @@ namespace Agilent.Instrumentation.ProcessChecks.Tools
                 f.Elements["/V"] = new PdfString(value);
             }
             Look(f, bg, border);
+            return f;
         }
 
         /// <summary>Status drop-down: "-1" (N/A), Pass, Fail, Warning, Critical Warning.</summary>
