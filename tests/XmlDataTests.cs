@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Specialized;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using Agilent.MVC.TransAxle.XMLDataHandling;
 using Helper;
@@ -77,6 +79,25 @@ namespace Tests
         }
 
         [Fact]
+        public void CsvSplitsAtADelimiterThatIsARegexCharacter()
+        {
+            string csv = Write("p.csv", "Name|Value\nTemp|2.5\n");
+            ParseCSV parser = new ParseCSV();
+            bool header;
+            Assert.Equal(2, parser.GetTokenCountInCSV(csv, "|", out header));
+            Assert.True(parser.ConvertToXML(csv, Path.Combine(dir, "p.xml"), "|"));
+            Assert.Equal("Temp|2.5|", Texts(Load(Path.Combine(dir, "p.xml")), "/root/row[2]/*"));
+        }
+
+        [Fact]
+        public void RegLeavesOutValueLinesThatFailToParse()
+        {
+            string reg = Write("b.reg", "[HKEY_LOCAL_MACHINE\\SOFTWARE\\A]\n\"Bad\"=\n\"Good\"=\"1\"\n\"Bad2\"=\n");
+            Assert.True(new ParseREG().ConvertToXML(reg, Path.Combine(dir, "b.xml")));
+            Assert.Equal("Good|", Texts(Load(Path.Combine(dir, "b.xml")), "//VALUENAME"));
+        }
+
+        [Fact]
         public void RegGroupsKeysByHiveAndJoinsContinuedAndEscapedData()
         {
             string reg = Write("a.reg", "Windows Registry Editor Version 5.00\n\n[HKEY_LOCAL_MACHINE\\SOFTWARE\\V\\Tool]\n"
@@ -144,6 +165,23 @@ namespace Tests
             Assert.True(parser.SerializeObject(data, out text));
             Assert.Contains("<string>3</string>", text);
             Assert.False(parser.SerializeObject(null, out text));
+        }
+
+        [Fact]
+        public void XmlChangesFractionsUnderADecimalCommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                object data = new[] { 1.5, 2.25 };
+                Assert.True(new ParseXML().ChangeDataType(ref data, typeof(float)));
+                Assert.Equal(new[] { 1.5f, 2.25f }, (float[])data);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

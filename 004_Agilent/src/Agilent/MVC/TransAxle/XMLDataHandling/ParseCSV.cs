@@ -99,12 +99,23 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             {
                 Trace.WriteLineIf(traceSwitch.TraceInfo, "Converting csv file " + csvFileName + " to xml file " + xmlFileName);
 
-                // This regular expression is used to parse the csv file.
-                string csvSplitRegex = @"" + delimeter + "(?=(?:[^\"]*\"[^\"]*\")*(?![^\"]*\"))";
+                // This regular expression is used to parse the csv file. The delimeter is escaped, so
+                // a delimeter such as | or . splits only where it stands.
+                string csvSplitRegex = @"" + Regex.Escape(delimeter) + "(?=(?:[^\"]*\"[^\"]*\")*(?![^\"]*\"))";
 
                 Regex csvSplit = new Regex(csvSplitRegex);
                 StreamReader inputStream = new StreamReader(csvFileName);
-                XmlTextWriter textWriter = new XmlTextWriter(xmlFileName, Encoding.UTF8);
+                XmlTextWriter textWriter;
+                try
+                {
+                    textWriter = new XmlTextWriter(xmlFileName, Encoding.UTF8);
+                }
+                catch
+                {
+                    // The finally below is not reached yet, so the reader is closed here.
+                    inputStream.Close();
+                    throw;
+                }
                 bool successFlag = true;
                 try
                 {
@@ -133,7 +144,8 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                                     // Check if column name specified is an integer
                                     if (IsNumeric(colName,NumberStyles.Integer ))
                                     {
-                                        colElementNumber = (int)Convert.ToUInt32(colName);
+                                        // Converts the number IsNumeric accepted, without its 'm' suffix.
+                                        colElementNumber = (int)Convert.ToUInt32(colName.Split('m')[0]);
                                         break;
                                     }
                                     else if (string.Equals(splitLine[i], colName)) // check if it has string as a column name
@@ -217,7 +229,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             }
             try
             {
-                string csvSplitRegex = @"" + delimeter + "(?=(?:[^\"]*\"[^\"]*\")*(?![^\"]*\"))";
+                string csvSplitRegex = @"" + Regex.Escape(delimeter) + "(?=(?:[^\"]*\"[^\"]*\")*(?![^\"]*\"))";
 
                 Regex csvSplit = new Regex(csvSplitRegex);
                 int tokenCount = 0;

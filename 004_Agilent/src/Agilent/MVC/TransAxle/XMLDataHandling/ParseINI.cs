@@ -255,8 +255,9 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                                     availableRevNo = Convert.ToInt32(section_nameValuePairs_file2[0]);
                                     currentRevNo = Convert.ToInt32(section_nameValuePairs_file1[0]);
                                 }
-                                // Equal revisions pass. The check fails only when the available
-                                // number is lower than the current one.
+                                // Equal revisions pass. The check fails when the available
+                                // number is lower than the current one, or (below) when either
+                                // revision is not a number.
                                 if (availableRevNo < currentRevNo)
                                 {
                                     return false;
@@ -267,16 +268,19 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                         {
                             Trace.WriteLineIf(traceSwitch.TraceError, "Failed to compare the revision number of 2 INI files.", "ERROR" + argExp.Message + argExp.TargetSite);
                             ExceptionHandler.Publish(argExp);
+                            return false;
                         }
                         catch (OverflowException overflowExp)
                         {
                             Trace.WriteLineIf(traceSwitch.TraceError, "Failed to compare the revision number of 2 INI files.", "ERROR" + overflowExp.Message + overflowExp.TargetSite);
                             ExceptionHandler.Publish(overflowExp);
+                            return false;
                         }
                         catch (Exception exp)
                         {
                             Trace.WriteLineIf(traceSwitch.TraceError, "Failed to compare the revision number of 2 INI files.", "ERROR" + exp.Message + exp.TargetSite);
                             ExceptionHandler.Publish(exp);
+                            return false;
                         }
 
                         // Every other section needs each key of the first file to be present in

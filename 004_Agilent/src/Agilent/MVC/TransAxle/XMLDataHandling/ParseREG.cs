@@ -271,9 +271,10 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                                         {
                                             dataIsEscapeSequenced = false;
                                         }
-                                        // Always true at this point, because the flag was just
-                                        // cleared above.
-                                        if (!dataIsEscapeSequenced)
+                                        // The flag was just cleared above. The data is null when
+                                        // the value's first line failed to parse; that value is
+                                        // left out.
+                                        if (!dataIsEscapeSequenced && parsedRegValueData != null)
                                         {
                                             //form the [VALUE] node with valueName and ValueData childeren
                                             XmlElement elementValue = xmlDoc.CreateElement("VALUE");
@@ -281,10 +282,6 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                                             elementValueName.InnerText = parsedRegValueName;
                                             elementValue.AppendChild(elementValueName);
                                             XmlElement elementValueData = xmlDoc.CreateElement("VALUEDATA");
-                                            // parsedRegValueData is null when the first line had
-                                            // no unescaped '=' or when ParseRegistryFileString
-                                            // failed. ToString then throws and the whole file
-                                            // fails.
                                             elementValueData.InnerText = parsedRegValueData.ToString();
                                             elementValue.AppendChild(elementValueData);
 
@@ -486,6 +483,9 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             {
                 if (!DataIsEscapeSequenced)
                 {
+                    // A line that fails to parse leaves no name and data, not those of the line before.
+                    strValueName = null;
+                    strValueData = null;
                     // variables used to detect an escaped text
                     int firstQuoteAtPos = -1;
                     ArrayList indexArray = new ArrayList();

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Diagnostics;
+using System.Globalization;
 
 using Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling;
 
@@ -646,7 +647,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 && ((docnode.FirstChild == null) || (docnode.FirstChild.NodeType != XmlNodeType.Element)))
             {
                 //Single value
-                float data = Convert.ToSingle(docnode.InnerText);
+                float data = Convert.ToSingle(docnode.InnerText, CultureInfo.InvariantCulture);
                 myObj = data;
                 return true;
             }
@@ -660,7 +661,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 int index = 0;
                 foreach (XmlNode node in docnode.ChildNodes)
                 {
-                    theArray[index] = Convert.ToSingle(node.InnerText);
+                    theArray[index] = Convert.ToSingle(node.InnerText, CultureInfo.InvariantCulture);
                     index++;
                 }
                 myObj = theArray;
@@ -676,7 +677,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 theDoubleArray[jaggedArrayIndex] = new float[node.ChildNodes.Count];
                 foreach (XmlNode subNode in node.ChildNodes)
                 {
-                    theDoubleArray[jaggedArrayIndex][i] = Convert.ToSingle(subNode.InnerText);
+                    theDoubleArray[jaggedArrayIndex][i] = Convert.ToSingle(subNode.InnerText, CultureInfo.InvariantCulture);
                     i++;
                 }
                 jaggedArrayIndex++;
@@ -700,7 +701,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 && ((docnode.FirstChild == null) || (docnode.FirstChild.NodeType != XmlNodeType.Element)))
             {
                 //Single value
-                double data = Convert.ToDouble(docnode.InnerText);
+                double data = Convert.ToDouble(docnode.InnerText, CultureInfo.InvariantCulture);
                 myObj = data;
                 return true;
             }
@@ -719,7 +720,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     // end. For example, <v>1</v><v></v><v>2</v> gives {1, 2, 0}.
                     if (!string.IsNullOrEmpty(node.InnerText))
                     {
-                        theArray[index] = Convert.ToDouble(node.InnerText);
+                        theArray[index] = Convert.ToDouble(node.InnerText, CultureInfo.InvariantCulture);
                         index++;
                     }
                 }
@@ -740,7 +741,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     // cells leave trailing 0.0 values.
                     if (!string.IsNullOrEmpty(subNode.InnerText))
                     {
-                        theDoubleArray[jaggedArrayIndex][i] = Convert.ToDouble(subNode.InnerText);
+                        theDoubleArray[jaggedArrayIndex][i] = Convert.ToDouble(subNode.InnerText, CultureInfo.InvariantCulture);
                         i++;
                     }
                 }
@@ -765,7 +766,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 && ((docnode.FirstChild == null) || (docnode.FirstChild.NodeType != XmlNodeType.Element)))
             {
                 //Single value
-                decimal data = Convert.ToDecimal(docnode.InnerText);
+                decimal data = Convert.ToDecimal(docnode.InnerText, CultureInfo.InvariantCulture);
                 myObj = data;
                 return true;
             }
@@ -779,7 +780,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 int index = 0;
                 foreach (XmlNode node in docnode.ChildNodes)
                 {
-                    theArray[index] = Convert.ToDecimal(node.InnerText);
+                    theArray[index] = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                     index++;
                 }
                 myObj = theArray;
@@ -795,7 +796,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 theDoubleArray[jaggedArrayIndex] = new decimal[node.ChildNodes.Count];
                 foreach (XmlNode subNode in node.ChildNodes)
                 {
-                    theDoubleArray[jaggedArrayIndex][i] = Convert.ToDecimal(subNode.InnerText);
+                    theDoubleArray[jaggedArrayIndex][i] = Convert.ToDecimal(subNode.InnerText, CultureInfo.InvariantCulture);
                     i++;
                 }
                 jaggedArrayIndex++;
@@ -1208,7 +1209,8 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 int technique = 10; //this is ws_plugin_2 specific value
                 float ratio;
                 // The native call's return value is not read; success is judged only by whether
-                // the output file exists afterwards.
+                // the output file exists afterwards, so a file left by an earlier run is removed first.
+                File.Delete(fileOut);
                 AgtCompressFileToFile(fileIn, fileOut, technique, out ratio);
 
                 // Check the existence of the file
@@ -1249,7 +1251,8 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             try
             {
                 // The native call's return value is not read; success is judged only by whether
-                // the output file exists afterwards.
+                // the output file exists afterwards, so a file left by an earlier run is removed first.
+                File.Delete(fileOut);
                 AgtDecompressFileToFile(fileIn, fileOut);
 
                 // Check the existence of the file
