@@ -35,5 +35,11 @@ namespace Tests
             Assert.NotNull(again.ProcessBy);
             Assert.Single(again.Queries);
         }
+
+        [Fact]
+        public void ALoggerWithoutANameFormatsAsEmptyText()
+        {
+            Assert.Equal("logger: ", "logger: " + new LoggerType());
+        }
     }
 }

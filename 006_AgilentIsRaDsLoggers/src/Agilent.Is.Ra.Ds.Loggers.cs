@@ -214,7 +214,7 @@ namespace Agilent.Is.Ra.Ds.Loggers {
 
         public override string ToString()
         {
-            return this.nameField.ToString();
+            return this.nameField ?? string.Empty;
         }
 
         public override bool Equals(object obj)
@@ -224,6 +224,8 @@ namespace Agilent.Is.Ra.Ds.Loggers {
             {
                 if (obj == null)
                     return false; // objects are not equal since the true object is not null.
+                if (object.ReferenceEquals(this, obj))
+                    return true; // the same object is equal to itself, even without a name.
                 if (this.GetType() != obj.GetType())
                     return false; // the objects are not equal since they are not the same type.
                 // the objects are of the same type
