@@ -63,32 +63,30 @@ namespace Agilent.Instrumentation.RemoteExecutor
             // text can be parsed here rather than shown.
             pProcess = Process.Start(pStartInfo);
             StreamReader mySR = pProcess.StandardOutput;
-            while (!pProcess.HasExited)
-            {
-                if (pProcess.HasExited)
-                {
-                    string strOutput = mySR.ReadToEnd();
-                    strResult = strOutput;
-                }
-            }
-            if (strResult == null)
-            {
-                // The reader collects the whole output here once the process has exited.
-                string strOutput = mySR.ReadToEnd();
-                strResult = strOutput;
-            }
+            // The reader collects the whole output before the exit is awaited, so a command that
+            // writes more than the pipe holds is not left blocked.
+            strResult = mySR.ReadToEnd();
+            pProcess.WaitForExit();
+            pProcess.Dispose();
             string strValue = strResult;
             // Splitting on '\r' leaves each following line starting with '\n', which is why every
             // entry is trimmed before use.
             string[] arrstrValue = strValue.Split('\r');
-            strValue = arrstrValue[3].Trim();
-            string[] arrstrFirewallMode = strValue.Split('=');
-            // Keeps the text after the first '=' as it is, without trimming; text after a second
-            // '=' is dropped.
-            m_operationalMode = arrstrFirewallMode[1];
-            strValue = arrstrValue[4].Trim();
-            string[] arrtrExecptionMode = strValue.Split('=');
-            m_execptionMode = arrtrExecptionMode[1];
+            try
+            {
+                strValue = arrstrValue[3].Trim();
+                string[] arrstrFirewallMode = strValue.Split('=');
+                // Keeps the text after the first '=' as it is, without trimming; text after a second
+                // '=' is dropped.
+                m_operationalMode = arrstrFirewallMode[1];
+                strValue = arrstrValue[4].Trim();
+                string[] arrtrExecptionMode = strValue.Split('=');
+                m_execptionMode = arrtrExecptionMode[1];
+            }
+            catch (IndexOutOfRangeException)
+            {
+                // Output in another layout (fewer lines, or no '=') leaves the modes not read empty.
+            }
         }
         #endregion
 
@@ -108,50 +106,47 @@ namespace Agilent.Instrumentation.RemoteExecutor
             string strResult = null;
             pProcess = Process.Start(pStartInfo);
             StreamReader mySR = pProcess.StandardOutput;
-            while (!pProcess.HasExited)
-            {
-                if (pProcess.HasExited)
-                {
-                    string strRead = mySR.ReadToEnd();
-                    strResult = strRead;
-                }
-            }
-            if (strResult == null)
-            {
-                string sRead = mySR.ReadToEnd();
-                strResult = sRead;
-            }
+            // As for the firewall: the whole output is read before the exit is awaited.
+            strResult = mySR.ReadToEnd();
+            pProcess.WaitForExit();
+            pProcess.Dispose();
             string strValue = strResult;
             // Every value below is taken by fixed line position in the query output, so a
-            // different layout shifts or breaks all of them.
+            // different layout shifts all of them; lines that are missing leave their values empty.
             string[] arrstrValue = strValue.Split('\r');
-            //Get Power Scheme.
-            strValue = arrstrValue[3].Trim();
-            m_powerScheme = GetStringAfterLongSpace(strValue);
-            #region Monitor
-            //Get Monitor.
-            strValue = arrstrValue[5].Trim();
-            m_monitorOffAC = GetStringAfterLongSpace(strValue);
-            #endregion Monitor
-            #region Disk
-            //Get Disk(for HD)
-            strValue = arrstrValue[6].Trim();
-            string strValueACHD = GetStringAfterLongSpace(strValue);
-            strValue = arrstrValue[7].Trim();
-            m_diskOffAC = GetStringAfterLongSpace(strValue);
-            #endregion Disk
-            #region Standby
-            //Get Stand by
-            strValue = arrstrValue[8].Trim();
-            string strValueSTANDBY = GetStringAfterLongSpace(strValue);
-            #endregion Standby
-            #region Hibernate
-            //Get Hibernate
-            strValue = arrstrValue[11].Trim();
-            m_hibernateOffAC = GetStringAfterLongSpace(strValue);
-            strValue = arrstrValue[12].Trim();
-            string strValueHibernate = GetStringAfterLongSpace(strValue);
-            #endregion
+            try
+            {
+                //Get Power Scheme.
+                strValue = arrstrValue[3].Trim();
+                m_powerScheme = GetStringAfterLongSpace(strValue);
+                #region Monitor
+                //Get Monitor.
+                strValue = arrstrValue[5].Trim();
+                m_monitorOffAC = GetStringAfterLongSpace(strValue);
+                #endregion Monitor
+                #region Disk
+                //Get Disk(for HD)
+                strValue = arrstrValue[6].Trim();
+                string strValueACHD = GetStringAfterLongSpace(strValue);
+                strValue = arrstrValue[7].Trim();
+                m_diskOffAC = GetStringAfterLongSpace(strValue);
+                #endregion Disk
+                #region Standby
+                //Get Stand by
+                strValue = arrstrValue[8].Trim();
+                string strValueSTANDBY = GetStringAfterLongSpace(strValue);
+                #endregion Standby
+                #region Hibernate
+                //Get Hibernate
+                strValue = arrstrValue[11].Trim();
+                m_hibernateOffAC = GetStringAfterLongSpace(strValue);
+                strValue = arrstrValue[12].Trim();
+                string strValueHibernate = GetStringAfterLongSpace(strValue);
+                #endregion
+            }
+            catch (IndexOutOfRangeException)
+            {
+            }
         }
         #endregion
 
@@ -201,9 +196,9 @@ namespace Agilent.Instrumentation.RemoteExecutor
             // The folder is not created here; if it is missing, Save throws
             // DirectoryNotFoundException.
             xmlDoc.Save("d:\\SitePrepFolder\\RemoteSitePrepXml.xml");
-            // Disposing the form ends Application.Run, so the program exits right after the file
-            // is written.
-            this.Dispose();
+            // Closing the form (which also disposes it) ends Application.Run, so the program exits
+            // right after the file is written.
+            this.Close();
         }
         #endregion
 
