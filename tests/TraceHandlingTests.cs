@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Agilent.MVC.TransAxle.Instrumentation.TraceHandling;
 using Xunit;
 
@@ -60,6 +61,25 @@ namespace Tests
             Assert.Equal("Tests.TraceCaller.WriteTwoLines( String first, String second )", fields[2]);
             Assert.Equal("second line", fields[3]);
             Assert.EndsWith(" | first line", lines[0]);
+        }
+
+        [Fact]
+        public void ALogThatCannotBeCopiedAtFinalizationIsKeptWithoutAnError()
+        {
+            string log = Path.Combine(m_dir, "locked.log");
+            File.WriteAllText(log, "kept line");
+            CustomTraceListener listener = new CustomTraceListener(new MemoryStream());
+            GC.SuppressFinalize(listener);
+            // The name a file-name constructor records; it records none where there is no entry
+            // assembly, as in the test runner's domain.
+            typeof(CustomTraceListener).GetField("traceFileName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(listener, log);
+
+            using (new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                typeof(CustomTraceListener).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(listener, null);
+            }
+
+            Assert.Equal("kept line", File.ReadAllText(log));
         }
     }
 

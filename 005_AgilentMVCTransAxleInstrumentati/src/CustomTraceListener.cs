@@ -77,14 +77,16 @@ namespace Agilent.MVC.TransAxle.Instrumentation.TraceHandling
             string typeName;
 
             // The walk starts at frame 1 to skip getMessage. It then passes over System.* frames
-            // and this listener's own frames, so the first other caller is the one reported.
+            // and this listener's own frames, so the first other caller is the one reported; when
+            // there is none, the outermost frame is. A method without a type (a dynamic method)
+            // has an empty type name.
             do
             {
                 frameCount++;
                 callerFrame = callStack.GetFrame(frameCount);
                 callerMethod = callerFrame.GetMethod();
-                typeName = callerMethod.ReflectedType.FullName;
-            } while (typeName.StartsWith("System") || typeName.EndsWith("CustomTraceListener"));
+                typeName = callerMethod.ReflectedType == null ? string.Empty : callerMethod.ReflectedType.FullName;
+            } while ((typeName.StartsWith("System") || typeName.EndsWith("CustomTraceListener")) && frameCount < callStack.FrameCount - 1);
             messageToWrite.Append(AppDomain.GetCurrentThreadId().ToString()); //thread
             messageToWrite.Append(" | ");
             messageToWrite.Append(DateTime.Now.ToString());     //timestamp
@@ -117,16 +119,16 @@ namespace Agilent.MVC.TransAxle.Instrumentation.TraceHandling
             // failed. File.Exists then returns false, so archiving is skipped.
             if (File.Exists(traceFileName))
             {
-                // The archive is named name_yyyyMMMdd.hh.mm.ss.ext next to the original. Two
+                // The archive is named name_yyyyMMMdd.HH.mm.ss.ext next to the original. Two
                 // shutdowns within the same second share a name, and the overwriting copy keeps
                 // only the latest one.
-                string traceFileNameWithDateTime = Path.GetFileNameWithoutExtension(traceFileName) + "_" + DateTime.Now.ToString("yyyyMMMdd.hh.mm.ss") + Path.GetExtension(traceFileName);
+                string traceFileNameWithDateTime = Path.GetFileNameWithoutExtension(traceFileName) + "_" + DateTime.Now.ToString("yyyyMMMdd.HH.mm.ss") + Path.GetExtension(traceFileName);
                 traceFileNameWithDateTime = Path.Combine(Path.GetDirectoryName(traceFileName), traceFileNameWithDateTime);
-                File.Copy(traceFileName, traceFileNameWithDateTime, true);// force-copy it
                 try
                 {
-                    // Delete errors are swallowed so the finalizer never throws. The archive copy
-                    // already exists at this point.
+                    // Copy and delete errors are swallowed so the finalizer never throws. The
+                    // original is deleted only once the archive copy exists.
+                    File.Copy(traceFileName, traceFileNameWithDateTime, true);// force-copy it
                     File.Delete(traceFileName);
                 }
                 catch
