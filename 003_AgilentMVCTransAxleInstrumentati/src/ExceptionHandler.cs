@@ -218,8 +218,8 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
                 Trace.WriteLine("ERROR: An unhandled exception occured " + ex.Message);
 
 				// Errors whose Source contains "Infragistics2" are logged without the dialog; all
-				// others show it. Source can be null, so Contains would throw here.
-				if(ex.Source.Contains("Infragistics2"))
+				// others show it, and so do those without a Source.
+				if(ex.Source != null && ex.Source.Contains("Infragistics2"))
 					Publish(ex,null,false,MessageBoxButtons.OK);		
 				else
 					Publish(ex,null,true,MessageBoxButtons.OK);
@@ -235,7 +235,7 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 
 			// Same rule as the AppDomain handler: "Infragistics2" errors are logged only, others
 			// are logged and shown.
-			if(ex.Source.Contains("Infragistics2"))
+			if(ex.Source != null && ex.Source.Contains("Infragistics2"))
 				Publish(ex,null,false,MessageBoxButtons.OK);		
 			else
 				Publish(ex,null,true,MessageBoxButtons.OK);
@@ -468,8 +468,8 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 			systemInformation.Add("ThreadIdentity",info);
 
 			// Every Publish overload sets callingAssembly just before this call. Clearing it here
-			// stops a later entry from picking up a stale value. The field is static and shared,
-			// so calls on different threads can overwrite each other's value.
+			// stops a later entry from picking up a stale value. The field is per thread, so calls
+			// on different threads keep their own value.
 			if(callingAssembly != null)
 			{
 				systemInformation.Add("CallingAssemblyCodebase",callingAssembly.CodeBase);
@@ -500,9 +500,9 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 				return null;
 
 			NameValueCollection exceptionDetails = new NameValueCollection();
-			// The check is by name: any type whose full name contains "CustomException" is cast to
-			// CustomException.
-			if(exception.GetType().FullName.IndexOf("CustomException") <= -1)
+			// A CustomException, or a type derived from it, logs its Name and Details; any other
+			// exception logs its Type, Message, Source, TargetSite and StackTrace.
+			if(!(exception is CustomException))
 			{
 				exceptionDetails.Add("Type",exception.GetType().ToString());
 				exceptionDetails.Add("Message",exception.Message);
@@ -636,10 +636,10 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 				StackFrame currentFrame = trace.GetFrame(i);
 				MethodBase method = currentFrame.GetMethod();
 
-				// Frames from types whose full name contains "ExceptionHandling" or "System" are
-				// skipped. Keys keep the original frame index, so they can have gaps, for example
-				// Method3, Method7.
-				if(method.ReflectedType.FullName.IndexOf("ExceptionHandling") > -1 || method.ReflectedType.FullName.IndexOf("System") > -1)
+				// Frames from types whose full name contains "ExceptionHandling" or "System", and
+				// frames of methods without a type (dynamic methods), are skipped. Keys keep the
+				// original frame index, so they can have gaps, for example Method3, Method7.
+				if(method.ReflectedType == null || method.ReflectedType.FullName.IndexOf("ExceptionHandling") > -1 || method.ReflectedType.FullName.IndexOf("System") > -1)
 				{
 				}
 				else
@@ -732,6 +732,7 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 			return exceptionLog.ToString();
 		}
 
+        [ThreadStatic]
         private static Assembly callingAssembly;
     }
 
