@@ -232,6 +232,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TokenizerWrapsWholeTokensOnlyAndSplitsAtMultiplication()
+        {
+            ExpressionEvaluator evaluator = new ExpressionEvaluator();
+            string[] tokens;
+            Assert.True(evaluator.TokenizeExpression("a == \"1\" && ab == \"a\"", out tokens));
+            Assert.Equal(new[] { "ab", "a" }, tokens);
+            Assert.Equal(true, evaluator.EvaluateTokenizedExpression(new[] { "a", "1" }));
+            Assert.True(evaluator.TokenizeExpression("Width*Height", out tokens));
+            Assert.Equal(new[] { "Height", "Width" }, tokens);
+        }
+
+        [Fact]
         public void CompareObjectsNeedsEqualTypes()
         {
             ExpressionEvaluator evaluator = new ExpressionEvaluator();
@@ -270,6 +282,8 @@ namespace Tests
             Assert.Equal("deep", File.ReadAllText(target));
             Assert.False(new FileInfo(target).IsReadOnly);
             Assert.False(HelperMethods.CopyDirectory(Path.Combine(dir, "none"), Path.Combine(dir, "dst")));
+            Write("dst2/sub", "a file where the sub folder goes");
+            Assert.False(HelperMethods.CopyDirectory(Path.Combine(dir, "src"), Path.Combine(dir, "dst2")));
             Assert.False(HelperMethods.SetReadOnly(Path.Combine(dir, "none"), true));
         }
 

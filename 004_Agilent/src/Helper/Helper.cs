@@ -37,7 +37,7 @@ namespace Helper
         /// </summary>
         public ExpressionEvaluator()
         {
-            foreach (char c in new char[] { '+', '-', '!', '~', '&', '!', '<', '>', '|', '/', '(', ')', '=', ',' })
+            foreach (char c in new char[] { '+', '-', '*', '~', '&', '!', '<', '>', '|', '/', '(', ')', '=', ',' })
             {
                 operators.Add(c);
             }
@@ -380,10 +380,13 @@ namespace Helper
                 // Now the expression has to be modified to get values and evaluate it
                 RegularExpression = @"Field\((?<token>[\w\s.%]*)\)";
                 TokenName = "token";
-                foreach (string s in tokensList)
-                {
-                    tokenizedExpression = tokenizedExpression.Replace(s, string.Format("Field({0})", s));
-                }
+                // The tokens are wrapped in one pass, the longest first, and only where one stands whole
+                // outside quotes, so no token is wrapped inside another token, a string or a Field().
+                List<string> longestFirst = new List<string>(tokensList);
+                longestFirst.Sort(delegate(string a, string b) { return b.Length - a.Length; });
+                if (longestFirst.Count > 0)
+                    tokenizedExpression = Regex.Replace(tokenizedExpression, "\"[^\"]*\"|(?<![\\w.%])(?:" + string.Join("|", longestFirst.ConvertAll(Regex.Escape).ToArray()) + ")(?![\\w.%])",
+                        delegate(Match m) { return m.Value.StartsWith("\"") ? m.Value : string.Format("Field({0})", m.Value); });
                 return true;
             }
             catch (Exception ex)

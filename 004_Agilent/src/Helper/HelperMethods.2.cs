@@ -54,7 +54,10 @@ namespace Helper
                 foreach (DirectoryInfo di in sourceDirInfo.GetDirectories())
                 {
                     string strTargetDirectory = Path.Combine(targetDirectory, di.Name);
-                    CopyDirectory(di.FullName, strTargetDirectory);
+                    if (!CopyDirectory(di.FullName, strTargetDirectory))
+                    {
+                        return false;
+                    }
                 }
                 return true;
             }
@@ -84,7 +87,8 @@ namespace Helper
 
                     // Recurse into sub directories to setattributes
                     foreach (string d in Directory.GetDirectories(sPath))
-                        SetReadOnly(d, bIsReadOnly);
+                        if (!SetReadOnly(d, bIsReadOnly))
+                            return false;
 
                     // Set this directorie(s) attribute
                     new FileInfo(sPath).IsReadOnly = bIsReadOnly;

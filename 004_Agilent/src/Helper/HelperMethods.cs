@@ -56,6 +56,8 @@ namespace Helper
                 }
 
                 string args = string.Format(" -a -ok Agilent_IQT /in:{0} /out:{1}", mReferenceFile, reportFile);
+                // The quotes are for the command line only; the caller gets the report path without them.
+                reportFile = reportFile.Trim('"');
                 proc = Process.Start(Path.Combine(System.IO.Path.GetFullPath(System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)), "iqt.exe"), args);
                 proc.WaitForExit();
                 if (showReport)
@@ -105,6 +107,14 @@ namespace Helper
             catch
             {
                 throw;
+            }
+            finally
+            {
+                // Closing the reader releases the XSLT file.
+                if (xslTransformReader != null)
+                {
+                    xslTransformReader.Close();
+                }
             }
             return successFlag;
         }
