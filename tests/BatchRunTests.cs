@@ -202,6 +202,24 @@ namespace Tests
         }
 
         [Fact]
+        public void SilentRunOfProductWithoutVersionAndTextReportName_AndRunWithoutConfigPath()
+        {
+            // A product without a version attribute, run without textreportname: the text report is named like the PDF.
+            string product = Path.Combine(m_reports, "NoVersion.xml");
+            File.WriteAllText(product, File.ReadAllText(Sample("DemoServices.xml")).Replace(" version=\"2.0\"", ""));
+            List<string> args = Header(product).ToList();
+            args.Add("mode=silent");
+
+            Assert.Equal(0, Run(args.ToArray()));
+            Assert.Equal("Pass", Fields(Path.Combine(m_reports, "SitePrepReportFor_Demo Services-SPHOST-" + m_day + ".pdf"))["eventlog_status"]);
+            Assert.Contains("Event Log service is Running.", File.ReadAllText(Path.Combine(m_reports, "SitePrepReportFor_Demo Services.txt")));
+
+            // Without configpath there is nothing to check.
+            args[0] = "textreportname=none.txt";
+            Assert.Equal(-1, Run(args.ToArray()));
+        }
+
+        [Fact]
         public void ConfigurationParameterLeftEmptyWithoutCommandLineValueExitsWithMinusOne()
         {
             List<string> args = Header(Sample("DemoSite.cfg")).Where(a => !a.StartsWith("orgname=")).ToList();

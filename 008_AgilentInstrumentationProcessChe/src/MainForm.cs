@@ -191,7 +191,8 @@ namespace Agilent.Instrumentation.ProcessChecks
 
         /// <summary>
         /// Validates every tab, then fills all of them only if every tab passed or silent mode is
-        /// on. The form is disabled first and is re-enabled here only on a validation failure.
+        /// on. The form is disabled first and is re-enabled here only on a validation failure or
+        /// an error.
         /// </summary>
         public void StartFillingReport()
         {
@@ -243,6 +244,7 @@ namespace Agilent.Instrumentation.ProcessChecks
             }
             catch (Exception ex)
             {
+                this.Enabled = true;
                 if (!lgnForm.IsSilentModeOn)
                     MessageBox.Show(objRM.GetString("msgErrorReportGeneration", Thread.CurrentThread.CurrentUICulture), (objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture)), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 Trace.WriteLineIf(traceSwitch.TraceError, "Error: in StartFillingReport" + ex.Message);
@@ -615,11 +617,11 @@ namespace Agilent.Instrumentation.ProcessChecks
 
         /// <summary>
         /// Asks whether to close. The message warns of an unsaved report when the first tab's
-        /// report is filled and nothing was saved. Returns false in silent mode without asking.
+        /// report is filled and nothing was saved. Returns true in silent mode without asking.
         /// </summary>
         private bool MainForm_FormClosed()
         {
-            bool retVal = false;
+            bool retVal = true;
             if (!lgnForm.IsSilentModeOn)
             {
                 String userMessage = String.Empty;
@@ -709,7 +711,12 @@ namespace Agilent.Instrumentation.ProcessChecks
 
         protected override void Dispose(bool disposing)
         {
-            if (MainForm_FormClosed())
+            // The finalizer (disposing false) releases the form without asking.
+            if (!disposing)
+            {
+                base.Dispose(disposing);
+            }
+            else if (MainForm_FormClosed())
             {
                 if (disposing && (components != null))
                 {

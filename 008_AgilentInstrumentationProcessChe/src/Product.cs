@@ -52,10 +52,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                 // A missing Product node or name attribute throws here and skips every later step,
                 // including the corrective action path.
                 _productName = node.Attributes["name"].Value;
-                // A missing version attribute throws rather than being treated as empty. When
-                // present, the name becomes trimmed name plus version, e.g. "Tool " and "2.1" give
-                // "Tool 2.1".
-                if (!String.IsNullOrEmpty(node.Attributes["version"].Value))
+                // A missing version attribute is treated as empty. When present, the name becomes
+                // trimmed name plus version, e.g. "Tool " and "2.1" give "Tool 2.1".
+                if (node.Attributes["version"] != null && !String.IsNullOrEmpty(node.Attributes["version"].Value))
                 {
                     _productVersion = node.Attributes["version"].Value;
                     _productName = _productName.Trim() + " " + node.Attributes["version"].Value.Trim();

@@ -84,8 +84,6 @@ namespace Agilent.Instrumentation.ProcessChecks
                     // path as {1}.
                     processCompleteMessage = rm.GetString("msgPreInstall", Thread.CurrentThread.CurrentUICulture);
                     
-                    // With no config path, exUnit stays null and textReportName stays empty, and
-                    // both are still passed on to ProcessChecks and ProcessExecutionResult.
                     if (!string.IsNullOrEmpty(configFilePath))
                     {
                         // Any path containing ".cfg" anywhere, matched case-insensitively, is
@@ -211,6 +209,13 @@ namespace Agilent.Instrumentation.ProcessChecks
                             }
                             reportName = exUnit.PDFReportName;
 
+                            if (string.IsNullOrEmpty(textReportName))
+                            {
+                                // The text report name defaults the same way, e.g.
+                                // "SitePrepReportFor_X.txt" for product X.
+                                textReportName = "SitePrepReportFor_" + productObj.ProductName + ".txt";
+                            }
+
                             fi_ReportName = new FileInfo(textReportName);
                             if (textReportName.Contains(":") && Directory.Exists(fi_ReportName.Directory.FullName))
                             {
@@ -229,6 +234,12 @@ namespace Agilent.Instrumentation.ProcessChecks
                         {
                             loginForm.IsLocal = true;
                         }
+                    }
+                    else
+                    {
+                        // With no config path there is nothing to check: like an invalid product
+                        // XML path, the run ends with -1.
+                        return -1;
                     }
                     // The checks run synchronously on this thread. Results come back as
                     // ExecutionResult items in an ArrayList.

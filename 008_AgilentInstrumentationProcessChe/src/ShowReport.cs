@@ -1005,7 +1005,8 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                 DlgtForLocalSysReport statObj = (DlgtForLocalSysReport)asyncResult.AsyncState;
                 // EndInvoke returns GetProcessedReport's result. It rethrows any exception that
-                // method raised, and the catch below only logs it.
+                // method raised; the catch below logs it, closes the progress window and enables
+                // the main form again.
                 bool isReT = statObj.EndInvoke(asyncResult);
                 if (isReT)
                 {
@@ -1036,6 +1037,11 @@ namespace Agilent.Instrumentation.ProcessChecks
             {
                 Trace.WriteLineIf(traceSwitch.TraceError, "Error: in method ExecCloseProcessMsgWindow." + ex.Message);
                 ExceptionHandler.Publish(ex);
+                if (this.IsHandleCreated)
+                {
+                    this.Invoke(new DlgtCloseProcessMsgForm(CloseProcessMsgWindow));
+                    this.Invoke(new DlgtCloseProcessMsgForm(EnableShowReportWindow));
+                }
             }
         }
 
@@ -1074,6 +1080,11 @@ namespace Agilent.Instrumentation.ProcessChecks
             {
                 Trace.WriteLineIf(traceSwitch.TraceError, "Error: in method ExecCloseProcessMsgWindowRemote." + ex.Message);
                 ExceptionHandler.Publish(ex);
+                if (this.IsHandleCreated)
+                {
+                    this.Invoke(new DlgtCloseProcessMsgForm(CloseProcessMsgWindow));
+                    this.Invoke(new DlgtCloseProcessMsgForm(EnableShowReportWindow));
+                }
             }
         }
 
