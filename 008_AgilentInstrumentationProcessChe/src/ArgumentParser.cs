@@ -55,9 +55,9 @@ namespace Agilent.Instrumentation.ProcessChecks
             {
                 foreach (string arg in args)
                 {
-                    // Splitting on every "=" means a value that itself contains "=" is cut off at
-                    // the first one. For example, "orgname=a=b" stores "a".
-                    string[] argFactors = arg.Split(new string[] { "=" }, StringSplitOptions.None);
+                    // Only the first "=" splits, so a value may itself contain "=". For example,
+                    // "orgname=a=b" stores "a=b".
+                    string[] argFactors = arg.Split(new string[] { "=" }, 2, StringSplitOptions.None);
                     switch (argFactors[0].ToLower())
                     {
                         case Constants.REPORTPATH:
@@ -124,8 +124,8 @@ namespace Agilent.Instrumentation.ProcessChecks
                             ArgumentParser._arguments.Add(Constants.PRODUCTNAME, argFactors[1]);
                             break;
                         case Constants.PRODUCTVERSION:
-                            // This key skips ValidateParam, so "productversion" with no "=" throws
-                            // IndexOutOfRange, which ends the parse with an error.
+                            if (!ValidateParam(argFactors, errors))
+                                continue;
                             ArgumentParser._arguments.Add(Constants.PRODUCTVERSION, argFactors[1]);
                             break;
                         case Constants.TEXTREPORTNAME:

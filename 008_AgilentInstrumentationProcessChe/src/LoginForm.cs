@@ -321,6 +321,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                     Configuration objConfiguration = (Configuration)this.ddlSelectSoftware.SelectedItem;
                     bool flag = false;
                     int count = 0;
+                    // A configuration without these parameters does not keep the previous one's.
+                    m_reportsavepath = string.Empty;
+                    m_reportname = string.Empty;
                     foreach (Parameter e1 in objConfiguration.ConfigParameters)
                     {
                         // Parameter names are matched case-insensitively, and when a name repeats
@@ -747,6 +750,8 @@ namespace Agilent.Instrumentation.ProcessChecks
                 proc.Start();
                 
                 string str = (string)proc.StandardOutput.ReadToEnd();
+                proc.WaitForExit();
+                proc.Dispose();
                 if (!string.IsNullOrEmpty(str))
                 {
                     // The output of "set username" looks like "USERNAME=user1\r\n", and the text

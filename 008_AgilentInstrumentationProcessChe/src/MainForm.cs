@@ -272,9 +272,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                 else
                 {
                     count++;
-                    // Tab texts are the keys, so two tabs with the same product name make Add
-                    // throw, outside the try below.
-                    aceDocumentList.Add(tab.Text, aceDoc);
+                    // Tab texts are the keys; a second tab with the same product name gets its
+                    // tab number added, e.g. "X_2".
+                    aceDocumentList.Add(aceDocumentList.ContainsKey(tab.Text) ? tab.Text + "_" + count : tab.Text, aceDoc);
                 }
                 // Holds only on the last tab, and only if every tab so far returned a document.
                 if (count == this.ultraTabControl1.Tabs.Count)
@@ -312,6 +312,10 @@ namespace Agilent.Instrumentation.ProcessChecks
                             if (!lgnForm.IsSilentModeOn)
                                 MessageBox.Show(objRM.GetString("msgReportSave", Thread.CurrentThread.CurrentUICulture) + saveReportFile.FileName, (objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture)), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         }
+                            else
+                            {
+                                MessageBox.Show(objRM.GetString("msgReportSaveError", Thread.CurrentThread.CurrentUICulture), (objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture)), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                            }
                     }
                         else if (!lgnForm.IsSilentModeOn && !m_IsReportFilled)
                     {
@@ -404,9 +408,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                         foreach (KeyValuePair<string, ACEDocument> kvp in AceDocumentList)
                         {
                             ACEDocument acDocument = kvp.Value;
-                            // Temporary files are named after the tab text and use a relative
-                            // path, so they land in the current working directory.
-                            string tmpFileName = kvp.Key.ToString() + ".pdf"; // Tracker 1779 - Adding the tab name as part of primary report
+                            // Temporary files are named after the tab text and land in the
+                            // temporary master document folder.
+                            string tmpFileName = Path.Combine(Global.TempMasterDocFolderPath, kvp.Key.ToString() + ".pdf"); // Tracker 1779 - Adding the tab name as part of primary report
                             acDocument.Save(tmpFileName);
                             // x carries the next report number. The first report is 1 and keeps
                             // its note field.

@@ -1294,7 +1294,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         if (!string.IsNullOrEmpty(m_statusToken[toCount]))
                         {
                             value = acvShowReport.AceDocument.Fields["%" + m_statusToken[toCount] + "%"].Value;
-                            if (!String.IsNullOrEmpty(value) || value != "-1" || value.Trim() != string.Empty)
+                            if (!String.IsNullOrEmpty(value) && value != "-1" && value.Trim() != string.Empty)
                             {
                                 acvShowReport.AceDocument.Fields["%" + m_statusToken[toCount] + "%"].FillColor = colorStatusField;
                                 objProcessInfo_NewCheckToken(value, m_statusToken[toCount]);
@@ -1857,9 +1857,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                             }//end if
                             if (nonBlankStatusCount > 0)
                             {
-                                if (!String.IsNullOrEmpty(nameValueCorrectiveAction[token].ToString()))
+                                if (!String.IsNullOrEmpty(nameValueCorrectiveAction[token]))
                                 {
-                                    string correctiveAction = nameValueCorrectiveAction[token].ToString();
+                                    string correctiveAction = nameValueCorrectiveAction[token];
                                     if (correctiveAction.Contains(","))
                                     {
                                         correctiveAction = correctiveAction.Replace(",", "");
@@ -2973,7 +2973,11 @@ namespace Agilent.Instrumentation.ProcessChecks
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                Trace.WriteLineIf(traceSwitch.TraceError, "Error: in method GetExecutionResult." + ex.Message);
+                ExceptionHandler.Publish(ex);
+            }
             return retVal;
         }
 
