@@ -137,6 +137,26 @@ namespace Tests
         }
 
         [Fact]
+        public void Viewer_LoadAndPageOpenReportSuccess_AndANullDocumentClearsIt()
+        {
+            Generate(10);
+            using (Form form = new Form())
+            {
+                ACEViewer viewer = new ACEViewer();
+                viewer.Dock = DockStyle.Fill;
+                form.Controls.Add(viewer);
+                form.Show();
+                Assert.True(viewer.LoadACEDoc(Path.Combine(m_dir, "generated.pdf")));
+                Assert.True(viewer.Open(2));
+                Assert.Equal("2 / 2", Item(viewer, "toolStripBottom", "toolStripTextBoxPage").Text);
+
+                viewer.AceDocument = null;
+                Assert.Null(viewer.AceDocument);
+                Assert.Empty(Find<PictureBox>(viewer, "pictureBox1").Controls);
+            }
+        }
+
+        [Fact]
         public void ValidationToolbar_GoesFromInvalidFieldToInvalidFieldAcrossPages()
         {
             ACEDocument doc = Generate(10);

@@ -497,14 +497,14 @@ namespace Agilent.MVC.ACEViewer
                     panel1.AutoScroll = true;
                     panel1.Refresh();
                 }
+                returnFlag = true;
             }
             catch (Exception e)
             {
                 MessageBox.Show(ACEViewerResources.FailedToOpenDocument, ACEViewerResources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            // This stays false on success as well as on failure. Failures are reported through the
-            // message box instead.
+            // A failure is also reported through the message box.
             return returnFlag;
         }
 
@@ -531,6 +531,7 @@ namespace Agilent.MVC.ACEViewer
                 if (DrawACEPage(PageNumber) == true)
                 {
                     _currentPageNumber = PageNumber;
+                    returnFlag = true;
                 }
                 else
                 {
@@ -888,7 +889,7 @@ namespace Agilent.MVC.ACEViewer
                     if (bottomFlag != 0)
                         bottomFlag--;
 
-                    if (_currentPageNumber != 1 && topFlag > 1)
+                    if (_currentPageNumber > 1 && topFlag > 1)
                     {
                         if (panel1.HorizontalScroll.Visible)
                             prevHorizontalScrollValue = panel1.HorizontalScroll.Value;
@@ -1696,9 +1697,9 @@ namespace Agilent.MVC.ACEViewer
                     Reset();
                 }
                 _aceDocument = value;
-                // This also runs when value is null. AssignEventHandlers then throws when it
-                // dereferences the document.
-                AssignEventHandlers();
+                // A null value only clears the viewer: there are no fields to wire.
+                if (_aceDocument != null)
+                    AssignEventHandlers();
             }
         }
 
