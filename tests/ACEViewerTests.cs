@@ -157,6 +157,28 @@ namespace Tests
         }
 
         [Fact]
+        public void EnteringACombo_ValueSetWithOtherNamesThanValues_KeepsTheCurrentValueSelected()
+        {
+            ACEDocument doc = Generate(1);
+            ACEDocument.ACEField status = doc.Fields["%t0_status%"];
+            status.Value = "Fail";
+            status.LoadValueSet = true;
+            doc.GetFieldValueSet += delegate(object sender, string name, out List<ACEDocument.ComboItem> values)
+            {
+                values = new List<ACEDocument.ComboItem> { new ACEDocument.ComboItem("Pass", "Passed"), new ACEDocument.ComboItem("Fail", "Failed") };
+                return true;
+            };
+            ACEViewer viewer;
+            using (Form form = ShowInViewer(doc, out viewer))
+            {
+                Find<ComboBox>(Find<PictureBox>(viewer, "pictureBox1"), "%t0_status%").Focus();
+                Application.DoEvents();
+                Assert.Equal("Fail", status.Value);
+                Assert.Equal("Failed", status.Text);
+            }
+        }
+
+        [Fact]
         public void ValidationToolbar_GoesFromInvalidFieldToInvalidFieldAcrossPages()
         {
             ACEDocument doc = Generate(10);

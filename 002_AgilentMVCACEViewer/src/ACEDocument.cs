@@ -810,12 +810,13 @@ namespace Agilent.MVC.ACEViewer
             // same way.
             _password = password;
 			bool iSucceeded = false;
+			PDFDocument pdfDoc = null;
 
 			try
 			{
 				// The password is converted with ASCII encoding and must not be null; a null
 				// password throws. Use the one-argument Open for files without a password.
-				PDFDocument pdfDoc = new PDFDocument(fileName, System.Text.Encoding.ASCII.GetBytes(password));
+				pdfDoc = new PDFDocument(fileName, System.Text.Encoding.ASCII.GetBytes(password));
 				_fileName = fileName;
 				Open(pdfDoc);
 				iSucceeded = true;
@@ -824,6 +825,12 @@ namespace Agilent.MVC.ACEViewer
 			{
 				Trace.WriteLineIf(traceSwitch.TraceError, "Can not Open ACE Document. " + ex.Message,"ERROR");
 				throw new Exception("Can not Open ACE Document. " + ex.Message);
+			}
+			finally
+			{
+				// As in the one-argument Open, the library document is released; Save reopens the file.
+				if (pdfDoc != null)
+					pdfDoc.Dispose();
 			}
 			return iSucceeded;
 		}
@@ -835,21 +842,26 @@ namespace Agilent.MVC.ACEViewer
 		public bool Open(string fileName)
 		{
 			bool iSucceeded = false;
+			PDFDocument pdfDoc = null;
 
 			try
 			{
-				PDFDocument pdfDoc = new PDFDocument(fileName);
+				pdfDoc = new PDFDocument(fileName);
 				_fileName = fileName;
 				Open(pdfDoc);
-                // The pages and fields have been copied into ACE objects by now, so the library
-                // document is released. Save reopens the file from _fileName.
-                pdfDoc.Dispose();
 				iSucceeded = true;
 			}
 			catch (System.Exception ex)
 			{
 				Trace.WriteLineIf(traceSwitch.TraceError, "Can not Open ACE Document. " + ex.Message,"ERROR");
 				throw new Exception("Can not Open ACE Document. " + ex.Message);
+			}
+			finally
+			{
+                // The pages and fields have been copied into ACE objects by now, so the library
+                // document is released, also when the open failed. Save reopens the file from _fileName.
+				if (pdfDoc != null)
+					pdfDoc.Dispose();
 			}
 			return iSucceeded;
 		}
@@ -987,6 +999,11 @@ namespace Agilent.MVC.ACEViewer
 		public bool Save(string fileName)
 		{
 			bool iSucceeded = true;
+			PDFDocument pDFDocument = null;
+
+			// A read-only attribute on the target file is cleared for the write and set again
+			// after it, also when the write fails.
+			bool readOnly = false;
 			try
 			{
 				if (fileName == null || fileName.Equals(string.Empty))
@@ -995,7 +1012,6 @@ namespace Agilent.MVC.ACEViewer
 				}
                 // The client has the handle to this ACE Document, and we can not dispose this out deliberately.
                 // But in pdf4net, if we open the same document twice (with two instances of PDF Document), we will get pair of stream for both the instances.
-                PDFDocument pDFDocument;
                 // The source is always the file that was opened, whatever target name was passed.
                 // Save(other) therefore writes the opened file plus the current field values to
                 // the other path.
@@ -1005,10 +1021,6 @@ namespace Agilent.MVC.ACEViewer
                     pDFDocument = new PDFDocument(_fileName, System.Text.Encoding.ASCII.GetBytes(_password));
 
 				MergeData(pDFDocument);
-
-				// A read-only attribute on the target file is cleared for the write and set again
-				// after it.
-				bool readOnly = false;
 
 				// Save PDF file based on permissions to the PDF file.
 				if (File.Exists(fileName))
@@ -1022,12 +1034,7 @@ namespace Agilent.MVC.ACEViewer
                     // This asks PDF viewers to regenerate field appearances from the saved values.
                     pDFDocument.Form.NeedAppearances = true;
                     pDFDocument.SaveToFile(fileName);
-                    pDFDocument.Dispose();
                 }
-                if (readOnly)
-				{
-					File.SetAttributes(fileName, FileAttributes.ReadOnly);
-				}
 
 				iSucceeded = true;
 			}
@@ -1035,6 +1042,15 @@ namespace Agilent.MVC.ACEViewer
 			{
 				Trace.WriteLineIf(traceSwitch.TraceError, "Can not save ACE Document. " + ex.Message,"ERROR");
 				throw new Exception("Can not save ACE Document. " + ex.Message);
+			}
+			finally
+			{
+				if (pDFDocument != null)
+					pDFDocument.Dispose();
+				if (readOnly)
+				{
+					File.SetAttributes(fileName, FileAttributes.ReadOnly);
+				}
 			}
 			return iSucceeded;
 		}
@@ -1105,6 +1121,10 @@ namespace Agilent.MVC.ACEViewer
 					
 					pFld.ReadOnly = readOnly;
 				}
+
+				// The source is released first, as it may be the currently open file.
+				pDFDocument.Dispose();
+				pDFDocument = null;
 			
 				// The imported values are saved into the currently open file, not into the source
 				// file.
@@ -1130,6 +1150,8 @@ namespace Agilent.MVC.ACEViewer
                 // of fields whose values could not be assigned.
                 if (conversionFailedFields != null)
                    token = conversionFailedFields.ToArray();
+                if (pDFDocument != null)
+                    pDFDocument.Dispose();
             }
 			return iSucceeded;
 		}
@@ -4096,10 +4118,10 @@ namespace Agilent.MVC.ACEViewer
                                 _items = fieldValues;
                                 foreach (ComboItem item in _items)
                                 {
-                                    // The current value is compared with the display Name of each
-                                    // new item, not its Value. On a match the new list is kept
-                                    // with the current value untouched.
-                                    if (item.Name == _value) // based on Aceconvert, we set the default first value to the combo box. IF it's different, we want to set the current(whatever set) value.
+                                    // The current value is compared with the Value of each new
+                                    // item, as the Value setter stores it. On a match the new list
+                                    // is kept with the current value untouched.
+                                    if (item.Value == _value) // based on Aceconvert, we set the default first value to the combo box. IF it's different, we want to set the current(whatever set) value.
                                     {
                                         // THis is to handle the problem of setting the default value even when the old value is valid in the updated combobox.
                                         return true;
