@@ -220,7 +220,7 @@ namespace Agilent.MVC.ACEViewer
                             foreach (PDFField field in reportFields)
                             {
                                 string fieldName = field.Name;
-                                if (fieldName.ToLower().Contains(sectionPageNumberFieldName))
+                                if (fieldName.ToLower().Contains(sectionPageNumberFieldName.ToLower()))
                                     pdfDocReport.Fields.RenameField(fieldName,
                                         sectionPageNumberFieldName + (pageCount + 1).ToString() + '%',
                                         FieldRenameOptions.Duplicate);
@@ -306,6 +306,12 @@ namespace Agilent.MVC.ACEViewer
             {
                 ExceptionHandler.Publish(ex);
                 Trace.WriteLineIf(traceSwitch.TraceError, "Error occured while creating Dynamic test summary.", "ERROR");
+                // The report and the files still open are released as on success.
+                pdfDocReport.Dispose();
+                if (pdfFile != null && pdfFile != templatePdfFile)
+                    pdfFile.Close();
+                if (templatePdfFile != null)
+                    templatePdfFile.Close();
                 return false;
             }
         }
@@ -598,7 +604,7 @@ namespace Agilent.MVC.ACEViewer
                 foreach (PDFField field in fields)
                 {
                     string fieldName = field.Name;
-                    if (fieldName.ToLower().Contains(sectionPageNumberFieldName))
+                    if (fieldName.ToLower().Contains(sectionPageNumberFieldName.ToLower()))
                         pdfDocReport.Fields.RenameField(fieldName,
                             sectionPageNumberFieldName + (pdfPageCount + 1).ToString() + '%',
                             FieldRenameOptions.Duplicate);
