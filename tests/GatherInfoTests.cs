@@ -50,6 +50,7 @@ namespace Tests
             HostFixture.SetRegistryValue(Hkey + @"\Themes", "CurrentTheme", @"C:\Windows\Resources\Themes\aero.theme");
             HostFixture.SetRegistryValue(Hkey + @"\IE", "Version", "9.11.9600");
             HostFixture.SetRegistryValue(Hkey + @"\Bits", "IsAPI", 1, Microsoft.Win32.RegistryValueKind.DWord);
+            HostFixture.SetRegistryValue(Hkey + @"\Bits", "Manager", 0, Microsoft.Win32.RegistryValueKind.DWord);
 
             NameValueCollection values = Gather(
                 "<GroupInfo name='USBDriver'><Info name='USBDriver'><RegInfo ostype='" + OsType + "' key='" + Hkey + @"\Usb' value='Version'/></Info></GroupInfo>" +
@@ -57,7 +58,8 @@ namespace Tests
                 "<GroupInfo name='UserAccountControl'><Info name='UserAccountControl'><RegInfo key='" + Hkey + @"\Absent' value='ConsentPromptBehaviorAdmin'/></Info></GroupInfo>" +
                 "<GroupInfo name='Browser'><Info name='MicrosoftIEVersion'><RegInfo os='1000' key='" + Hkey + @"\IE' value='svcVersion'/>" +
                 "<RegInfo os='1000' key='" + Hkey + @"\IE' value='Version'/></Info></GroupInfo>" +
-                "<GroupInfo name='BITSConfiguration'><Info name='BITSIsAPIStatus'><RegInfo os='1000' key='" + Hkey + @"\Bits' value='IsAPI'/></Info></GroupInfo>");
+                "<GroupInfo name='BITSConfiguration'><Info name='BITSIsAPIStatus'><RegInfo os='1000' key='" + Hkey + @"\Bits' value='IsAPI'/></Info>" +
+                "<Info name='BITSManagerStatus'><RegInfo os='1000' key='" + Hkey + @"\Bits' value='Manager'/></Info></GroupInfo>");
 
             Assert.Equal("Installed", values["USBDriver"]);
             Assert.Equal("aero.theme", values["Theme"]);
@@ -65,6 +67,7 @@ namespace Tests
             Assert.Equal("9.11.9600", values["MicrosoftIEVersion"]);
             // A DWORD read where the check asks for a string.
             Assert.Equal("11", values["BITSIsAPIStatus"]);
+            Assert.Equal("10", values["BITSManagerStatus"]);
         }
 
         [Fact]
@@ -87,11 +90,13 @@ namespace Tests
             Assert.Equal("1", values["VirusProtectionActivatedCount"]);
         }
 
-        [Fact]
-        public void IniCheck_ReadsProductSectionsWithCommasInTheirNames()
+        [Theory]
+        [InlineData("[Infos,P1]\nInstType=LC\nProductNumbers=G6130B,G1311A\n[Infos,P2]\nInstType=GC\nProductNumbers=G1888A\n", "1", "0")]
+        // A product section without ProductNumbers.
+        [InlineData("[Infos,P1]\nInstType=LC\n[Infos,P2]\nInstType=GC\nProductNumbers=G3440A\n", "0", "1")]
+        public void IniCheck_ReadsProductSectionsWithCommasInTheirNames(string productSections, string lcCeMsd, string gc7890A)
         {
-            File.WriteAllText(Path.Combine(m_dir, "Infos.ini"),
-                "[Infos]\nProducts=P1,P2\n[Infos,P1]\nInstType=LC\nProductNumbers=G6130B,G1311A\n[Infos,P2]\nInstType=GC\nProductNumbers=G1888A\n");
+            File.WriteAllText(Path.Combine(m_dir, "Infos.ini"), "[Infos]\nProducts=P1,P2\n" + productSections);
 
             NameValueCollection values = Gather(
                 "<GroupInfo name='InstrumentType'>" +
@@ -100,8 +105,39 @@ namespace Tests
                 "<Info name='GC7890ACheck'><IniInfo expected='Type7890A'/></Info></GroupInfo>");
 
             Assert.Equal("LC,GC", values["InstrumentType"]);
-            Assert.Equal("1", values["LcCeMsdCheck"]);
-            Assert.Equal("0", values["GC7890ACheck"]);
+            Assert.Equal(lcCeMsd, values["LcCeMsdCheck"]);
+            Assert.Equal(gc7890A, values["GC7890ACheck"]);
+        }
+
+        [Fact]
+        public void FolderOptionsCheck_RecordsEachInfo_WithAbsentValuesNotDetermined()
+        {
+            HostFixture.SetRegistryValue(Hkey + @"\Folder", "HideFileExt", 1, Microsoft.Win32.RegistryValueKind.DWord);
+
+            // The first Info has no check for this OS; the second names a value the machine lacks.
+            NameValueCollection values = Gather(
+                "<GroupInfo name='FolderOptionsCheck'><Info name='FolderOld'><RegInfo os='601' checkName='Hidden' key='" + Hkey + @"\Folder' value='Hidden'/></Info>" +
+                "<Info name='FolderView'><RegInfo os='1000' checkName='HideFileExt' key='" + Hkey + @"\Folder' value='HideFileExt'/>" +
+                "<RegInfo os='1000' checkName='Hidden' key='" + Hkey + @"\Folder' value='Hidden'/></Info></GroupInfo>");
+
+            Assert.Equal("Hide extensions for known file types: Selected (HideFileExt : 1)" + Environment.NewLine +
+                "Show hidden files and folders: (Hidden : Not Determined)" + Environment.NewLine, values["FolderView"]);
+        }
+
+        [Fact]
+        public void DatabaseChecks_ReadTheFoundSubkeyOfTheTarget()
+        {
+            HostFixture.SetRegistryValue(Hkey + @"\PostgreSQL\Installations\postgresql-x64-12", "Base Directory", @"C:\PostgreSQL\12");
+            HostFixture.SetRegistryValue(Hkey + @"\PostgreSQL\Installations\postgresql-x64-12", "Version", "12.3");
+            HostFixture.SetRegistryValue(Hkey + @"\ORACLE\KEY_OraDb11g_home1", "ORA_ORCL_AUTOSTART", "TRUE");
+
+            NameValueCollection values = Gather(
+                "<GroupInfo name='Postgresql'><Info name='PostgresqlInstalled'><RegInfo ostype='" + OsType + "' key='" + Hkey + @"\PostgreSQL\Installations' value='Base Directory'/></Info></GroupInfo>" +
+                "<GroupInfo name='Oracle'><Info name='OracleInstalled'><RegInfo ostype='" + OsType + "' key='" + Hkey + @"\ORACLE'/></Info></GroupInfo>");
+
+            Assert.Equal("Installed", values["PostgresqlInstalled"]);
+            Assert.Equal("12.3", values["PostgresqlVersion"]);
+            Assert.Equal("Installed", values["OracleInstalled"]);
         }
 
         [Fact]

@@ -325,8 +325,8 @@ namespace Agilent.Instrumentation.InfoGathering
         }
 
         /// <summary>
-        /// Reads the same BITSIsAPIStatus config node and registry value as GetBITSIsAPIStatus and
-        /// applies the same "11", "10" or "0" mapping, but stores it under BITSManagerStatus.
+        /// Reads the BITSManagerStatus config node's registry value and applies the same "11", "10"
+        /// or "0" mapping as GetBITSIsAPIStatus, storing it under BITSManagerStatus.
         /// </summary>
         private void GetBITSManagerStatus()
         {
@@ -337,7 +337,7 @@ namespace Agilent.Instrumentation.InfoGathering
             try
             {
 
-                XmlNode configNode = m_configXmlDoc.SelectSingleNode("ConfigInfo/GroupInfo[@name='BITSConfiguration']/Info[@name='BITSIsAPIStatus']/RegInfo[@os='" + m_osVersionCode + "']");
+                XmlNode configNode = m_configXmlDoc.SelectSingleNode("ConfigInfo/GroupInfo[@name='BITSConfiguration']/Info[@name='BITSManagerStatus']/RegInfo[@os='" + m_osVersionCode + "']");
 
                 if (configNode != null)
                 {
@@ -348,7 +348,7 @@ namespace Agilent.Instrumentation.InfoGathering
                     regInfo = configNode.Attributes["value"].Value;
 
 
-                    //Get BITSIsAPIStatus from regsitry
+                    //Get BITSManagerStatus from regsitry
                     try
                     {
                         if (!string.IsNullOrEmpty(regKey) && !string.IsNullOrEmpty(regInfo))
@@ -538,8 +538,8 @@ namespace Agilent.Instrumentation.InfoGathering
 
                                 configValue.Append(objRM.GetString(obj.Value, originalCulture));
 
-                                // Getting information from registry file
-                                string regInfo = GetRegistryValue(configRegKey, configLevel, RegistryValueKind.DWord).ToString();
+                                // Getting information from registry file; an absent value is not determined
+                                string regInfo = Convert.ToString(GetRegistryValue(configRegKey, configLevel, RegistryValueKind.DWord) ?? m_notDetermined);
                                 switch (regInfo)
                                 {
                                     case "0":
@@ -568,10 +568,10 @@ namespace Agilent.Instrumentation.InfoGathering
                                 configValue.Append(Environment.NewLine);
                             }
                         }
-                        // With no matching checks the builder is empty and indexing throws, ending
-                        // the method; otherwise it ends with a newline, so the comma test only
-                        // trims when the newline is a single character.
-                        if (configValue[configValue.Length - 2] == ',') configValue.Remove(configValue.Length - 2, 2);
+                        // With no matching checks the builder is empty and the entry is empty;
+                        // otherwise it ends with a newline, so the comma test only trims when the
+                        // newline is a single character.
+                        if (configValue.Length > 1 && configValue[configValue.Length - 2] == ',') configValue.Remove(configValue.Length - 2, 2);
                         AddNameValueToCollection(InfoName, configValue.ToString());
                         configValue = null;
                     }

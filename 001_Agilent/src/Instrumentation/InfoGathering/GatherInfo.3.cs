@@ -715,12 +715,11 @@ namespace Agilent.Instrumentation.InfoGathering
                                     sbInfos.Append(",");
                                 }
 
-                                string produtcNo = ir.ReadString(sectionNameFromXml + "," + product, "ProductNumbers", null);
+                                // A section without ProductNumbers matches no product number.
+                                string produtcNo = ir.ReadString(sectionNameFromXml + "," + product, "ProductNumbers", string.Empty);
                                 //Cem/SD check then !useLcCemsd 
                                 if (useLcCemsd == false)
                                 {
-                                    // A null ProductNumbers value throws here and ends the whole
-                                    // scan through the catch block.
                                     if (produtcNo.Contains(productNoInfo.strCEMSd))
                                     {
                                         AddNameValueToCollection(keyNameLcCemsd, "1");

@@ -916,9 +916,9 @@ namespace Agilent.Instrumentation.InfoGathering
                             sResult = sKeyPostgresql.GetValue("Version", null).ToString();
                             if (!string.IsNullOrEmpty(sResult))
                             {
-                                // Keeps only the first three characters of the version. For
-                                // example, "9.6.3" is recorded as "9.6".
-                                sResult = sResult.Substring(0, 3);
+                                // Keeps only the first two parts of the version. For example,
+                                // "9.6.3" is recorded as "9.6" and "12.3" as "12.3".
+                                sResult = Regex.Match(sResult, @"^[^.]*(\.[^.]*)?").Value;
                             }
                         }
                     }
