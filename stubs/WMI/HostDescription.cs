@@ -90,12 +90,13 @@ namespace System.Management
             parameters["sSubKeyName"] = null;
             if (methodName == "GetStringValue" || methodName == "GetDWORDValue")
                 parameters["sValueName"] = null;
-            else if (methodName != "EnumKey")
+            else if (methodName != "EnumKey" && methodName != "EnumValues")
                 throw new ManagementException("Method not found");
             return parameters;
         }
 
-        /// <summary>Runs EnumKey (sNames), GetStringValue (sValue) or GetDWORDValue (uValue) with ReturnValue.</summary>
+        /// <summary>Runs EnumKey or EnumValues (sNames), GetStringValue (sValue) or GetDWORDValue (uValue) with
+        /// ReturnValue.</summary>
         internal static Dictionary<string, object> InvokeStdRegProv(string className, string methodName, ManagementBaseObject inParameters)
         {
             StdRegProvParameters(className, methodName);
@@ -103,10 +104,10 @@ namespace System.Management
             object hive = inParameters["hDefKey"];
             RegistryKey key = Hive(hive == null ? 0x80000002 : Convert.ToUInt32(hive)).OpenSubKey(Convert.ToString(inParameters["sSubKeyName"]));
             uint returnValue = ErrorNotFound;
-            if (methodName == "EnumKey")
+            if (methodName == "EnumKey" || methodName == "EnumValues")
             {
-                string[] names = key == null ? null : key.GetSubKeyNames();
-                // Like WMI, a key without subkeys gives no array.
+                string[] names = key == null ? null : methodName == "EnumKey" ? key.GetSubKeyNames() : key.GetValueNames();
+                // Like WMI, a key without subkeys (values) gives no array.
                 outParameters["sNames"] = names != null && names.Length > 0 ? names : null;
                 if (key != null) returnValue = 0;
             }

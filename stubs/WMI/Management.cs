@@ -219,8 +219,8 @@ namespace System.Management
         internal ManagementObject(Dictionary<string, object> values) : base(values) { }
     }
 
-    /// <summary>A class; only StdRegProv has methods here (EnumKey, GetStringValue, GetDWORDValue on the
-    /// registry).</summary>
+    /// <summary>A class; only StdRegProv has methods here (EnumKey, EnumValues, GetStringValue, GetDWORDValue on
+    /// the registry).</summary>
     public class ManagementClass : ManagementObject
     {
         private ManagementScope m_scope;

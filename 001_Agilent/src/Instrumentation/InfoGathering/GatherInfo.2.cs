@@ -45,7 +45,6 @@ namespace Agilent.Instrumentation.InfoGathering
             string versionInfoHomeFoldPath = null;
             string versionInfoFullPath = null;
             Match oracleMatch;
-            RegistryKey productKey = null;
             string[] oracleAutoStartKeys = null;
             FileVersionInfo oracleVer;
 
@@ -76,35 +75,28 @@ namespace Agilent.Instrumentation.InfoGathering
                                         foreach (string subKeyName in subKeyNames)
                                         {
 
-                                            // The registry path is built from the configured key
-                                            // minus the "HKEY_LOCAL_MACHINE\" prefix, so this only
-                                            // works when the key is rooted at HKEY_LOCAL_MACHINE;
-                                            // any other root leaves a wrong path or throws when
-                                            // the key is shorter than the prefix.
-                                            versionInfoRegPath = configRegKey.Substring("HKEY_LOCAL_MACHINE\\".Length) + "\\" + subKeyName; ;
-                                            productKey = Registry.LocalMachine.OpenSubKey(versionInfoRegPath);
-                                            if (productKey != null)
+                                            // The sub key's values are listed on the target
+                                            // machine through WMI, as its sub keys are.
+                                            versionInfoRegPath = configRegKey + "\\" + subKeyName;
+                                            valueNames = EnumerateValues(versionInfoRegPath);
+                                            if (valueNames != null)
                                             {
-                                                valueNames = productKey.GetValueNames();
-                                                if (valueNames != null)
+                                                foreach (string name in valueNames)
                                                 {
-                                                    foreach (string name in valueNames)
+                                                    // A value name such as ORA<letters, digits or
+                                                    // underscore>AUTOSTART under any sub key is what
+                                                    // marks the database as installed; the first match
+                                                    // ends both loops.
+                                                    oracleMatch = Regex.Match(name, @"ORA\w+AUTOSTART");
+                                                    if (oracleMatch.Success)
                                                     {
-                                                        // A value name such as ORA<letters, digits or
-                                                        // underscore>AUTOSTART under any sub key is what
-                                                        // marks the database as installed; the first match
-                                                        // ends both loops.
-                                                        oracleMatch = Regex.Match(name, @"ORA\w+AUTOSTART");
-                                                        if (oracleMatch.Success)
-                                                        {
-                                                            oracleInstalled = true;
-                                                            break;
-                                                        }
+                                                        oracleInstalled = true;
+                                                        break;
                                                     }
                                                 }
                                             }
 
-                                            // Leaving on the first match keeps productKey pointing
+                                            // Leaving on the first match keeps versionInfoRegPath
                                             // at the sub key that matched, which the version step
                                             // below reads ORACLE_HOME from.
                                             if (oracleInstalled)
@@ -152,11 +144,11 @@ namespace Agilent.Instrumentation.InfoGathering
                     // Retrieving Version 
                     try
                     {
-                        if (productKey != null)
+                        if (versionInfoRegPath != null)
                         {
-                            // If ORACLE_HOME is absent, GetValue returns null and ToString throws,
-                            // so the version stays unset and "-1" is reported.
-                            versionInfoHomeFoldPath = productKey.GetValue("ORACLE_HOME", null).ToString();
+                            // If ORACLE_HOME is absent, the path is empty, so the version stays
+                            // unset and "-1" is reported.
+                            versionInfoHomeFoldPath = Convert.ToString(GetRegistryValue(versionInfoRegPath, "ORACLE_HOME", RegistryValueKind.String));
                             if (!string.IsNullOrEmpty(versionInfoHomeFoldPath))
                             {
                                 versionInfoHomeFoldPath = versionInfoHomeFoldPath + @"\bin\oracle.exe";

@@ -191,9 +191,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sValue = null;
             string osType = null;
             string sResult = null;
-            RegistryKey subKey = null;
             string[] sMicrosoftKeys = null;
-            RegistryKey rk = null;
 
             Match z = null;
             try
@@ -218,17 +216,14 @@ namespace Agilent.Instrumentation.InfoGathering
                             {
                                 if (!string.IsNullOrEmpty(sKey) && !string.IsNullOrEmpty(sValue))
                                 {
-                                    subKey = Registry.LocalMachine.OpenSubKey(sKey);
-
-                                    sMicrosoftKeys = subKey.GetSubKeyNames();
+                                    // The subkeys are listed and read on the target machine
+                                    // through WMI, by their full path under
+                                    // HKEY_LOCAL_MACHINE.
+                                    sMicrosoftKeys = EnumerateKeys(@"HKEY_LOCAL_MACHINE\" + sKey);
 
                                     foreach (string s in sMicrosoftKeys)
                                     {
-                                        rk = subKey.OpenSubKey(s);
-                                        // RegistryKey.ToString returns the full key name,
-                                        // including its hive prefix, and GetRegistryValue is
-                                        // handed that full path.
-                                        sResult = Convert.ToString(GetRegistryValue(rk.ToString(), sValue, RegistryValueKind.String));
+                                        sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
                                             // "\w.+" requires some text between "C++ " and "
@@ -277,9 +272,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sValue = null;
             string osType = null;
             string sResult = null;
-            RegistryKey subKey = null;
             string[] sMicrosoftKeys = null;
-            RegistryKey rk = null;
 
             Match z = null;
             try
@@ -299,13 +292,11 @@ namespace Agilent.Instrumentation.InfoGathering
                             {
                                 if (!string.IsNullOrEmpty(sKey) && !string.IsNullOrEmpty(sValue))
                                 {
-                                    subKey = Registry.LocalMachine.OpenSubKey(sKey);
-                                    sMicrosoftKeys = subKey.GetSubKeyNames();
+                                    sMicrosoftKeys = EnumerateKeys(@"HKEY_LOCAL_MACHINE\" + sKey);
 
                                     foreach (string s in sMicrosoftKeys)
                                     {
-                                        rk = subKey.OpenSubKey(s);
-                                        sResult = Convert.ToString(GetRegistryValue(rk.ToString(), sValue, RegistryValueKind.String));
+                                        sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
                                             z = Regex.Match(sResult, "Microsoft Visual Studio 2010 Tools for Office Runtime");
@@ -348,9 +339,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sValue = null;
             string osType = null;
             string sResult = null;
-            RegistryKey subKey = null;
             string[] sMicrosoftKeys = null;
-            RegistryKey rk = null;
 
             Match z = null;
 
@@ -371,13 +360,11 @@ namespace Agilent.Instrumentation.InfoGathering
                             {
                                 if (!string.IsNullOrEmpty(sKey) && !string.IsNullOrEmpty(sValue))
                                 {
-                                    subKey = Registry.LocalMachine.OpenSubKey(sKey);
-                                    sMicrosoftKeys = subKey.GetSubKeyNames();
+                                    sMicrosoftKeys = EnumerateKeys(@"HKEY_LOCAL_MACHINE\" + sKey);
 
                                     foreach (string s in sMicrosoftKeys)
                                     {
-                                        rk = subKey.OpenSubKey(s);
-                                        sResult = Convert.ToString(GetRegistryValue(rk.ToString(), sValue, RegistryValueKind.String));
+                                        sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
                                             z = Regex.Match(sResult, "Agilent Installation Qualification Tool");
@@ -426,9 +413,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sValue = null;
             string osType = null;
             string sResult = null;
-            RegistryKey subKey = null;
             string[] sMicrosoftKeys = null;
-            RegistryKey rk = null;
 
             Match z = null;
 
@@ -449,13 +434,11 @@ namespace Agilent.Instrumentation.InfoGathering
                             {
                                 if (!string.IsNullOrEmpty(sKey) && !string.IsNullOrEmpty(sValue))
                                 {
-                                    subKey = Registry.LocalMachine.OpenSubKey(sKey);
-                                    sMicrosoftKeys = subKey.GetSubKeyNames();
+                                    sMicrosoftKeys = EnumerateKeys(@"HKEY_LOCAL_MACHINE\" + sKey);
 
                                     foreach (string s in sMicrosoftKeys)
                                     {
-                                        rk = subKey.OpenSubKey(s);
-                                        sResult = Convert.ToString(GetRegistryValue(rk.ToString(), sValue, RegistryValueKind.String));
+                                        sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
                                             z = Regex.Match(sResult, "ICP-MS MassHunter Workstation");
@@ -498,9 +481,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sValue = null;
             string osType = null;
             string sResult = null;
-            RegistryKey subKey = null;
             string[] sMicrosoftKeys = null;
-            RegistryKey rk = null;
 
             Match z = null;
 
@@ -520,15 +501,13 @@ namespace Agilent.Instrumentation.InfoGathering
                             try
                             {
                                 // Unlike the sibling checks, this one has no empty-attribute
-                                // guard. An exception from opening the key is logged, and the next
+                                // guard. An exception from reading the key is logged, and the next
                                 // node is tried.
-                                subKey = Registry.LocalMachine.OpenSubKey(sKey);
-                                sMicrosoftKeys = subKey.GetSubKeyNames();
+                                sMicrosoftKeys = EnumerateKeys(@"HKEY_LOCAL_MACHINE\" + sKey);
 
                                 foreach (string s in sMicrosoftKeys)
                                 {
-                                    rk = subKey.OpenSubKey(s);
-                                    sResult = Convert.ToString(GetRegistryValue(rk.ToString(), sValue, RegistryValueKind.String));
+                                    sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                     if (!string.IsNullOrEmpty(sResult))
                                     {
                                         z = Regex.Match(sResult, "ICP-MS MassHunter Online Help Video");
@@ -681,7 +660,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sKey = null;
             string sValue = null;
             string[] sResult = new string[2];
-            RegistryKey subKey = null;
+            string[] valueNames = null;
             int keyCount = 0 ;
             int i = 0;
             try
@@ -707,13 +686,13 @@ namespace Agilent.Instrumentation.InfoGathering
                             }
                             if (!string.IsNullOrEmpty(sKey) && i == 1)
                             {
-                                subKey = Registry.LocalMachine.OpenSubKey(sKey);
-                                if (subKey != null)
+                                valueNames = EnumerateValues(@"HKEY_LOCAL_MACHINE\" + sKey);
+                                if (valueNames != null)
                                 {
                                     // Zero values leave slot 1 null, so an empty or missing key
                                     // does not by itself mark a reboot as required. For example, a
                                     // key holding 3 values stores "3".
-                                    keyCount = subKey.GetValueNames().Length;
+                                    keyCount = valueNames.Length;
                                     if (keyCount != 0)
                                     {
                                         sResult[i] = keyCount.ToString();
@@ -823,7 +802,6 @@ namespace Agilent.Instrumentation.InfoGathering
             string[] subkeyNames = null;
             string[] subKeyValueNames = null;
 
-            RegistryKey sKeyPostgresql = null;
             string sSubKey = null;
 
             try
@@ -851,29 +829,23 @@ namespace Agilent.Instrumentation.InfoGathering
                                 {
                                     foreach (string str in subkeyNames)
                                     {
-                                        // Drops the first 19 characters of the configured key and
-                                        // opens the rest under Registry.LocalMachine. The
-                                        // configured key therefore has to carry a 19-character
-                                        // prefix before the path that is relative to that hive.
-                                        sSubKey = sKey.Substring(19) + "\\" + str;
-                                        sKeyPostgresql = Registry.LocalMachine.OpenSubKey(sSubKey);
-                                        if (sKeyPostgresql != null)
+                                        // The subkey's values are listed on the target machine
+                                        // through WMI, as its subkeys are.
+                                        sSubKey = sKey + "\\" + str;
+                                        subKeyValueNames = EnumerateValues(sSubKey);
+                                        if (subKeyValueNames != null)
                                         {
-                                            subKeyValueNames = sKeyPostgresql.GetValueNames();
-                                            if (subKeyValueNames != null)
+                                            foreach (string str1 in subKeyValueNames)
                                             {
-                                                foreach (string str1 in subKeyValueNames)
+                                                if (str1 == sValue)
                                                 {
-                                                    if (str1 == sValue)
-                                                    {
-                                                        isPostgresqlInstalled = true;
-                                                        break;
-                                                    }
+                                                    isPostgresqlInstalled = true;
+                                                    break;
                                                 }
                                             }
                                         }
-                                        // Breaking here leaves sKeyPostgresql open on the subkey
-                                        // that holds the marker value. The version read further
+                                        // Breaking here leaves sSubKey on the subkey that holds
+                                        // the marker value. The version read further
                                         // down comes from that same subkey, so the two breaks must
                                         // stay in this order.
                                         if (isPostgresqlInstalled)
@@ -890,7 +862,7 @@ namespace Agilent.Instrumentation.InfoGathering
                         }
                     }
                     // Stops at the first OS-matching RegInfo node that finds an installation. A
-                    // later node cannot reset the flag or move sKeyPostgresql.
+                    // later node cannot reset the flag or move sSubKey.
                     if (isPostgresqlInstalled)
                     {
                         break;
@@ -911,9 +883,9 @@ namespace Agilent.Instrumentation.InfoGathering
                     {
                         // The version is read only from the subkey where the marker value was
                         // found.
-                        if (sKeyPostgresql != null)
+                        if (sSubKey != null)
                         {
-                            sResult = sKeyPostgresql.GetValue("Version", null).ToString();
+                            sResult = Convert.ToString(GetRegistryValue(sSubKey, "Version", RegistryValueKind.String));
                             if (!string.IsNullOrEmpty(sResult))
                             {
                                 // Keeps only the first two parts of the version. For example,
