@@ -796,6 +796,7 @@ namespace Agilent.Instrumentation.InfoGathering
 
                     string[] subKeyName = EnumerateKeys(configRegKey);
                     expected = null;
+                    OSTYPE = null;
                     if (m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info/WMIInfo[@expected]") != null)
                     {
                         expected = m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info/WMIInfo[@expected]").ParentNode.Attributes[0].Value;
@@ -821,8 +822,8 @@ namespace Agilent.Instrumentation.InfoGathering
                     else if (displayName.ToUpper() == @"ACROBATVERSION")
                     {
                         string configOS = node.Attributes[@"os"].Value;
-                        // OSTYPE is declared outside the loop and only set when the attribute
-                        // exists, so a node without ostype keeps the value from an earlier node.
+                        // OSTYPE is reset for each node and only set when the attribute exists,
+                        // so a node without ostype is skipped.
                         if (node.Attributes["ostype"] != null)
                         {
                             OSTYPE = node.Attributes["ostype"].Value;

@@ -71,6 +71,7 @@ namespace Agilent.Instrumentation.InfoGathering
                         wmiFilterProperty[1] = xmlInfonode.Attributes["filtervalue"].Value;
                         wmiNamespaceAndClassName[0] = xmlInfonode.Attributes["namespace"].Value;
                         wmiNamespaceAndClassName[1] = xmlInfonode.Attributes["class"].Value;
+                        strOs = null;
                         if (xmlInfonode.Attributes["os"] != null)
                         {
                             strOs = xmlInfonode.Attributes["os"].Value.ToString();
@@ -660,10 +661,9 @@ namespace Agilent.Instrumentation.InfoGathering
             try
             {
                 // Only the IniInfo node for the current OS code is used for the file location. If
-                // none exists, reading ParentNode throws before the null check below, and nothing
-                // is written.
+                // none exists, nothing is written.
                 XmlNode infoFileNode = m_configXmlDoc.SelectSingleNode("ConfigInfo/GroupInfo[@name='InstrumentType']/Info/IniInfo[@os='" + m_osVersionCode + "']"); //get the ini file os field of the Xml file
-                string strInstType = infoFileNode.ParentNode.Attributes["name"].Value;   //get the infoname
+                string strInstType = (infoFileNode == null) ? (null) : (infoFileNode.ParentNode.Attributes["name"].Value);   //get the infoname
 
                 // The check key names are taken from whichever Info element carries the matching
                 // expected attribute, so they do not depend on the OS node above.
@@ -696,14 +696,15 @@ namespace Agilent.Instrumentation.InfoGathering
                             filelocationFromXml = filelocationFromXml.Replace("%", string.Empty);
                             filelocationFromXml = Environment.GetEnvironmentVariable(filelocationFromXml, EnvironmentVariableTarget.Machine);
                         }
-                        infoLocation = Path.Combine(filelocationFromXml, filenameFromXml);// build the complete path for the Ini file
+                        // An undefined variable leaves no location, so no file is read.
+                        infoLocation = (filelocationFromXml == null) ? (null) : (Path.Combine(filelocationFromXml, filenameFromXml));// build the complete path for the Ini file
 
                         if (File.Exists(infoLocation) == true)
                         {
                             ir = new IniReader(infoLocation);
                             // The key's value is a comma-separated list of products. Each product
                             // is then read from a section named "section,product".
-                            valueReadFromIni = ir.ReadString(sectionNameFromXml, keyNameFromXml, null);
+                            valueReadFromIni = ir.ReadString(sectionNameFromXml, keyNameFromXml, string.Empty);
                             productNoInfo = new ProductNumberInfo();
                             foreach (string product in valueReadFromIni.Split(','))
                             {
