@@ -1013,11 +1013,12 @@ namespace Agilent.Instrumentation.InfoGathering
         }
 
         /// <summary>
-        /// Enumerates the sub keys of a registry key through WMI.
+        /// Enumerates the sub keys (or, with EnumValues, the value names) of a registry key through WMI.
         /// </summary>
         /// <param name="registryKeyPath">Full path of the registry key.</param>
-        /// <returns>The sub key names, or null on error.</returns>
-        private string[] EnumerateKeys(string registryKeyPath)
+        /// <param name="methodName">The StdRegProv method: EnumKey or EnumValues.</param>
+        /// <returns>The sub key (or value) names, or null on error.</returns>
+        private string[] EnumerateKeys(string registryKeyPath, string methodName = "EnumKey")
         {
             // Definition of Local Variables
             uint defKey;
@@ -1038,12 +1039,12 @@ namespace Agilent.Instrumentation.InfoGathering
                 ManagementClass managementHandler = new ManagementClass(managementScope, managementPath, new ObjectGetOptions());
 
                 // Get and populate the in parameters
-                ManagementBaseObject paramsOfMethod = managementHandler.GetMethodParameters("EnumKey");
+                ManagementBaseObject paramsOfMethod = managementHandler.GetMethodParameters(methodName);
                 paramsOfMethod["hDefKey"] = defKey;
                 paramsOfMethod["sSubKeyName"] = subKeyName;
 
                 // Execute the method
-                ManagementBaseObject outParams = managementHandler.InvokeMethod("EnumKey", paramsOfMethod, null);
+                ManagementBaseObject outParams = managementHandler.InvokeMethod(methodName, paramsOfMethod, null);
                 // Work with the result
                 string[] subKeys = (string[])outParams["sNames"];
 

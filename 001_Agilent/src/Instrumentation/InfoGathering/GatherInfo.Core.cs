@@ -245,28 +245,7 @@ namespace Agilent.Instrumentation.InfoGathering
         /// <returns>the value names, or null when the key has none, is missing or unreadable</returns>
         private string[] EnumerateValues(string registryKeyPath)
         {
-            uint defKey;
-            string subKeyName = string.Empty;
-            try
-            {
-                GetRegistryTreeValue(registryKeyPath, out subKeyName, out defKey);
-
-                ManagementPath managementPath = new ManagementPath(@"\\" + MachineName + @"\root\default" + ":" + "StdRegProv");
-                ManagementScope managementScope = new ManagementScope(managementPath, m_connOptions);
-                managementScope.Connect();
-                ManagementClass managementHandler = new ManagementClass(managementScope, managementPath, new ObjectGetOptions());
-
-                ManagementBaseObject paramsOfMethod = managementHandler.GetMethodParameters("EnumValues");
-                paramsOfMethod["hDefKey"] = defKey;
-                paramsOfMethod["sSubKeyName"] = subKeyName;
-                return (string[])managementHandler.InvokeMethod("EnumValues", paramsOfMethod, null)["sNames"];
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLineIf(traceSwitch.TraceError, "Error: error occured while enumerating registry values " + registryKeyPath);
-                ExceptionHandler.Publish(ex);
-            }
-            return null;
+            return EnumerateKeys(registryKeyPath, "EnumValues");
         }
 
         /// <summary>
