@@ -8,7 +8,7 @@ using Agilent.MVC.ACEViewer;
 namespace Examples
 {
     /// <summary>
-    /// Builds a report from a template PDF with part 002 (ACEDocument), fills some fields and saves it, or shows a
+    /// Builds a report from a template PDF with ACEDocument, fills some fields and saves it, or shows a
     /// report in the ACEViewer control. Both need a display (xvfb-run): the document model is made of controls.
     /// </summary>
     internal static class ReportExample

@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Part 002: report generation from the example template, the viewer, field editing, XML export/import and
+    /// ACEViewer: report generation from the example template, the viewer, field editing, XML export/import and
     /// saving. The document model is made of Windows Forms controls: run under xvfb-run.
     /// </summary>
     [Collection("Serial")]
