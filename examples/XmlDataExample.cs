@@ -8,7 +8,7 @@ using Helper;
 namespace Examples
 {
     /// <summary>
-    /// Runs the calls of part 004 (XMLDataHandling and Helper) on files given on the command line.
+    /// Runs the calls of XMLDataHandling and Helper on files given on the command line.
     /// </summary>
     internal static class XmlDataExample
     {

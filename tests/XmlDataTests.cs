@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Part 004: CSV/REG/INI to XML, XML to arrays, compression, the expression evaluator and the file helpers.
+    /// XMLDataHandling and Helper: CSV/REG/INI to XML, XML to arrays, compression, the expression evaluator and the file helpers.
     /// </summary>
     public class XmlDataTests : IDisposable
     {
