@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Part 008: command-line runs of SitePrepTool.exe (mode=silent/normal) on the sample products of its data
+    /// SitePrepTool: command-line runs of SitePrepTool.exe (mode=silent/normal) on the sample products of its data
     /// folder, against the sample machine of data/Host (WMI stand-in, registry, INI). Runs the program as a
     /// child process: run under xvfb-run. Serial, because a second SitePrepTool.exe process makes a run end with -1.
     /// </summary>

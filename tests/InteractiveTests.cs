@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Part 008, interactive: SitePrepTool started without a mode (Program.Main in an AppDomain of its own, so
+    /// SitePrepTool, interactive: started without a mode (Program.Main in an AppDomain of its own, so
     /// that SitePrepTool.exe is the entry assembly the forms take their working path from), its windows driven
     /// through their own handlers. The working data is the sample data the build copies beside the test output;
     /// the machine is described to the WMI stand-in by this class. Run under xvfb-run.

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Part 008, the program SitePrepTool.exe: the login window and the command-line checks. Forms are created and the
+    /// The program SitePrepTool.exe: the login window and the command-line checks. Forms are created and the
     /// exe is started: run under xvfb-run. Serial, because a second SitePrepTool.exe process makes a run end with -1.
     /// </summary>
     [Collection("Serial")]
