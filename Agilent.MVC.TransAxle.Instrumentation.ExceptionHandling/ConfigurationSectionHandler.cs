@@ -40,15 +40,15 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 			}
 
 			// get the format node now...
-			XmlNode node1= section.SelectSingleNode("publish");
-			if ( node1 == null )
+			XmlNode publishNode= section.SelectSingleNode("publish");
+			if ( publishNode == null )
 			{
 				Trace.WriteLine("ERROR: Failed to get any publish node in the config file");
                 myExceptionSettings.Mode = ModeType.Off;
 				return myExceptionSettings;
 			}
 
-			XmlAttribute formatAttr= node1.Attributes["format"];
+			XmlAttribute formatAttr= publishNode.Attributes["format"];
 			if ( formatAttr == null )
 			{
 				Trace.WriteLine("ERROR: Failed to find the format node in the config file ");
@@ -62,7 +62,7 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 			else
 				myExceptionSettings.ExceptionFormat = Format.Text;
 
-			myExceptionSettings.FileName = node1.InnerText;
+			myExceptionSettings.FileName = publishNode.InnerText;
 			return (myExceptionSettings);
         }
 

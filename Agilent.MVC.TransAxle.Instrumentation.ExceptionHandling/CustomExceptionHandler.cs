@@ -58,8 +58,8 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 
 			// The id is an int, so the quoted XPath literal stays well formed; for id 42 the query
 			// is //error[id='42'].
-			XmlNode node1 = xDoc.DocumentElement.SelectSingleNode("//error[id='"+id.ToString()+ "']" );
-			if ( node1 == null)
+			XmlNode errorNode = xDoc.DocumentElement.SelectSingleNode("//error[id='"+id.ToString()+ "']" );
+			if ( errorNode == null)
 			{
                 Trace.WriteLine("ERROR: Failed to get the error node for the id " + id.ToString());
 				return false;
@@ -67,17 +67,17 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 
 			// Each child is optional; a missing one leaves that field unset while the call still
 			// returns true.
-			XmlNode node2 = node1.SelectSingleNode(".//name");
-			if ( node2 != null )
-				custException.Name = node2.InnerText;
+			XmlNode childNode = errorNode.SelectSingleNode(".//name");
+			if ( childNode != null )
+				custException.Name = childNode.InnerText;
 
-			node2 = node1.SelectSingleNode(".//details");
-			if ( node2 != null )
-				custException.Details = node2.InnerText;
+			childNode = errorNode.SelectSingleNode(".//details");
+			if ( childNode != null )
+				custException.Details = childNode.InnerText;
 
-			node2 = node1.SelectSingleNode(".//resolution");
-			if ( node2 != null )
-				custException.Resolution = node2.InnerText;
+			childNode = errorNode.SelectSingleNode(".//resolution");
+			if ( childNode != null )
+				custException.Resolution = childNode.InnerText;
 			
 			return true;
 		}

@@ -583,7 +583,6 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 			}
 
 			Exception currentexception = exception;
-			int exceptionlevel = 0;
 					
 			if(currentexception != null)
 			{
@@ -603,7 +602,6 @@ namespace Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling
 						textWriter.WriteEndElement();
 					}
 					currentexception = currentexception.InnerException;
-					exceptionlevel++;
 				}
 				textWriter.WriteEndElement();
 			}
