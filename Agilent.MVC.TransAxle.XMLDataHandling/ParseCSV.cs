@@ -162,16 +162,16 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                                 }
                                 else if (!string.IsNullOrEmpty(colName) && i == colElementNumber) // export specified columns
                                 {
-                                    string str = string.Empty;
+                                    string elementName = string.Empty;
                                     if (colName.Contains(" "))
                                     {
                                         foreach (string s in colName.Split(' '))
-                                            str += s;
+                                            elementName += s;
                                     }
                                     else
-                                        str = colName;
+                                        elementName = colName;
 
-                                    textWriter.WriteElementString(str, splitLine[i]);
+                                    textWriter.WriteElementString(elementName, splitLine[i]);
                                     break;
                                 }
                             }
@@ -215,11 +215,11 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
         {
             colNameExist = false;
 
-            StreamReader s;
+            StreamReader csvReader;
             bool closeStream = false;
             if (!string.IsNullOrEmpty(csvFileName) && File.Exists(csvFileName))
             {
-                s = new StreamReader(csvFileName);
+                csvReader = new StreamReader(csvFileName);
                 closeStream = true;
             }
             else
@@ -235,7 +235,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 int tokenCount = 0;
                 for (int i = 0; i < 2; i++)
                 {
-                    string line = s.ReadLine();
+                    string line = csvReader.ReadLine();
                     if (line == null)
                         break;
                     string[] linesplit = csvSplit.Split(line);
@@ -268,7 +268,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
             finally
             {
                 if (closeStream)
-                    s.Close();
+                    csvReader.Close();
             }
         }
 

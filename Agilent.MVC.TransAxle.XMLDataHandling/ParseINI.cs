@@ -68,7 +68,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     int intCounter = 0;
                     string strBlock = null;
                     string strTokenBlock = null;
-                    int intCounter1;
+                    int intValueCounter;
                     string strValueName = null;
                     string strValue = null;
                     string strBufferSection = null;
@@ -76,9 +76,9 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     int bufferSize;
                     byte[] buffer;
 
-                    char[] datum = new char[1];
-                    datum[0] = '=';
-                    delimiters = datum;
+                    char[] equalsDelimiter = new char[1];
+                    equalsDelimiter[0] = '=';
+                    delimiters = equalsDelimiter;
 
                     buffer = new byte[1];
                     bufferSize = 1024;
@@ -128,8 +128,8 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                         } while (intReturn == bufferSize - 2);
 
                         strTokenBlock = Encoding.Unicode.GetString(buffer);
-                        intCounter1 = 0;
-                        strBufferSection = GetTokenString(strTokenBlock, charNull, intCounter1);
+                        intValueCounter = 0;
+                        strBufferSection = GetTokenString(strTokenBlock, charNull, intValueCounter);
                         //loop for each value of a section
                         while (strBufferSection.Length > 0)
                         {
@@ -145,7 +145,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                             // Re-splits the whole section buffer on every pass. The cost grows
                             // with the square of the number of values, but the order of the values
                             // in the file is kept.
-                            strBufferSection = GetTokenString(strTokenBlock, charNull, intCounter1 += 1);
+                            strBufferSection = GetTokenString(strTokenBlock, charNull, intValueCounter += 1);
                         }
                         xmlWriter.WriteEndElement();
                         strBlock = GetTokenString(strSection, charNull, intCounter += 1);

@@ -487,7 +487,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     strValueName = null;
                     strValueData = null;
                     // variables used to detect an escaped text
-                    int firstQuoteAtPos = -1;
+                    int escapesBeforeEquals = -1;
                     ArrayList indexArray = new ArrayList();
                     string bufStr = null;
                     char[] theString = strLine.ToCharArray();
@@ -535,7 +535,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                                 indexOfEquals = currPos;
                                 // Counts how many escape backslashes come before the split, so the
                                 // '=' position can be moved back after they are removed.
-                                firstQuoteAtPos = indexArray.Count;
+                                escapesBeforeEquals = indexArray.Count;
                             }
                         }
                     }
@@ -549,9 +549,9 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     }
 
                     int indexCount = -1;
-                    foreach (object aChar in indexArray)
+                    foreach (object escapePos in indexArray)
                     {
-                        int pos = (int)aChar;
+                        int pos = (int)escapePos;
                         indexCount += 1;
                         char[] tempStr;
                         // if not a quoteescaped set -- bufStr is null... need to remove the set from the passed in string 
@@ -577,9 +577,9 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     }
 
                     // shift the indexOfEquals by the escape characters removed before it
-                    if ((indexOfEquals - firstQuoteAtPos) >= 0)
+                    if ((indexOfEquals - escapesBeforeEquals) >= 0)
                     {
-                        indexOfEquals = indexOfEquals - firstQuoteAtPos;
+                        indexOfEquals = indexOfEquals - escapesBeforeEquals;
                     }
 
                     // remove first and last escaped quote from each of name and value 

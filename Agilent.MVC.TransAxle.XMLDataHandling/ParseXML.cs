@@ -928,7 +928,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 && ((docnode.FirstChild == null) || (docnode.FirstChild.NodeType != XmlNodeType.Element)))
             {
                 //Single value
-                string data = Convert.ToString(docnode.InnerText);
+                string data = docnode.InnerText;
                 myObj = data;
                 return true;
             }
@@ -942,7 +942,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 int index = 0;
                 foreach (XmlNode node in docnode.ChildNodes)
                 {
-                    theArray[index] = Convert.ToString(node.InnerText);
+                    theArray[index] = node.InnerText;
                     index++;
                 }
                 myObj = theArray;
@@ -958,7 +958,7 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                 theDoubleArray[jaggedArrayIndex] = new string[node.ChildNodes.Count];
                 foreach (XmlNode subNode in node.ChildNodes)
                 {
-                    theDoubleArray[jaggedArrayIndex][i] = Convert.ToString(subNode.InnerText);
+                    theDoubleArray[jaggedArrayIndex][i] = subNode.InnerText;
                     i++;
                 }
                 jaggedArrayIndex++;
@@ -1172,18 +1172,18 @@ namespace Agilent.MVC.TransAxle.XMLDataHandling
                     return false;
                 }
 
-                System.IO.StringWriter switchWriter = new System.IO.StringWriter();
+                System.IO.StringWriter stringWriter = new System.IO.StringWriter();
                 Type type = data.GetType();
                 // The empty default namespace keeps elements unqualified, which the reader side
                 // relies on to see plain child elements.
                 XmlSerializer serializer = new XmlSerializer(type, "");
                 XmlSerializerNamespaces names = new XmlSerializerNamespaces();
-                serializer.Serialize(switchWriter, data, names);
+                serializer.Serialize(stringWriter, data, names);
 
                 // Closing a StringWriter does not discard its buffer, so ToString after Close
                 // still returns the full text.
-                switchWriter.Close();
-                serializedResult = switchWriter.ToString();
+                stringWriter.Close();
+                serializedResult = stringWriter.ToString();
                 return true;
             }
             catch (Exception e)

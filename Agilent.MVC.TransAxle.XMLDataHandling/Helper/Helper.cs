@@ -133,8 +133,7 @@ namespace Helper
                 }
             }
             Trace.WriteLine("After expansion the expression is : " + sb.ToString());
-            object o = EvaluateExpression(sb.ToString(), list.ToArray());
-            return o;
+            return EvaluateExpression(sb.ToString(), list.ToArray());
         }
 
         /// <summary>
@@ -176,8 +175,7 @@ namespace Helper
                 sb.Replace(m.Groups[0].Value, string.Format("list[{0}]", list.Count - 1));
             }
             Trace.WriteLine("After expansion the expression is : " + sb.ToString());
-            object o = EvaluateExpression(sb.ToString(), list.ToArray());
-            return o;
+            return EvaluateExpression(sb.ToString(), list.ToArray());
         }
 
         /// <summary>
@@ -194,11 +192,11 @@ namespace Helper
                     cacheAppDomain = AppDomain.CreateDomain("cacheappdomain");
 
                 ExpressionEvaluator isolatedExpEval = (ExpressionEvaluator)cacheAppDomain.CreateInstanceAndUnwrap(Assembly.GetExecutingAssembly().FullName, "Helper.ExpressionEvaluator");
-                object s = isolatedExpEval.EvaluateExpression(expression, dataValues);
+                object result = isolatedExpEval.EvaluateExpression(expression, dataValues);
                 if (!useBuffering)
                     ClearBuffer();
 
-                return s;
+                return result;
             }
             // Now we must be in the cache appdomain
             BufferEntry entry;
@@ -270,8 +268,7 @@ namespace Helper
             MethodInfo mi = o.GetType().GetMethod("Eval");
             object[] parameters = new object[1];
             parameters[0] = dataValues;
-            object retVal = mi.Invoke(o, parameters);
-            return retVal;
+            return mi.Invoke(o, parameters);
         }
 
         /// <summary>
@@ -297,7 +294,7 @@ namespace Helper
                 Stack<string> concatenateQueue = new Stack<string>();
                 // Flag to keep track of when we need to concatenate tokens     
                 // keeps track wheather the character in between a quote or not
-                bool concatenateFlag = false, cancatenateFormula = false;
+                bool concatenateFlag = false, insideQuotes = false;
                 // Loop through each character in the expression
                 foreach (char c in expression.ToCharArray())
                 {
@@ -308,11 +305,11 @@ namespace Helper
                         token = concatenateQueue.Pop();
                     // if u dnt want the string of operators and non-operators to be expanded
                     // check if the character is an operator
-                    if (cancatenateFormula)
+                    if (insideQuotes)
                     {
                         concatenateQueue.Push(token + c);
                         if (c.Equals('"'))
-                            cancatenateFormula = false;
+                            insideQuotes = false;
                     }
                     else if (operators.Contains(c))
                     {
@@ -356,7 +353,7 @@ namespace Helper
                         concatenateFlag = true;
 
                         if (c.Equals('"'))
-                            cancatenateFormula = true;
+                            insideQuotes = true;
                     }//else
                 }//foreach
 

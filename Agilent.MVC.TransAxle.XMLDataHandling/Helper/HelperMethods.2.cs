@@ -61,10 +61,10 @@ namespace Helper
                 }
                 return true;
             }
-            catch (Exception ex1O)
+            catch (Exception ex)
             {
-                Trace.WriteLineIf(traceSwitch.TraceError, "Exception occured: " + ex1O.Message);
-                Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling.ExceptionHandler.Publish(ex1O);
+                Trace.WriteLineIf(traceSwitch.TraceError, "Exception occured: " + ex.Message);
+                Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling.ExceptionHandler.Publish(ex);
                 return false;
             }
         }
@@ -112,10 +112,10 @@ namespace Helper
                 Trace.WriteLineIf(traceSwitch.TraceError, "Exception occured: " + uaex.Message);
                 Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling.ExceptionHandler.Publish(uaex);
             }
-            catch (Exception ex1O)
+            catch (Exception ex)
             {
-                Trace.WriteLineIf(traceSwitch.TraceError, "Exception occured: " + ex1O.Message);
-                Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling.ExceptionHandler.Publish(ex1O);
+                Trace.WriteLineIf(traceSwitch.TraceError, "Exception occured: " + ex.Message);
+                Agilent.MVC.TransAxle.Instrumentation.ExceptionHandling.ExceptionHandler.Publish(ex);
             }
             return false;
         }
@@ -168,12 +168,12 @@ namespace Helper
             {
                 return string.Empty;
             }
-            string myNumber = System.Convert.ToString(Convert.ToInt64(CRC), 16);
-            if (myNumber.Length < 4)
+            string hexChecksum = System.Convert.ToString(Convert.ToInt64(CRC), 16);
+            if (hexChecksum.Length < 4)
             {
-                myNumber = myNumber.PadLeft(4, '0');
+                hexChecksum = hexChecksum.PadLeft(4, '0');
             }
-            return myNumber.ToUpper();
+            return hexChecksum.ToUpper();
         }
 
         private static System.UInt32 CalcDirectoryCheckSum(DirectoryInfo Dir, string strFilter)
@@ -230,12 +230,12 @@ namespace Helper
             {
                 return string.Empty;
             }
-            string myNumber = System.Convert.ToString(Convert.ToInt64(CRC), 16);
-            if (myNumber.Length < 4)
+            string hexChecksum = System.Convert.ToString(Convert.ToInt64(CRC), 16);
+            if (hexChecksum.Length < 4)
             {
-                myNumber = myNumber.PadLeft(4, '0');
+                hexChecksum = hexChecksum.PadLeft(4, '0');
             }
-            return myNumber.ToUpper();
+            return hexChecksum.ToUpper();
         }
 
         // validate CRC starting from empty value
@@ -246,21 +246,20 @@ namespace Helper
 
             for (byte count = 8; count != 0; --count)
             {
-                System.UInt32 computeReminder = 0;
-                byte mightCompute = dataValue;
-                mightCompute ^= (byte)(Convert.ToByte(mCRC & 0x00FF));
-                mightCompute &= 1;
-                if (mightCompute != 0)
+                System.UInt32 polynomialMask = 0;
+                byte lowBit = dataValue;
+                lowBit ^= Convert.ToByte(mCRC & 0x00FF);
+                lowBit &= 1;
+                if (lowBit != 0)
                 {
-                    computeReminder = 0xA001;
+                    polynomialMask = 0xA001;
                 }
                 mCRC >>= 1;
-                mCRC ^= Convert.ToUInt16(computeReminder);
+                mCRC ^= Convert.ToUInt16(polynomialMask);
                 dataValue >>= 1;
             }
 
-            CRC = mCRC;
-            return CRC;
+            return mCRC;
         }
     }
 }
