@@ -55,19 +55,19 @@ namespace Agilent.MVC.TransAxle.Instrumentation.TraceHandling
 
         public override void Write(string message)
         {
-            base.Write(getMessage() + message);
+            base.Write(getMessagePrefix() + message);
         }
         public override void WriteLine(string message)
         {
-            base.WriteLine(getMessage() + message);
+            base.WriteLine(getMessagePrefix() + message);
         }
 
         /// <summary>
-        /// NoInlining keeps getMessage as its own stack frame, so the frame walk below starts one
+        /// NoInlining keeps getMessagePrefix as its own stack frame, so the frame walk below starts one
         /// frame above it and stays correct.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string getMessage()
+        private string getMessagePrefix()
         {
             StringBuilder messageToWrite = new StringBuilder();
             System.Diagnostics.StackTrace callStack = new System.Diagnostics.StackTrace(true);
@@ -76,7 +76,7 @@ namespace Agilent.MVC.TransAxle.Instrumentation.TraceHandling
             int frameCount = 0;
             string typeName;
 
-            // The walk starts at frame 1 to skip getMessage. It then passes over System.* frames
+            // The walk starts at frame 1 to skip getMessagePrefix. It then passes over System.* frames
             // and this listener's own frames, so the first other caller is the one reported; when
             // there is none, the outermost frame is. A method without a type (a dynamic method)
             // has an empty type name.
