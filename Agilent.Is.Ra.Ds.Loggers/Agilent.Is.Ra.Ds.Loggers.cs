@@ -230,8 +230,8 @@ namespace Agilent.Is.Ra.Ds.Loggers {
                     return false; // the objects are not equal since they are not the same type.
                 // the objects are of the same type
                 var rhs = obj as LoggerType;
-                if (string.IsNullOrEmpty(this.Name.ToString()) == false && string.IsNullOrEmpty(rhs.Name.ToString()) == false)
-                    retval = this.Name.ToString().Equals(rhs.Name.ToString(), System.StringComparison.OrdinalIgnoreCase);
+                if (string.IsNullOrEmpty(this.Name) == false && string.IsNullOrEmpty(rhs.Name) == false)
+                    retval = this.Name.Equals(rhs.Name, System.StringComparison.OrdinalIgnoreCase);
             }
             catch
             {
