@@ -11,7 +11,7 @@ namespace Agilent.Instrumentation.RemoteExecutor
     public partial class CommandCheck : Form
     {
         #region Variables
-        private string m_execptionMode = null;
+        private string m_exceptionMode = null;
         private string m_operationalMode = null;
         #region Power
         //string for Setting.
@@ -58,17 +58,15 @@ namespace Agilent.Instrumentation.RemoteExecutor
             pStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             pStartInfo.UseShellExecute = false;
             Process pProcess;
-            string strResult = null;
             // The command is started with no window and its standard output redirected, so the
             // text can be parsed here rather than shown.
             pProcess = Process.Start(pStartInfo);
             StreamReader mySR = pProcess.StandardOutput;
             // The reader collects the whole output before the exit is awaited, so a command that
             // writes more than the pipe holds is not left blocked.
-            strResult = mySR.ReadToEnd();
+            string strValue = mySR.ReadToEnd();
             pProcess.WaitForExit();
             pProcess.Dispose();
-            string strValue = strResult;
             // Splitting on '\r' leaves each following line starting with '\n', which is why every
             // entry is trimmed before use.
             string[] arrstrValue = strValue.Split('\r');
@@ -80,8 +78,8 @@ namespace Agilent.Instrumentation.RemoteExecutor
                 // '=' is dropped.
                 m_operationalMode = arrstrFirewallMode[1];
                 strValue = arrstrValue[4].Trim();
-                string[] arrtrExecptionMode = strValue.Split('=');
-                m_execptionMode = arrtrExecptionMode[1];
+                string[] arrstrExceptionMode = strValue.Split('=');
+                m_exceptionMode = arrstrExceptionMode[1];
             }
             catch (IndexOutOfRangeException)
             {
@@ -103,14 +101,12 @@ namespace Agilent.Instrumentation.RemoteExecutor
             pStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             pStartInfo.UseShellExecute = false;
             Process pProcess;
-            string strResult = null;
             pProcess = Process.Start(pStartInfo);
             StreamReader mySR = pProcess.StandardOutput;
             // As for the firewall: the whole output is read before the exit is awaited.
-            strResult = mySR.ReadToEnd();
+            string strValue = mySR.ReadToEnd();
             pProcess.WaitForExit();
             pProcess.Dispose();
-            string strValue = strResult;
             // Every value below is taken by fixed line position in the query output, so a
             // different layout shifts all of them; lines that are missing leave their values empty.
             string[] arrstrValue = strValue.Split('\r');
@@ -125,23 +121,23 @@ namespace Agilent.Instrumentation.RemoteExecutor
                 m_monitorOffAC = GetStringAfterLongSpace(strValue);
                 #endregion Monitor
                 #region Disk
-                //Get Disk(for HD)
+                //Get Monitor (DC) and Disk (AC)
                 strValue = arrstrValue[6].Trim();
-                string strValueACHD = GetStringAfterLongSpace(strValue);
+                string strMonitorOffDC = GetStringAfterLongSpace(strValue);
                 strValue = arrstrValue[7].Trim();
                 m_diskOffAC = GetStringAfterLongSpace(strValue);
                 #endregion Disk
                 #region Standby
-                //Get Stand by
+                //Get Disk (DC)
                 strValue = arrstrValue[8].Trim();
-                string strValueSTANDBY = GetStringAfterLongSpace(strValue);
+                string strDiskOffDC = GetStringAfterLongSpace(strValue);
                 #endregion Standby
                 #region Hibernate
                 //Get Hibernate
                 strValue = arrstrValue[11].Trim();
                 m_hibernateOffAC = GetStringAfterLongSpace(strValue);
                 strValue = arrstrValue[12].Trim();
-                string strValueHibernate = GetStringAfterLongSpace(strValue);
+                string strHibernateOffDC = GetStringAfterLongSpace(strValue);
                 #endregion
             }
             catch (IndexOutOfRangeException)
@@ -181,18 +177,16 @@ namespace Agilent.Instrumentation.RemoteExecutor
             nodePowerHardDisk.AppendChild(xmlDoc.CreateTextNode(m_diskOffAC));
             nodePowerScheme.AppendChild(nodePowerHardDisk);
 
-            // The variable now refers to the Firewall element, so the next two children go under
-            // Firewall, not PowerScheme.
-            nodePowerScheme = xmlDoc.CreateElement("Firewall");
-            nodeEnvironment.AppendChild(nodePowerScheme);
+            XmlNode nodeFirewall = xmlDoc.CreateElement("Firewall");
+            nodeEnvironment.AppendChild(nodeFirewall);
 
             XmlNode operationalMode = xmlDoc.CreateElement("OperationalMode");
             operationalMode.AppendChild(xmlDoc.CreateTextNode(m_operationalMode));
-            nodePowerScheme.AppendChild(operationalMode);
+            nodeFirewall.AppendChild(operationalMode);
 
             XmlNode exceptionMode = xmlDoc.CreateElement("ExceptionMode");
-            exceptionMode.AppendChild(xmlDoc.CreateTextNode(m_execptionMode));
-            nodePowerScheme.AppendChild(exceptionMode);
+            exceptionMode.AppendChild(xmlDoc.CreateTextNode(m_exceptionMode));
+            nodeFirewall.AppendChild(exceptionMode);
             // The folder is not created here; if it is missing, Save throws
             // DirectoryNotFoundException.
             xmlDoc.Save("d:\\SitePrepFolder\\RemoteSitePrepXml.xml");
