@@ -1007,8 +1007,8 @@ namespace Agilent.Instrumentation.ProcessChecks
                 // EndInvoke returns GetProcessedReport's result. It rethrows any exception that
                 // method raised; the catch below logs it, closes the progress window and enables
                 // the main form again.
-                bool isReT = statObj.EndInvoke(asyncResult);
-                if (isReT)
+                bool isGathered = statObj.EndInvoke(asyncResult);
+                if (isGathered)
                 {
                     // This callback runs on a pool thread, so each UI step is marshalled with
                     // Invoke. Validation comes first because it writes the status fields that
@@ -1057,8 +1057,8 @@ namespace Agilent.Instrumentation.ProcessChecks
                 // Same sequence as the local callback, for the delegate that carries the
                 // credentials.
                 DlgtForRemoteSysReport statObj = (DlgtForRemoteSysReport)asyncResult.AsyncState;
-                bool isReT = statObj.EndInvoke(asyncResult);
-                if (isReT)
+                bool isGathered = statObj.EndInvoke(asyncResult);
+                if (isGathered)
                 {
                     this.Invoke(new DlgtReturnBool(ValidateBlankFieldsOnPdf));
                     this.Invoke(new DlgtCloseProcessMsgForm(TreeViewUpdate));
@@ -1464,10 +1464,10 @@ namespace Agilent.Instrumentation.ProcessChecks
                                 // "sp_ram_exp_result" gives the check field "%sp_ram%", the
                                 // operator field "%sp_ram_exp_opr1%" and the status field
                                 // "%sp_ram_status%".
-                                string expectedResultFieldToken = "%" + namevalueBlankExpectedField.AllKeys[Count].Replace("_exp_result", "") + "%";
+                                string checkFieldName = "%" + namevalueBlankExpectedField.AllKeys[Count].Replace("_exp_result", "") + "%";
                                 string expOperatorFieldName = "%" + namevalueBlankExpectedField.AllKeys[Count].Replace("result", "opr1") + "%";
                                 string statusFieldName = "%" + namevalueBlankExpectedField.AllKeys[Count].Replace("exp_result", "status") + "%";
-                                string expectedResult = null;
+                                string actualValue = null;
                                 string operatorValue = null;
                                 checkValue = null;
                                 if (acvShowReport.AceDocument.Fields.ContainsKey(expOperatorFieldName))
@@ -1479,11 +1479,11 @@ namespace Agilent.Instrumentation.ProcessChecks
                                     // Without an operator field the comparison is equality.
                                     operatorValue = "=";
                                 }
-                                if (acvShowReport.AceDocument.Fields.ContainsKey(expectedResultFieldToken))
+                                if (acvShowReport.AceDocument.Fields.ContainsKey(checkFieldName))
                                 {
-                                    expectedResult = acvShowReport.AceDocument.Fields[expectedResultFieldToken].Value;
+                                    actualValue = acvShowReport.AceDocument.Fields[checkFieldName].Value;
                                 }
-                                if (!String.IsNullOrEmpty(expectedResult) && !String.IsNullOrEmpty(value))
+                                if (!String.IsNullOrEmpty(actualValue) && !String.IsNullOrEmpty(value))
                                 {
                                     checkValue = acvShowReport.AceDocument.Fields[statusFieldName].Value;
                                     // A status already at pass or fail wins over the comparison
@@ -1497,7 +1497,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                         switch (operatorValue)
                                         {
                                             case ">":
-                                                if (Convert.ToDouble(expectedResult) > Convert.ToDouble(value))
+                                                if (Convert.ToDouble(actualValue) > Convert.ToDouble(value))
                                                 {
 
                                                     objProcessInfo_NewCheckToken("Pass", statusFieldName.Replace("%", ""));
@@ -1508,7 +1508,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                                 }
                                                 break;
                                             case "<":
-                                                if (Convert.ToDouble(expectedResult) < Convert.ToDouble(value))
+                                                if (Convert.ToDouble(actualValue) < Convert.ToDouble(value))
                                                 {
 
                                                     objProcessInfo_NewCheckToken("Pass", statusFieldName.Replace("%", ""));
@@ -1519,7 +1519,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                                 }
                                                 break;
                                             case ">=":
-                                                if (Convert.ToDouble(expectedResult) >= Convert.ToDouble(value))
+                                                if (Convert.ToDouble(actualValue) >= Convert.ToDouble(value))
                                                 {
 
                                                     objProcessInfo_NewCheckToken("Pass", statusFieldName.Replace("%", ""));
@@ -1530,7 +1530,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                                 }
                                                 break;
                                             case "<=":
-                                                if (Convert.ToDouble(expectedResult) <= Convert.ToDouble(value))
+                                                if (Convert.ToDouble(actualValue) <= Convert.ToDouble(value))
                                                 {
 
                                                     objProcessInfo_NewCheckToken("Pass", statusFieldName.Replace("%", ""));
@@ -1543,7 +1543,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                             case "=":
                                                 // "=" compares the two texts ordinally, so "4"
                                                 // against "4.0" gives Fail.
-                                                if (expectedResult == value)
+                                                if (actualValue == value)
                                                 {
 
                                                     objProcessInfo_NewCheckToken("Pass", statusFieldName.Replace("%", ""));
@@ -1834,7 +1834,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         // is left to UpdateTreeNodeColor.
                         if (namevalueSectionStatusToken.Get(token).Contains(","))
                         {
-                            int nonBlankStatusCount = 0;
+                            int unresolvedStatusCount = 0;
                             string statusToken = null;
                             statusTokenNames = namevalueSectionStatusToken.Get(token).Split(new char[] { ',' });
                             if (statusTokenNames != null && statusTokenNames.Length >0)
@@ -1850,12 +1850,12 @@ namespace Agilent.Instrumentation.ProcessChecks
                                     if (String.IsNullOrEmpty(checkValue) || checkValue.ToLower() == "fail" || checkValue == "-1" ||
                                         checkValue.ToLower() == "warning" || checkValue.ToLower() == "critical warning") 
                                     {
-                                        nonBlankStatusCount++;
+                                        unresolvedStatusCount++;
                                     }//this is done to enable the individual selection in treeview if one of the check doesnt have expected result..resulting in blankstatus field
 
                                 }//end for
                             }//end if
-                            if (nonBlankStatusCount > 0)
+                            if (unresolvedStatusCount > 0)
                             {
                                 if (!String.IsNullOrEmpty(nameValueCorrectiveAction[token]))
                                 {
@@ -1870,7 +1870,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                 treeNode.SelectedImageIndex = 1;
                                 treeNode.ImageIndex = 1;
                             }
-                            else if (nonBlankStatusCount == 0)
+                            else if (unresolvedStatusCount == 0)
                             {
                                 treeNode.ForeColor = Color.Green;
                                 treeNode.SelectedImageIndex = 0;
@@ -1983,7 +1983,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         /// the entry colour back. Fields missing from the template are skipped. An exception counts
         /// as a failure.
         /// </summary>
-        private bool ValidateHeaderSectiion()
+        private bool ValidateHeaderSection()
         {
             int blankCounter = 0;
             try
@@ -2039,7 +2039,7 @@ namespace Agilent.Instrumentation.ProcessChecks
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(traceSwitch.TraceError, "Error: in method ValidateHeaderSectiion, while validating 1 page of report." + ex.Message);
+                Trace.WriteLineIf(traceSwitch.TraceError, "Error: in method ValidateHeaderSection, while validating 1 page of report." + ex.Message);
                 ExceptionHandler.Publish(ex);
                 if (!lgn_IsSilentModeOn)
                 {
@@ -2092,7 +2092,7 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                 if (!lgn_IsSilentModeOn)
                 {                    
-                    if (ValidateHeaderSectiion())
+                    if (ValidateHeaderSection())
                     {
                         savedDoc= aceDoc;
                     }
@@ -2283,8 +2283,8 @@ namespace Agilent.Instrumentation.ProcessChecks
             string token = null;
             string[] splitSubTokenName = null;
             int exp_result = -1;
-            string fieldValue;
-            string parentFielValue;
+            string nodeText;
+            string parentNodeText;
             NameValueCollection namevalueSectionStatusToken = objProcessInfo.GetSectionStatusToken();
             if (tvSections != null && tvSections.Nodes.Count > 0)
             {
@@ -2344,12 +2344,12 @@ namespace Agilent.Instrumentation.ProcessChecks
                                 #endregion
                                 if (valueExists)
                                 {
-                                    fieldValue = this.nameValueStatusTokenNodeText[token_Name];
-                                    parentFielValue = this.nameValueStatusTokenParentText[token_Name];
+                                    nodeText = this.nameValueStatusTokenNodeText[token_Name];
+                                    parentNodeText = this.nameValueStatusTokenParentText[token_Name];
 
                                     foreach (TreeNode parentNode in tvSections.Nodes[0].Nodes)
                                     {
-                                        if (parentNode.Text.Equals(parentFielValue))
+                                        if (parentNode.Text.Equals(parentNodeText))
                                         {
                                             // indexToCheck is the position of this token list
                                             // among the section status entries, or their count
@@ -2371,12 +2371,12 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                                                     fullPath = this.RemoveSpecialChars(node.FullPath).Replace("\\", "/");
                                                     token = xmlDocTree.SelectSingleNode(fullPath).Attributes["token"].Value;
-                                                    string attributeValue = namevalueSectionStatusToken[token];
-                                                    if (attributeValue != null)
+                                                    string nodeStatusTokens = namevalueSectionStatusToken[token];
+                                                    if (nodeStatusTokens != null)
                                                     {
                                                         for (int j = 0; j < namevalueSectionStatusToken.Count; j++)
                                                         {
-                                                            if (namevalueSectionStatusToken[j] == attributeValue)
+                                                            if (namevalueSectionStatusToken[j] == nodeStatusTokens)
                                                             {
                                                                 break;
                                                             }
@@ -2399,7 +2399,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                                     // inserted at c's index.
                                                     if (count >= indexToCheck)
                                                     {
-                                                        parentNode.Nodes.Insert(node.Index, fieldValue);
+                                                        parentNode.Nodes.Insert(node.Index, nodeText);
                                                         tokenAdded = true;
                                                         break;
                                                     }
@@ -2407,7 +2407,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                             }
                                             if (!tokenAdded)
                                             {
-                                                parentNode.Nodes.Insert(parentNode.Nodes.Count, fieldValue);
+                                                parentNode.Nodes.Insert(parentNode.Nodes.Count, nodeText);
                                             }
 
                                             tvSections.Refresh();
@@ -2812,7 +2812,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         public ExecutionResult GetExecutionResult()
         {
             string currentField = null;
-            string statusFieldValue = null;
+            string expectedValue = null;
             string value = null;
             string correctiveActionId = null;
             string resultMessage = null;
@@ -2820,7 +2820,7 @@ namespace Agilent.Instrumentation.ProcessChecks
             string[] parameters = new string[3];
             XmlDocument xmlDoc = null;
             XmlNode correctiveActionNode = null;
-            NameValueCollection checkValues = null;
+            NameValueCollection expectedFieldTokens = null;
             NameValueCollection correctiveActions = null;
             ExecutionResult retVal = new ExecutionResult(this.lgn_SelectedProduct, this.lgn_CheckTypeValue);
 			ResourceManager objRM = new System.Resources.ResourceManager("Agilent.Instrumentation.ProcessChecks.SitePrepResource", Assembly.GetExecutingAssembly());
@@ -2838,7 +2838,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 {
                     correctiveActionsXmlPath = lgn_CorrectiveActionsXmlPath;
                 }
-                checkValues = objProcessInfo.GetExpectedFieldToken();
+                expectedFieldTokens = objProcessInfo.GetExpectedFieldToken();
                 correctiveActions = objProcessInfo.GetCorrectiveActionID();
                 // A missing file leaves xmlDoc null, so every message is passed on as null.
                 if (File.Exists(correctiveActionsXmlPath))
@@ -2864,7 +2864,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 foreach (KeyValuePair<string, ACEDocument.ACEField> field in acvShowReport.AceDocument.Fields)
                 {
                     currentField = field.Value.Name;
-                    statusFieldValue = null;
+                    expectedValue = null;
                     correctiveActionId = null;
                     resultMessage = null;
                     correctiveActionMessage = null;
@@ -2883,16 +2883,16 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                         if (acvShowReport.AceDocument.Fields.ContainsKey("%" + currentField + "_exp_result%"))
                         {
-                            statusFieldValue = acvShowReport.AceDocument.Fields["%" + currentField + "_exp_result%"].Text;
+                            expectedValue = acvShowReport.AceDocument.Fields["%" + currentField + "_exp_result%"].Text;
                         }
                         if (correctiveActions != null)
                         {
                             // The corrective action id comes from the key whose expected-result
                             // token is "<check>_exp_result". If several keys match, the last one
                             // wins.
-                            foreach (string key in checkValues.AllKeys)
+                            foreach (string key in expectedFieldTokens.AllKeys)
                             {
-                                if (checkValues[key] == currentField + "_exp_result")
+                                if (expectedFieldTokens[key] == currentField + "_exp_result")
                                 {
                                     correctiveActionId = correctiveActions[key];
                                 }
@@ -2914,7 +2914,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                             // The message node is the CorrectiveAction whose id equals the check
                             // name, narrowed to its child for the current status.
                             correctiveActionNode = xmlDoc.SelectSingleNode("CorrectiveActions/CorrectiveAction[@id='" + currentField + "']");
-                            correctiveActionNode = this.GetCorrcetiveActionNode(value, correctiveActionNode);
+                            correctiveActionNode = this.GetCorrectiveActionNode(value, correctiveActionNode);
                         }
 
                         if (correctiveActionNode != null)
@@ -2955,7 +2955,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                             }
                         }
 
-                        retVal.AddMessage(value, resultMessage, correctiveActionMessage, fieldCheckValue, statusFieldValue, parameters);
+                        retVal.AddMessage(value, resultMessage, correctiveActionMessage, fieldCheckValue, expectedValue, parameters);
                         // Compatibility counts cover only the checks listed by CompatibilityCheck.
                         // They compare against the localised fail and warning texts, so case
                         // matters here.
@@ -2987,9 +2987,9 @@ namespace Agilent.Instrumentation.ProcessChecks
         /// CriticalWarningMessage; "-1" maps to ReportOnlyMessage. The comparison ignores case. Any
         /// other status, or a null parent, gives null.
         /// </summary>
-        private XmlNode GetCorrcetiveActionNode(string status, XmlNode parentNode)
+        private XmlNode GetCorrectiveActionNode(string status, XmlNode parentNode)
         {
-            XmlNode corrcetiveActionNode = null;
+            XmlNode correctiveActionNode = null;
             try
             {
                 if (parentNode != null)
@@ -3001,32 +3001,32 @@ namespace Agilent.Instrumentation.ProcessChecks
                     string reportOnly = "-1";
                     if (String.Equals(status.ToLower(), pass.ToLower()))
                     {
-                        corrcetiveActionNode = parentNode.SelectSingleNode("PassMessage");
+                        correctiveActionNode = parentNode.SelectSingleNode("PassMessage");
                     }
                     else if (String.Equals(status.ToLower(), fail.ToLower()))
                     {
-                        corrcetiveActionNode = parentNode.SelectSingleNode("ErrorMessage");
+                        correctiveActionNode = parentNode.SelectSingleNode("ErrorMessage");
                     }
                     else if (String.Equals(status.ToLower(), warning.ToLower()))
                     {
-                        corrcetiveActionNode = parentNode.SelectSingleNode("WarningMessage");
+                        correctiveActionNode = parentNode.SelectSingleNode("WarningMessage");
                     }
                     else if (String.Equals(status.ToLower(), criticalWarning.ToLower()))
                     {
-                        corrcetiveActionNode = parentNode.SelectSingleNode("CriticalWarningMessage");
+                        correctiveActionNode = parentNode.SelectSingleNode("CriticalWarningMessage");
                     }
                     else if (String.Equals(status.ToLower(), reportOnly.ToLower()))
                     {
-                        corrcetiveActionNode = parentNode.SelectSingleNode("ReportOnlyMessage");
+                        correctiveActionNode = parentNode.SelectSingleNode("ReportOnlyMessage");
                     }
                 }
             }
             catch
             {
-                Trace.WriteLine("Exception in function GetCorrcetiveActionNode");
+                Trace.WriteLine("Exception in function GetCorrectiveActionNode");
 
             }
-            return corrcetiveActionNode;
+            return correctiveActionNode;
         }
         #endregion
 
