@@ -169,12 +169,12 @@ namespace Agilent.Instrumentation.ProcessChecks
                 if (prdExUnit.Product.SupportsPostInstallChecks)
                 {
                     lgn_ProductConfigPath = prdExUnit.Product.PostInstallChecksConfig;
-                    lgn_CheckTypeValue = (string)CheckType.PostInstallation;
+                    lgn_CheckTypeValue = CheckType.PostInstallation;
                 }
                 else
                 {
                     lgn_ProductConfigPath = prdExUnit.Product.PreInstallChecksConfig;
-                    lgn_CheckTypeValue = (string)CheckType.PreInstallation;
+                    lgn_CheckTypeValue = CheckType.PreInstallation;
                 }
                 lgn_ProductName = prdExUnit.Product.ProductName;
                 lgn_ProductOSVersion = prdExUnit.OSVersionForExecution;
@@ -975,16 +975,12 @@ namespace Agilent.Instrumentation.ProcessChecks
 
         private bool GetProcessedReport(string productConfigPath, string workingPath)
         {
-            bool isGathered = false;
-            isGathered = objProcessInfo.GetOutputPdfXmlFile(productConfigPath, workingPath, ConfigurationManager.AppSettings["InternalConfig"].ToString());
-            return isGathered;
+            return objProcessInfo.GetOutputPdfXmlFile(productConfigPath, workingPath, ConfigurationManager.AppSettings["InternalConfig"].ToString());
         }
 
         private bool GetProcessedReport(string productConfigPath, string workingPath, string userName, string userPswd, string hostName, string machineName)
         {
-            bool isGathered = false;
-            isGathered = objProcessInfo.GetOutputPdfXmlFile(productConfigPath, workingPath, ConfigurationManager.AppSettings["InternalConfig"].ToString(), userName, userPswd, hostName, machineName);
-            return isGathered;
+            return objProcessInfo.GetOutputPdfXmlFile(productConfigPath, workingPath, ConfigurationManager.AppSettings["InternalConfig"].ToString(), userName, userPswd, hostName, machineName);
         }
 
         #endregion
@@ -1318,7 +1314,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         {
                             for (int allcount = 0; allcount < m_statusToken.Length; allcount++)
                             {
-                                if (!string.IsNullOrEmpty(m_statusToken[allcount]) && m_statusToken[allcount] == in_status_Fields_Collection.Keys[token].ToString())
+                                if (!string.IsNullOrEmpty(m_statusToken[allcount]) && m_statusToken[allcount] == in_status_Fields_Collection.Keys[token])
                                 {
                                     // Tokens re-checked above are nulled out, so if no new blank
                                     // set replaces the array below, the next call skips them.
