@@ -29,7 +29,7 @@ namespace Agilent.Instrumentation.ProcessChecks
 
         #region " Private Members "
         string m_SelectedProduct;
-        string m_ProductCinfigPath;
+        string m_ProductConfigPath;
         string m_HostName;
         string m_UserName;
         string m_UserPswd;
@@ -74,8 +74,8 @@ namespace Agilent.Instrumentation.ProcessChecks
         }
         public string ProductConfigPath
         {
-            get { return m_ProductCinfigPath; }
-            set { m_ProductCinfigPath = value; }
+            get { return m_ProductConfigPath; }
+            set { m_ProductConfigPath = value; }
         }
         public string HostName
         {
@@ -304,7 +304,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         {
             Product prd = null;
             
-            string strHostName = string.Empty;
+            string missingProductFiles = string.Empty;
           
 
             // Rows from a previous selection are cleared first, so the table only describes the
@@ -319,21 +319,21 @@ namespace Agilent.Instrumentation.ProcessChecks
                 if (m_executionMode == EXECUTION_MODE.CFG)
                 {
                     Configuration objConfiguration = (Configuration)this.ddlSelectSoftware.SelectedItem;
-                    bool flag = false;
-                    int count = 0;
+                    bool showUnsupportedOsBox = false;
+                    int missingProductCount = 0;
                     // A configuration without these parameters does not keep the previous one's.
                     m_reportsavepath = string.Empty;
                     m_reportname = string.Empty;
-                    foreach (Parameter e1 in objConfiguration.ConfigParameters)
+                    foreach (Parameter configParameter in objConfiguration.ConfigParameters)
                     {
                         // Parameter names are matched case-insensitively, and when a name repeats
                         // the last value wins. These fields feed PreparePDFReportName in
                         // SetMembers.
-                        if (e1.Name.ToLower() == "reportpath")
-                            m_reportsavepath = e1.Value;
+                        if (configParameter.Name.ToLower() == "reportpath")
+                            m_reportsavepath = configParameter.Value;
 
-                        if (e1.Name.ToLower() == "reportname")
-                            m_reportname = e1.Value;
+                        if (configParameter.Name.ToLower() == "reportname")
+                            m_reportname = configParameter.Value;
                     }
                     foreach (CfgProduct objCfgProduct in objConfiguration.Products)
                     {
@@ -351,7 +351,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                 if (prd.IsOSSuportedByProduct(m_machineOSversion) == false)
                                 {
                                     AddRowForUnsupportedOS(prd);
-                                    flag = true;
+                                    showUnsupportedOsBox = true;
                                 }
                                 btnPerformChecks.Enabled = true;
 
@@ -359,14 +359,14 @@ namespace Agilent.Instrumentation.ProcessChecks
                             }
                             else
                             {
-                                count++;
-                                if (string.IsNullOrEmpty(strHostName))
+                                missingProductCount++;
+                                if (string.IsNullOrEmpty(missingProductFiles))
                                 {
-                                    strHostName = objCfgProduct.ProductXmlFilename;
+                                    missingProductFiles = objCfgProduct.ProductXmlFilename;
                                 }
                                 else
                                 {
-                                    strHostName += Environment.NewLine + objCfgProduct.ProductXmlFilename;
+                                    missingProductFiles += Environment.NewLine + objCfgProduct.ProductXmlFilename;
                                 }
                             }                           
                         }
@@ -375,17 +375,17 @@ namespace Agilent.Instrumentation.ProcessChecks
                     // Any missing product file disables the checks button and suppresses the
                     // unsupported-OS box. The missing names are shown one per line in a single
                     // message.
-                    if (count > 0)
+                    if (missingProductCount > 0)
                     {
                         btnPerformChecks.Enabled = false;
-                        flag = false;
-                        this.DialogResult = MessageBox.Show(string.Format(objRM.GetString("msgProductXmlNotFound"), strHostName), objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture), MessageBoxButtons.OK);
+                        showUnsupportedOsBox = false;
+                        this.DialogResult = MessageBox.Show(string.Format(objRM.GetString("msgProductXmlNotFound"), missingProductFiles), objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture), MessageBoxButtons.OK);
                     }
                     else
                     {
                         btnPerformChecks.Enabled = true;
                     }
-                    this.unSupportedOsGroupBox.Visible = flag;
+                    this.unSupportedOsGroupBox.Visible = showUnsupportedOsBox;
                 }
                 else if (m_executionMode == EXECUTION_MODE.XML)
                 {
@@ -423,9 +423,9 @@ namespace Agilent.Instrumentation.ProcessChecks
             bool unsupportedOsCheck = false;
 
 
-            Dictionary<string, ListItem> retVal = ReadRows();
+            Dictionary<string, ListItem> osVersionNameVal = ReadRows();
 
-            foreach (KeyValuePair<string, ListItem> item in retVal)
+            foreach (KeyValuePair<string, ListItem> item in osVersionNameVal)
             {
                 // ID "0" is the prompt item inserted by FillSupportedOS, meaning no version was
                 // chosen for that product.
@@ -467,8 +467,8 @@ namespace Agilent.Instrumentation.ProcessChecks
                     m_MachineName = txtMCName.Text;
 
                     string IpAddressPattern = @"^([1-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])(\.([0-9]|[1-9][0-9]|1[0-9][0-9]|2[0-4][0-9]|25[0-5])){3}$";
-                    Regex r1 = new Regex(IpAddressPattern);
-                    bool matchIpAddress = r1.IsMatch(m_MachineName);
+                    Regex ipAddressRegex = new Regex(IpAddressPattern);
+                    bool matchIpAddress = ipAddressRegex.IsMatch(m_MachineName);
 
                     // A NetBIOS-style machine name allows only letters, digits and hyphens. The
                     // machine name passes when it fits this pattern or the IP pattern.
@@ -484,7 +484,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     
                     this.m_IsLocal = false;
                     this.m_SelectedProduct = ddlSelectSoftware.Text;
-                    this.m_ProductCinfigPath = Convert.ToString(ddlSelectSoftware.SelectedValue);
+                    this.m_ProductConfigPath = Convert.ToString(ddlSelectSoftware.SelectedValue);
                     if (string.IsNullOrEmpty(m_UserName))
                     {
                         if (IsSilentModeOn == false)
@@ -579,7 +579,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         {
                             if (prd.SupportsPreInstallChecks == true)
                             {
-                                this.m_ProductCinfigPath = prd.PreInstallChecksConfig;
+                                this.m_ProductConfigPath = prd.PreInstallChecksConfig;
                             }
                             else
                             {
@@ -594,7 +594,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         {
                             if (prd.SupportsPostInstallChecks == true)
                             {
-                                this.m_ProductCinfigPath = prd.PostInstallChecksConfig;
+                                this.m_ProductConfigPath = prd.PostInstallChecksConfig;
                             }
                             else
                             {
@@ -622,11 +622,11 @@ namespace Agilent.Instrumentation.ProcessChecks
                 {
                     if (m_executionMode == EXECUTION_MODE.CFG)
                     {
-                        this.executionUnit = this.PrepareExecutionUnit(retVal, (Configuration)ddlSelectSoftware.SelectedItem);
+                        this.executionUnit = this.PrepareExecutionUnit(osVersionNameVal, (Configuration)ddlSelectSoftware.SelectedItem);
                     }
                     else if (m_executionMode == EXECUTION_MODE.XML)
                     {
-                        this.executionUnit = this.PrepareExecutionUnit(retVal, (Product)ddlSelectSoftware.SelectedItem);
+                        this.executionUnit = this.PrepareExecutionUnit(osVersionNameVal, (Product)ddlSelectSoftware.SelectedItem);
                     }
 
                     // In local mode m_MachineName comes from SetUserDetails, so the report name
@@ -749,19 +749,19 @@ namespace Agilent.Instrumentation.ProcessChecks
                 proc.StartInfo = info;
                 proc.Start();
                 
-                string str = (string)proc.StandardOutput.ReadToEnd();
+                string output = (string)proc.StandardOutput.ReadToEnd();
                 proc.WaitForExit();
                 proc.Dispose();
-                if (!string.IsNullOrEmpty(str))
+                if (!string.IsNullOrEmpty(output))
                 {
                     // The output of "set username" looks like "USERNAME=user1\r\n", and the text
                     // after the first '=' up to the line break gives "user1". Any later lines are
                     // ignored.
-                    string[] arr = str.Split('=');
-                    if (arr[0].ToUpper().Equals("USERNAME"))
+                    string[] nameAndValue = output.Split('=');
+                    if (nameAndValue[0].ToUpper().Equals("USERNAME"))
                     {
-                        string[] arr1 = arr[1].Split('\r');
-                        this.m_UserName = arr1[0].ToString();
+                        string[] valueLines = nameAndValue[1].Split('\r');
+                        this.m_UserName = valueLines[0].ToString();
                     }
                 }
             }
@@ -839,9 +839,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                 doc.Load(productXmlFilePath);
                 // Only checks flagged compatibility='true' are selected, and each must carry an id
                 // attribute.
-                XmlNodeList events_Route = doc.SelectNodes(@"ConfigInfo/checks/check[@compatibility='true']");
+                XmlNodeList compatibilityCheckNodes = doc.SelectNodes(@"ConfigInfo/checks/check[@compatibility='true']");
                 disabledChecks = new List<string>();
-                foreach (XmlNode cfgNode in events_Route)
+                foreach (XmlNode cfgNode in compatibilityCheckNodes)
                 {
                     string checkName = cfgNode.Attributes["id"].Value;
                     // The harddisk check is listed as "harddisk_freespace", while every other
@@ -875,19 +875,19 @@ namespace Agilent.Instrumentation.ProcessChecks
         {
             try
             {
-                string helpFolderPath = Path.Combine(Directory.GetParent(
+                string productChecksFolderPath = Path.Combine(Directory.GetParent(
                     Directory.GetParent(System.AppDomain.CurrentDomain.BaseDirectory).FullName).FullName, "ProductChecks");
-                string[] arrConfigFolderPath = Directory.GetFiles(helpFolderPath, "*.xml");
+                string[] arrProductXmlFiles = Directory.GetFiles(productChecksFolderPath, "*.xml");
                 List<Product> supportedProductList = new List<Product>();
                 Product objProduct = null;
-                if (arrConfigFolderPath.Length > 0)
+                if (arrProductXmlFiles.Length > 0)
                 {
-                    for (int i = 0; i < arrConfigFolderPath.Length; i++)
+                    for (int i = 0; i < arrProductXmlFiles.Length; i++)
                     {
                         try
                         {
                             objProduct = null;
-                            objProduct = new Product(arrConfigFolderPath[i],"");
+                            objProduct = new Product(arrProductXmlFiles[i],"");
                             string prdName = objProduct.ProductName;
                             // Products are de-duplicated by name, ignoring case, and the first
                             // file returned by GetFiles wins.
@@ -899,7 +899,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         }
                         catch (Exception exp)
                         {
-                            Trace.WriteLine("Error: Error occured while populating product list on login form. for " + arrConfigFolderPath[i] + "product");
+                            Trace.WriteLine("Error: Error occured while populating product list on login form. for " + arrProductXmlFiles[i] + "product");
                             ExceptionHandler.Publish(exp);
                             if (IsSilentModeOn == false)
                             {
@@ -933,17 +933,17 @@ namespace Agilent.Instrumentation.ProcessChecks
 
         private void PopulateConfigFileList()
         {
-            string helpFolderPath = Path.Combine(Directory.GetParent(
+            string productChecksFolderPath = Path.Combine(Directory.GetParent(
                     Directory.GetParent(System.AppDomain.CurrentDomain.BaseDirectory).FullName).FullName, "ProductChecks");
-            string[] arrConfigFolderPath = Directory.GetFiles(helpFolderPath, "*.cfg");
+            string[] arrConfigFiles = Directory.GetFiles(productChecksFolderPath, "*.cfg");
             List<Configuration> supportedconfigList = new List<Configuration>();
-            if (arrConfigFolderPath.Length > 0)
+            if (arrConfigFiles.Length > 0)
             {
-                for (int i = 0; i < arrConfigFolderPath.Length; i++)
+                for (int i = 0; i < arrConfigFiles.Length; i++)
                 {
                     try
                     {
-                        Configuration config = this.GetConfigurationObject(arrConfigFolderPath[i]);
+                        Configuration config = this.GetConfigurationObject(arrConfigFiles[i]);
                         if (config != null)
                         {
                             ddlSelectSoftware.Items.Add(config);
@@ -952,7 +952,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     }
                     catch (Exception exp)
                     {
-                        Trace.WriteLine("Error: Error occured while populating config file list on login form. for " + arrConfigFolderPath[i] + " config");
+                        Trace.WriteLine("Error: Error occured while populating config file list on login form. for " + arrConfigFiles[i] + " config");
                         ExceptionHandler.Publish(exp);
                         if (IsSilentModeOn == false)
                         {
@@ -1004,7 +1004,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 string wmiNamespace = @"root\CIMV2";
                 string domainName = null;
                 string userName = null;
-                string hostname = null;
+                string machineName = null;
 
                 ManagementObjectCollection Results = ExecuteWMIQuery(wmiNamespace, "SELECT * FROM Win32_ComputerSystem");
                 // ExecuteWMIQuery returns null on failure, which makes this foreach throw into the
@@ -1013,14 +1013,14 @@ namespace Agilent.Instrumentation.ProcessChecks
                 {
                     userName = GetValue(mo, "UserName");
                     domainName = GetValue(mo, "Domain");
-                    hostname = GetValue(mo, "Name");
+                    machineName = GetValue(mo, "Name");
                 }
                 userDetails[0] = domainName;
                 if (!string.IsNullOrEmpty(userName))
                 {
                     userDetails[1] = (userName.Split('\\'))[1];
                 }
-                userDetails[2] = hostname;
+                userDetails[2] = machineName;
             }
             catch (Exception exc)
             {
@@ -1030,14 +1030,14 @@ namespace Agilent.Instrumentation.ProcessChecks
             return userDetails;
         }
         // Method to get Value from ManagementObject
-        private string GetValue(object obj, string key)
+        private string GetValue(object wmiObject, string key)
         {
             // An empty string, never null, is returned for a non-WMI object or a missing property
             // value.
             string value = string.Empty;
-            if (obj is ManagementObject)
+            if (wmiObject is ManagementObject)
             {
-                ManagementObject mObj = obj as ManagementObject;
+                ManagementObject mObj = wmiObject as ManagementObject;
                 if (mObj[key] != null)
                     value = mObj[key].ToString();
             }
@@ -1051,9 +1051,9 @@ namespace Agilent.Instrumentation.ProcessChecks
             NameValueCollection supportedOSList = new NameValueCollection();
             try
             {
-                string helpFolderPath = Path.Combine(Directory.GetParent(
+                string productChecksFolderPath = Path.Combine(Directory.GetParent(
                     Directory.GetParent(System.AppDomain.CurrentDomain.BaseDirectory).FullName).FullName, "ProductChecks");
-                string[] arrConfigFolderPath = Directory.GetFiles(helpFolderPath, "*.xml");
+                string[] arrProductXmlFiles = Directory.GetFiles(productChecksFolderPath, "*.xml");
 
                 XmlDocument doc = new XmlDocument();
                 try
@@ -1061,8 +1061,8 @@ namespace Agilent.Instrumentation.ProcessChecks
                     if (!string.IsNullOrEmpty(strProductXmlPath))
                     {
                         doc.Load(strProductXmlPath);
-                        XmlNodeList events_Route = doc.SelectNodes(@"ConfigInfo/checks/check[@id='os']/expectedresults/property/os");
-                        foreach (XmlNode cfgNode in events_Route)
+                        XmlNodeList osNodes = doc.SelectNodes(@"ConfigInfo/checks/check[@id='os']/expectedresults/property/os");
+                        foreach (XmlNode cfgNode in osNodes)
                         {
                             string OSName = cfgNode.Attributes["name"].Value;
                             string OSVersion = cfgNode.Attributes["version"].Value;
@@ -1072,7 +1072,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 }
                 catch (Exception ex)
                 {
-                    Trace.WriteLine("Error: Error occured while retriving supported operating systems for '" + helpFolderPath + "'. ");
+                    Trace.WriteLine("Error: Error occured while retriving supported operating systems for '" + productChecksFolderPath + "'. ");
                     ExceptionHandler.Publish(ex);
                 }
             }
@@ -1169,13 +1169,13 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                 FillSupportedOS(cbOS, prdObj.SupportedOS);
 
-                UltraLabel prdName = new UltraLabel();
-                prdName.Height = 30;
-                prdName.Name = "lbl" + prdObj.ProductName;
-                prdName.Text = prdObj.ProductName;
-                prdName.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                UltraLabel lblPrdName = new UltraLabel();
+                lblPrdName.Height = 30;
+                lblPrdName.Name = "lbl" + prdObj.ProductName;
+                lblPrdName.Text = prdObj.ProductName;
+                lblPrdName.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                 rowIndex = AddTableRow();
-                detailTable.Controls.Add(prdName, colIndexLabel, rowIndex);
+                detailTable.Controls.Add(lblPrdName, colIndexLabel, rowIndex);
                 detailTable.Controls.Add(cbOS, colIndexDDL, rowIndex);
             }
             catch (Exception ex)
@@ -1256,8 +1256,8 @@ namespace Agilent.Instrumentation.ProcessChecks
             // index. The returned index is the new last row.
             this.detailTable.RowCount = this.detailTable.RowCount + 1;
             newRowIndex = detailTable.RowCount - 1;
-             RowStyle rw = new RowStyle(SizeType.AutoSize);
-             detailTable.RowStyles.Add(rw);
+             RowStyle rowStyle = new RowStyle(SizeType.AutoSize);
+             detailTable.RowStyles.Add(rowStyle);
 
             return newRowIndex;
         }
@@ -1276,13 +1276,13 @@ namespace Agilent.Instrumentation.ProcessChecks
                         // Entries keyed "000" are never offered for selection.
                         if (supportedOS.GetKey(i).ToString() != "000")
                         {
-                            string name = supportedOS.GetKey(i).ToString();
+                            string osVersion = supportedOS.GetKey(i).ToString();
                             // The key becomes the item's ID, which SetMembers compares with "0"
                             // and PrepareProductExecutionUnit hands on as the OS version. A key
                             // listed twice in a NameValueCollection is counted once, and the
                             // indexer returns both values joined by a comma.
-                            string value = supportedOS[supportedOS.GetKey(i)].ToString();
-                            ListItem os = new ListItem(name, value);
+                            string osName = supportedOS[supportedOS.GetKey(i)].ToString();
+                            ListItem os = new ListItem(osVersion, osName);
                             ddl.Items.Add(os);
                             ddl.DisplayMember = "Name";
                             ddl.ValueMember = "ID";
@@ -1364,7 +1364,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         /// <returns></returns>
         private Dictionary<string, ListItem> ReadRows()
         {
-            int controls = this.detailTable.Controls.Count;
+            int controlCount = this.detailTable.Controls.Count;
             int row;
             int column;
 
@@ -1378,7 +1378,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 // Each label is paired with the combo of its row by collection order. A name from
                 // column 0 is held until a combo from column 1 with a selected item is seen, then
                 // both are stored and cleared. Row 0, the header, is skipped.
-                for (int i = 0; i < controls; i++)
+                for (int i = 0; i < controlCount; i++)
                 {
                     Control c = this.detailTable.Controls[i];
                     row = detailTable.GetRow(c);

@@ -99,10 +99,10 @@ namespace Agilent.Instrumentation.ProcessChecks
         {
             tabList = new Dictionary<UltraTab, ShowReport>();
 
-            ProductExecutionUnits PrdtExecutnUnits = exUnit.ExecutionUnitList;
+            ProductExecutionUnits productExecutionUnits = exUnit.ExecutionUnitList;
             int i = 0;
             // Only the first product's tab shows the system details.
-            foreach (ProductExecutionUnit prd in PrdtExecutnUnits.ExecutionUnitList)
+            foreach (ProductExecutionUnit prd in productExecutionUnits.ExecutionUnitList)
             {
                 if (i == 0)
                 {
@@ -380,9 +380,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                 {
                     if (AceDocumentList.Count == 1)
                     {
-                        IEnumerator i = AceDocumentList.Values.GetEnumerator();
-                        i.MoveNext();
-                        ACEDocument acDocument = (ACEDocument)i.Current;
+                        IEnumerator enumerator = AceDocumentList.Values.GetEnumerator();
+                        enumerator.MoveNext();
+                        ACEDocument acDocument = (ACEDocument)enumerator.Current;
                         acDocument.Save(destFileName);
                         // A single report is numbered 1 and keeps its note field.
                         this.UpdateReportHeaderandFooter(destFileName, 1, 1, acDocument.PageCount);
@@ -390,7 +390,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     }
                     else
                     {
-                        int x = 1;
+                        int reportNum = 1;
                         int pgStartIndex = 1;
                         // Total pages are summed first so every footer can show the overall count.
                         // Example: reports of 3 and 2 pages get pages 1-3 and 4-5, each shown as
@@ -412,9 +412,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                             // temporary master document folder.
                             string tmpFileName = Path.Combine(Global.TempMasterDocFolderPath, kvp.Key.ToString() + ".pdf"); // Tracker 1779 - Adding the tab name as part of primary report
                             acDocument.Save(tmpFileName);
-                            // x carries the next report number. The first report is 1 and keeps
-                            // its note field.
-                            x = this.UpdateReportHeaderandFooter(tmpFileName, x, pgStartIndex, totalPageCount);
+                            // reportNum carries the next report number. The first report is 1 and
+                            // keeps its note field.
+                            reportNum = this.UpdateReportHeaderandFooter(tmpFileName, reportNum, pgStartIndex, totalPageCount);
                             pgStartIndex += acDocument.PageCount;
                             tmpFiles[fileIndex++] = tmpFileName;
 
@@ -501,8 +501,8 @@ namespace Agilent.Instrumentation.ProcessChecks
         {
             // Starts one below, so the first page of this report gets the number pgStartIndex.
             int currPg = pgStartIndex - 1;
-            const string pgRegex = "%sp_section_page_number_";
-            const string fname = "_help_section_link";
+            const string pgFieldPrefix = "%sp_section_page_number_";
+            const string helpLinkSuffix = "_help_section_link";
             const string man_instr = "%manualchecks_instruction_hdr%";
 
             try
@@ -516,14 +516,14 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                         // Help-section links and the manual-checks instruction header are removed.
                         // The header match ignores case.
-                        if (oldName.Contains(fname) || string.Equals(oldName.ToLower(), man_instr.ToLower()))
+                        if (oldName.Contains(helpLinkSuffix) || string.Equals(oldName.ToLower(), man_instr.ToLower()))
                         {
                             pdfDoc.Fields.Remove(oldName);
                         }
 
-                        if (oldName.ToLower().Contains(pgRegex))
+                        if (oldName.ToLower().Contains(pgFieldPrefix))
                         {
-                            pdfDoc.Fields.RenameField(oldName, pgRegex + (currPg + 1) + "%", FieldRenameOptions.RenameOnlyThisField);
+                            pdfDoc.Fields.RenameField(oldName, pgFieldPrefix + (currPg + 1) + "%", FieldRenameOptions.RenameOnlyThisField);
                         }
                     }
                     currPg++;
@@ -534,9 +534,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                 for (int i = pgStartIndex; i < pdfDoc.Pages.Count + pgStartIndex; i++)
                 {
                     // The field is unlocked to set its value and locked again afterwards.
-                    pdfDoc.Fields[pgRegex + i + "%"].ReadOnly = false;
-                    pdfDoc.Fields[pgRegex + i + "%"].Value = i + " / " + totalPageCount;
-                    pdfDoc.Fields[pgRegex + i + "%"].ReadOnly = true;
+                    pdfDoc.Fields[pgFieldPrefix + i + "%"].ReadOnly = false;
+                    pdfDoc.Fields[pgFieldPrefix + i + "%"].Value = i + " / " + totalPageCount;
+                    pdfDoc.Fields[pgFieldPrefix + i + "%"].ReadOnly = true;
                 }
             }
             catch (Exception ex)
@@ -623,7 +623,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         /// Asks whether to close. The message warns of an unsaved report when the first tab's
         /// report is filled and nothing was saved. Returns true in silent mode without asking.
         /// </summary>
-        private bool MainForm_FormClosed()
+        private bool ConfirmClose()
         {
             bool retVal = true;
             if (!lgnForm.IsSilentModeOn)
@@ -720,7 +720,7 @@ namespace Agilent.Instrumentation.ProcessChecks
             {
                 base.Dispose(disposing);
             }
-            else if (MainForm_FormClosed())
+            else if (ConfirmClose())
             {
                 if (disposing && (components != null))
                 {
