@@ -518,7 +518,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                                 MessageBox.Show(objRM.GetString("msgMcNameLimit", Thread.CurrentThread.CurrentUICulture), objRM.GetString("appTitle", Thread.CurrentThread.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
-                        // The run stops here like the other refused fields (it went on after the message).
+                        // The run stops here like the other refused fields.
                         isValidationSuccessful = false;
                         txtMCName.Focus();
                     }
@@ -659,8 +659,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 if (ValidateProductXmlPath(cfgProduct))
                 {
                     Product prod = new Product(cfgProduct.ProductXmlFilename,cfgProduct.CorrectiveActionXmlFilename);                    
-                    ProductExecutionUnit prExecUnit = new ProductExecutionUnit();
-                    prExecUnit = PrepareProductExecutionUnit(osVersionNameVal, prod);
+                    ProductExecutionUnit prExecUnit = PrepareProductExecutionUnit(osVersionNameVal, prod);
                     exUnit.ExecutionUnitList.Add(prExecUnit);
                 }
             }
@@ -673,9 +672,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         {
             ExecutionUnit exUnit = new ExecutionUnit();
             exUnit.HostName = this.m_MachineName;
-            Product prod = prd;                    
-            ProductExecutionUnit prExecUnit = new ProductExecutionUnit();
-            prExecUnit = PrepareProductExecutionUnit(osVersionNameVal, prod);
+            ProductExecutionUnit prExecUnit = PrepareProductExecutionUnit(osVersionNameVal, prd);
             exUnit.ExecutionUnitList.Add(prExecUnit);
             return exUnit;
         }
@@ -721,8 +718,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 productOSVersion = m_machineOSversion;
             }
                
-            ProductExecutionUnit prEcUt = new ProductExecutionUnit(prd, productOSVersion);
-            return prEcUt;
+            return new ProductExecutionUnit(prd, productOSVersion);
         }
 
         /// <summary>
@@ -749,7 +745,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 proc.StartInfo = info;
                 proc.Start();
                 
-                string output = (string)proc.StandardOutput.ReadToEnd();
+                string output = proc.StandardOutput.ReadToEnd();
                 proc.WaitForExit();
                 proc.Dispose();
                 if (!string.IsNullOrEmpty(output))
@@ -761,7 +757,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     if (nameAndValue[0].ToUpper().Equals("USERNAME"))
                     {
                         string[] valueLines = nameAndValue[1].Split('\r');
-                        this.m_UserName = valueLines[0].ToString();
+                        this.m_UserName = valueLines[0];
                     }
                 }
             }
@@ -1388,7 +1384,7 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                         if (column == 0)
                         {
-                            prdName = ((Control)(UltraLabel)c).Text;
+                            prdName = ((UltraLabel)c).Text;
                         }
 
                         if (column == 1)

@@ -410,7 +410,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                             ACEDocument acDocument = kvp.Value;
                             // Temporary files are named after the tab text and land in the
                             // temporary master document folder.
-                            string tmpFileName = Path.Combine(Global.TempMasterDocFolderPath, kvp.Key.ToString() + ".pdf"); // Tracker 1779 - Adding the tab name as part of primary report
+                            string tmpFileName = Path.Combine(Global.TempMasterDocFolderPath, kvp.Key + ".pdf"); // Tracker 1779 - Adding the tab name as part of primary report
                             acDocument.Save(tmpFileName);
                             // reportNum carries the next report number. The first report is 1 and
                             // keeps its note field.
@@ -568,7 +568,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     // Status drop-downs other than the summary are handled separately. Their items
                     // and selected value are read before the rename and put back on the renamed
                     // field.
-                    if (!oldName.Equals("%summary_sta%") && typeof(PDFDropDownListField) == ((PDFField)field).GetType() && oldName.EndsWith("_sta%"))
+                    if (!oldName.Equals("%summary_sta%") && typeof(PDFDropDownListField) == field.GetType() && oldName.EndsWith("_sta%"))
                     {
                         field.ReadOnly = false;
                         PDFListItemCollection PDFListItems = ((PDFDropDownListField)field).Items;
@@ -587,7 +587,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                     }
 
                     // Updating Report background color as per UI color (Tracker ID: 1841)
-                    if (typeof(PDFTextBoxField) == ((PDFField)field).GetType())
+                    if (typeof(PDFTextBoxField) == field.GetType())
                     {
                         // Missing or black backgrounds become the light grey in
                         // expectedFieldColor. The colours are compared by their string form.
@@ -596,7 +596,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                             ((PDFTextBoxField)field).Appearance.BackColor = expectedFieldColor;
                         }
                     }
-                    else if (typeof(PDFDropDownListField) == ((PDFField)field).GetType())
+                    else if (typeof(PDFDropDownListField) == field.GetType())
                     {
                         if (((PDFDropDownListField)field).Appearance.BackColor == null || ((PDFDropDownListField)field).Appearance.BackColor.ToString() == unwantedBgColor.ToString())
                         {
