@@ -15,15 +15,15 @@ namespace Agilent.Instrumentation.ProcessChecks
         //argument container
         private static Dictionary<string, string> _arguments = null;
 
-        // message string - shows the list of expected arguments
-        private static string _messageString = string.Empty;
+        // usage string - shows the list of expected arguments
+        private static string _usageString = string.Empty;
 
         static ArgumentParser()
         {
             _arguments = new Dictionary<string, string>();
 
-            // Usage text exposed through ErrorString. It is built once and never changes.
-            _messageString = "SitePrepTool.exe targetfilelocation=value1 " + Constants.MODE + "=value1 " + Constants.CONNECTMODE + "=value3 " + Constants.CHECKTYPE + "=value4 " + Constants.ORGNAME + "=value5 "
+            // Usage text exposed through UsageString. It is built once and never changes.
+            _usageString = "SitePrepTool.exe targetfilelocation=value1 " + Constants.MODE + "=value1 " + Constants.CONNECTMODE + "=value3 " + Constants.CHECKTYPE + "=value4 " + Constants.ORGNAME + "=value5 "
                 + Constants.ORGLOC + "=value6 " + Constants.CONTACTNAME + "=value7 " + Constants.CONTACTJOBTITLE + "=value8 " + Constants.COMMENTS + "=value9 "
                 + Constants.CONFIGPATH + "=value10 " + Constants.PRODUCTNAME + "=value11 " + Constants.PRODUCTVERSION + "=value12 " + Constants.LOGFILE + "=value" +
                 Environment.NewLine + Environment.NewLine +
@@ -274,12 +274,11 @@ namespace Agilent.Instrumentation.ProcessChecks
         }
 
         /// <summary>
-        /// Get parsing error string
+        /// Usage text: the expected arguments
         /// </summary>
-        public static string ErrorString
+        public static string UsageString
         {
-            // Despite its name, this returns the usage text, not the errors from parsing.
-            get { return _messageString; }
+            get { return _usageString; }
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         string _productName;
         string _checkType;
 
-        List<string> _passMesaages;
+        List<string> _passMessages;
         List<string> _warningMessages;
         List<string> _errorMessages;
         List<string> _criticalWarningMessages;
@@ -40,7 +40,7 @@ namespace Agilent.Instrumentation.ProcessChecks
             _productName = productName;
             _checkType = checkType;
 
-            _passMesaages = new List<string>();
+            _passMessages = new List<string>();
             _warningMessages = new List<string>();
             _errorMessages = new List<string>();
             _failedToVerifyMessages = new List<string>();
@@ -86,7 +86,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                         // parameters, {5} the check status as passed in. inputParams must hold at
                         // least three entries, or indexing throws before formatting. A template
                         // such as "Need {0}, found {1}" becomes "Need 4 GB, found 2 GB".
-                        _passMesaages.Add((string.Format(correctiveAction, expectedValue, actualValue, inputParams[0], inputParams[1], inputParams[2], checkStatus)));
+                        _passMessages.Add((string.Format(correctiveAction, expectedValue, actualValue, inputParams[0], inputParams[1], inputParams[2], checkStatus)));
                     }
                     break;
                 case "warning":
@@ -150,14 +150,14 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                 // Each section is written only when it has entries, so an empty category leaves no
                 // heading. Sections come in the order pass, error, warning, info.
-                if (_passMesaages.Count > 0)
+                if (_passMessages.Count > 0)
                 {
                     reportBuilder.AppendLine("================================================================================");
                     reportBuilder.AppendLine("--------------------------------------------------------------------------------");
                     reportBuilder.AppendLine(_resourceManager.GetString("msgPassItemsInReport", Thread.CurrentThread.CurrentUICulture));
                     reportBuilder.AppendLine("--------------------------------------------------------------------------------");
                     reportBuilder.AppendLine();
-                    foreach (string passMessages in _passMesaages)
+                    foreach (string passMessages in _passMessages)
                     {
                         reportBuilder.AppendLine(passMessages);
                         reportBuilder.AppendLine();
@@ -253,9 +253,9 @@ namespace Agilent.Instrumentation.ProcessChecks
             // to show it.
             popupBuilder.Append(ProductName + " :" + this.CheckType + Environment.NewLine);
             // Popups are listed by severity: errors, then critical warnings, then warnings.
-            foreach (string errorMesages in _errorPopups)
+            foreach (string errorPopup in _errorPopups)
             {
-                popupBuilder.AppendLine(errorMesages);
+                popupBuilder.AppendLine(errorPopup);
             }
 
             foreach (string criticalWarningMessages in _criticalWarningPopups)
@@ -263,9 +263,9 @@ namespace Agilent.Instrumentation.ProcessChecks
                 popupBuilder.AppendLine(criticalWarningMessages);
             }
 
-            foreach (string warningMesages in _warningPopups)
+            foreach (string warningPopup in _warningPopups)
             {
-                popupBuilder.AppendLine(warningMesages);
+                popupBuilder.AppendLine(warningPopup);
             }
 
             return popupBuilder.ToString();
@@ -294,13 +294,13 @@ namespace Agilent.Instrumentation.ProcessChecks
         /// </summary>
         public int SuccessCount
         {
-            get { return _passMesaages.Count; }
+            get { return _passMessages.Count; }
         }
 
         /// <summary>
         /// Gets the not verifed count
         /// </summary>
-        public int FaileToVerifyCount
+        public int FailedToVerifyCount
         {
             // Nothing in this class adds to this list, so the count stays zero unless the list is
             // filled elsewhere.

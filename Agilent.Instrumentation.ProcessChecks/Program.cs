@@ -27,7 +27,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            int questionSchemeMappedExitCode = 0;
+            int exitCode = 0;
             // The resource manager is created before the arguments are parsed because
             // msgPreInstall is read from it later as the format string for the completion popup.
             ResourceManager rm = new ResourceManager("Agilent.Instrumentation.ProcessChecks.SitePrepResource", Assembly.GetExecutingAssembly());
@@ -40,15 +40,15 @@ namespace Agilent.Instrumentation.ProcessChecks
             {
                 // A parse error skips every check and the UI, and Main returns -1 at the end
                 // without showing the usage text.
-                questionSchemeMappedExitCode = -1;
+                exitCode = -1;
             }
             else
             {
                 //Check if Siteprep is already running
-                string otherProcessId = GetOtherSPProcess();
+                string otherProcessName = GetOtherSPProcess();
                 // Only one instance may run. Any other process with the same executable name makes
                 // this one exit with -1 before any folders are created.
-                if (!string.IsNullOrEmpty(otherProcessId))
+                if (!string.IsNullOrEmpty(otherProcessName))
                     return -1;
 
                 // The temp folders must exist before checks run, because Global paths are set
@@ -122,8 +122,8 @@ namespace Agilent.Instrumentation.ProcessChecks
 
                             if (!string.IsNullOrEmpty(cfgFileErrorString))
                             {
-                                questionSchemeMappedExitCode = -1;
-                                return questionSchemeMappedExitCode;
+                                exitCode = -1;
+                                return exitCode;
                             }
 
                             // These values must be read after ValidateConfigFile, because config
@@ -246,31 +246,31 @@ namespace Agilent.Instrumentation.ProcessChecks
                     ArrayList resultList = loginForm.ProcessChecks(exUnit);
 
                     //Process the execution result
-                    questionSchemeMappedExitCode = ProcessExecutionResult(processCompleteMessage, textReportName, reportPath, resultList);
+                    exitCode = ProcessExecutionResult(processCompleteMessage, textReportName, reportPath, resultList);
                 }
                 else
                 {
                     // Interactive mode returns 0 after the window closes, whatever the checks
                     // found.
                     Application.Run(new LoginForm(false) { Arguments = ArgumentParser.Arguments });
-                    questionSchemeMappedExitCode = 0;
+                    exitCode = 0;
                 }
             }
 
-            return questionSchemeMappedExitCode;
+            return exitCode;
         }
 
         /// <summary>
-        /// Creates SiteprepTempFolderName under the user's Documents folder, which is the Personal
-        /// folder despite the variable name, and creates two subfolders under it. The folder names
-        /// come from app settings, and a missing key throws and is caught below.
+        /// Creates SiteprepTempFolderName under the user's Documents (Personal) folder, and creates
+        /// two subfolders under it. The folder names come from app settings, and a missing key
+        /// throws and is caught below.
         /// </summary>
         private static void Initialization()
         {
             try
             {
-                string localappdata = Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString();
-                DirectoryInfo directoryInfo = new DirectoryInfo(Path.Combine(localappdata, ConfigurationManager.AppSettings["SiteprepTempFolderName"].ToString()));
+                string documentsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                DirectoryInfo directoryInfo = new DirectoryInfo(Path.Combine(documentsFolder, ConfigurationManager.AppSettings["SiteprepTempFolderName"].ToString()));
                 if (!directoryInfo.Exists)
                 {
                     Directory.CreateDirectory(directoryInfo.FullName);                
@@ -578,17 +578,17 @@ namespace Agilent.Instrumentation.ProcessChecks
         }       
 
         /// <summary>
-        /// Sets the value for key p, adding the key if it is absent.
+        /// Sets the value for key, adding the key if it is absent.
         /// </summary>
-        private static void AddUpdateArguments(Dictionary<string, string> dictionary, string p, string p_3)
+        private static void AddUpdateArguments(Dictionary<string, string> dictionary, string key, string value)
         {
-            if (dictionary.ContainsKey(p))
+            if (dictionary.ContainsKey(key))
             {
-                dictionary[p] = p_3;
+                dictionary[key] = value;
             }
             else
             {
-                dictionary.Add(p, p_3);
+                dictionary.Add(key, value);
             }
         }
 
