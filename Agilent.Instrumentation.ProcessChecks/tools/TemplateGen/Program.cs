@@ -127,17 +127,17 @@ namespace Agilent.Instrumentation.ProcessChecks.Tools
         }
 
         /// <summary>A check row: name, actual value, operator, expected result, status.</summary>
-        static double Check(PdfPage p, double y, string t, string name, bool withOperator)
+        static double Check(PdfPage p, double y, string token, string name, bool withOperator)
         {
-            Text(p, 30, y, 552, 22, "%" + t + "_section%", RO, null, false);
-            Text(p, 40, y + 3, 230, 16, "%" + t + "_nam%", RO, null, false, name);
-            Text(p, 275, y + 3, 110, 16, "%" + t + "%", RO, White, true);
+            Text(p, 30, y, 552, 22, "%" + token + "_section%", RO, null, false);
+            Text(p, 40, y + 3, 230, 16, "%" + token + "_nam%", RO, null, false, name);
+            Text(p, 275, y + 3, 110, 16, "%" + token + "%", RO, White, true);
             if (withOperator)
             {
-                Text(p, 390, y + 3, 25, 16, "%" + t + "_exp_opr1%", RO, White, true);
+                Text(p, 390, y + 3, 25, 16, "%" + token + "_exp_opr1%", RO, White, true);
             }
-            Text(p, 420, y + 3, 90, 16, "%" + t + "_exp_result%", 0, White, true);
-            Status(p, 515, y + 3, 62, 16, "%" + t + "_status%");
+            Text(p, 420, y + 3, 90, 16, "%" + token + "_exp_result%", 0, White, true);
+            Status(p, 515, y + 3, 62, 16, "%" + token + "_status%");
             return y + 22 + 4;
         }
 
