@@ -348,7 +348,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                             if (ValidateProductXmlPath(objCfgProduct))
                             {
                                 prd = new Product(objCfgProduct.ProductXmlFilename, objCfgProduct.CorrectiveActionXmlFilename);
-                                if (prd.IsOSSuportedByProduct(m_machineOSversion) == false)
+                                if (prd.IsOSSupportedByProduct(m_machineOSversion) == false)
                                 {
                                     AddRowForUnsupportedOS(prd);
                                     showUnsupportedOsBox = true;
@@ -391,7 +391,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 {
 
                     prd = (Product)ddlSelectSoftware.SelectedItem;
-                    if (prd.IsOSSuportedByProduct(m_machineOSversion) == false)
+                    if (prd.IsOSSupportedByProduct(m_machineOSversion) == false)
                     {
                         if (detailTable.RowCount > 1)
                         {

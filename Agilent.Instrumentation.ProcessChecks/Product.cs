@@ -231,7 +231,7 @@ namespace Agilent.Instrumentation.ProcessChecks
         /// </summary>
         /// <param name="OSVersion">Version of OS to check</param>
         /// <returns>A bool value indicating whether the specified OSVersion is supported by the product</returns>
-        public bool IsOSSuportedByProduct(string OSVersion)
+        public bool IsOSSupportedByProduct(string OSVersion)
         {
             bool supported = false;
             if (_supportedOS.Count > 0)

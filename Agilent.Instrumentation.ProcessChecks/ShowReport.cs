@@ -164,7 +164,7 @@ namespace Agilent.Instrumentation.ProcessChecks
                 lgn_MachineOSName = objLogin.MachineOSName;
                 lgn_MachineOSVersion = objLogin.MachineOSVersion;
                 lgn_SelectedProductName = objLogin.SelectedProduct;
-                lgn_IsProductOSSupported = prdExUnit.Product.IsOSSuportedByProduct(lgn_MachineOSVersion);
+                lgn_IsProductOSSupported = prdExUnit.Product.IsOSSupportedByProduct(lgn_MachineOSVersion);
                 // Post-installation checks take precedence whenever the product supports them.
                 if (prdExUnit.Product.SupportsPostInstallChecks)
                 {
