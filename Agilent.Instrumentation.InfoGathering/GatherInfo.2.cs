@@ -43,9 +43,9 @@ namespace Agilent.Instrumentation.InfoGathering
             // string variable defined to holde registry key path for versioninfo
             string versionInfoRegPath = null;
             string versionInfoHomeFoldPath = null;
-            string versionInfoFullPath = null;
+            string oracleFileVersion = null;
             Match oracleMatch;
-            string[] oracleAutoStartKeys = null;
+            string[] oracleVersionParts = null;
             FileVersionInfo oracleVer;
 
             try
@@ -153,8 +153,8 @@ namespace Agilent.Instrumentation.InfoGathering
                             {
                                 versionInfoHomeFoldPath = versionInfoHomeFoldPath + @"\bin\oracle.exe";
                                 oracleVer = FileVersionInfo.GetVersionInfo(versionInfoHomeFoldPath);
-                                versionInfoFullPath = oracleVer.FileVersion;
-                                oracleAutoStartKeys = versionInfoFullPath.Split('.');
+                                oracleFileVersion = oracleVer.FileVersion;
+                                oracleVersionParts = oracleFileVersion.Split('.');
                             }
 
                         }
@@ -168,9 +168,9 @@ namespace Agilent.Instrumentation.InfoGathering
 
                     // "-1" means installed but the version could not be read, as distinct from "0"
                     // for not installed.
-                    if (oracleAutoStartKeys != null && !string.IsNullOrEmpty(oracleAutoStartKeys[0]))
+                    if (oracleVersionParts != null && !string.IsNullOrEmpty(oracleVersionParts[0]))
                     {
-                        AddNameValueToCollection("OracleVersion", oracleAutoStartKeys[0]);
+                        AddNameValueToCollection("OracleVersion", oracleVersionParts[0]);
                     }
                     else
                     {
@@ -324,7 +324,7 @@ namespace Agilent.Instrumentation.InfoGathering
         {
             string regKey = null;
             string regInfo = null;
-            string bitIsAPIStatus = null;
+            string bitsManagerStatus = null;
 
             try
             {
@@ -333,7 +333,7 @@ namespace Agilent.Instrumentation.InfoGathering
 
                 if (configNode != null)
                 {
-                    bitIsAPIStatus = null;
+                    bitsManagerStatus = null;
                     regKey = null;
                     regInfo = null;
                     regKey = configNode.Attributes["key"].Value;
@@ -345,7 +345,7 @@ namespace Agilent.Instrumentation.InfoGathering
                     {
                         if (!string.IsNullOrEmpty(regKey) && !string.IsNullOrEmpty(regInfo))
                         {
-                            bitIsAPIStatus = Convert.ToString(GetRegistryValue(regKey, regInfo, RegistryValueKind.String));
+                            bitsManagerStatus = Convert.ToString(GetRegistryValue(regKey, regInfo, RegistryValueKind.String));
                         }
                     }
                     catch (Exception ex)
@@ -356,17 +356,17 @@ namespace Agilent.Instrumentation.InfoGathering
                     }
 
                     //Status of BITIsAPI value
-                    if (!string.IsNullOrEmpty(bitIsAPIStatus))
+                    if (!string.IsNullOrEmpty(bitsManagerStatus))
                     {
-                        if (bitIsAPIStatus == "1")
+                        if (bitsManagerStatus == "1")
                         {
-                            bitIsAPIStatus = "11";
+                            bitsManagerStatus = "11";
                         }
                         else
                         {
-                            bitIsAPIStatus = "10";
+                            bitsManagerStatus = "10";
                         }
-                        AddNameValueToCollection("BITSManagerStatus", bitIsAPIStatus);
+                        AddNameValueToCollection("BITSManagerStatus", bitsManagerStatus);
                     }
                     else
                     {
@@ -397,7 +397,7 @@ namespace Agilent.Instrumentation.InfoGathering
             {
 
                 string OS = m_osVersionCode;
-                string osName = string.Empty;
+                string configOS = string.Empty;
                 XmlNode configNode = null;
                 XmlNodeList nodeList = m_configXmlDoc.SelectNodes("ConfigInfo/GroupInfo[@name='SCSIInterfacePortNo']/Info/RegInfo");
 
@@ -405,8 +405,8 @@ namespace Agilent.Instrumentation.InfoGathering
                 // several nodes match, the last one wins.
                 foreach (XmlNode node in nodeList)
                 {
-                    osName = node.Attributes["os"].Value;
-                    if (osName.Contains(OS))
+                    configOS = node.Attributes["os"].Value;
+                    if (configOS.Contains(OS))
                         configNode = node;
                 }
 
@@ -518,21 +518,21 @@ namespace Agilent.Instrumentation.InfoGathering
                         configLevel = null;
 
 
-                        foreach (KeyValuePair<string, string> obj in infoCheckObj)
+                        foreach (KeyValuePair<string, string> check in infoCheckObj)
                         {
                             // Getting information from configXmlDocument
-                            XmlNode folderOptionNode = m_configXmlDoc.SelectSingleNode(configSection + @"/RegInfo[@os='" + m_osVersionCode + @"' and @checkName='" + obj.Key + @"']");
+                            XmlNode folderOptionNode = m_configXmlDoc.SelectSingleNode(configSection + @"/RegInfo[@os='" + m_osVersionCode + @"' and @checkName='" + check.Key + @"']");
 
                             if (folderOptionNode != null)
                             {
                                 configRegKey = folderOptionNode.Attributes["key"].Value;
                                 configLevel = folderOptionNode.Attributes["value"].Value;
 
-                                configValue.Append(objRM.GetString(obj.Value, originalCulture));
+                                configValue.Append(objRM.GetString(check.Value, originalCulture));
 
                                 // Getting information from registry file; an absent value is not determined
-                                string regInfo = Convert.ToString(GetRegistryValue(configRegKey, configLevel, RegistryValueKind.DWord) ?? m_notDetermined);
-                                switch (regInfo)
+                                string regValue = Convert.ToString(GetRegistryValue(configRegKey, configLevel, RegistryValueKind.DWord) ?? m_notDetermined);
+                                switch (regValue)
                                 {
                                     case "0":
                                         configValue.Append(objRM.GetString("m_NotSelected", originalCulture));
@@ -553,9 +553,9 @@ namespace Agilent.Instrumentation.InfoGathering
                                         break;
                                 }
                                 configValue.Append("(");
-                                configValue.Append(obj.Key);
+                                configValue.Append(check.Key);
                                 configValue.Append(" : ");
-                                configValue.Append(regInfo);
+                                configValue.Append(regValue);
                                 configValue.Append(")");
                                 configValue.Append(Environment.NewLine);
                             }
@@ -586,12 +586,12 @@ namespace Agilent.Instrumentation.InfoGathering
         private void GetBootPVersion(string regKey, string infoName, string expectedCheck)
         {
             // Definition of Local Variables
-            string RKey = regKey.Substring(regKey.LastIndexOf(@"\") + 1);
-            string regSubKey = regKey.Substring(0, regKey.LastIndexOf(@"\"));
+            string keyName = regKey.Substring(regKey.LastIndexOf(@"\") + 1);
+            string parentKey = regKey.Substring(0, regKey.LastIndexOf(@"\"));
             string expectedFlag = string.Empty;
             try
             {
-                string[] bootkeys = EnumerateKeys(regSubKey);
+                string[] bootkeys = EnumerateKeys(parentKey);
 
                 if (bootkeys != null)
                 {
@@ -600,7 +600,7 @@ namespace Agilent.Instrumentation.InfoGathering
                     {
                         foreach (string key in bootkeys)
                         {
-                            if (key == RKey)
+                            if (key == keyName)
                             {
                                 AddNameValueToCollection(infoName, key);
                                 // The check entry is "1" when found and empty when the parent has
@@ -627,7 +627,7 @@ namespace Agilent.Instrumentation.InfoGathering
             }
         }
 
-        private void GetAgilentIOLiraryVersion()
+        private void GetAgilentIOLibraryVersion()
         {
             string configRegKey = null;
             string configRegInfo = null;
@@ -781,7 +781,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string displayName = null;
             string configRegKey = null;
             XmlNode configNode = null;
-            string OSTYPE = null;
+            string configOSType = null;
             string expected = null;
             // Every RegInfo whose value attribute is "subkey" names a product whose presence is
             // judged from the sub keys of its key; the product is picked by the name of the first
@@ -794,9 +794,9 @@ namespace Agilent.Instrumentation.InfoGathering
                     displayName = m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info").Attributes[@"name"].Value;
                     configRegKey = node.Attributes[@"key"].Value;
 
-                    string[] subKeyName = EnumerateKeys(configRegKey);
+                    string[] subKeyNames = EnumerateKeys(configRegKey);
                     expected = null;
-                    OSTYPE = null;
+                    configOSType = null;
                     if (m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info/WMIInfo[@expected]") != null)
                     {
                         expected = m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info/WMIInfo[@expected]").ParentNode.Attributes[0].Value;
@@ -804,13 +804,13 @@ namespace Agilent.Instrumentation.InfoGathering
                     // Names are compared upper case, so config may use any casing.
                     if (displayName.ToUpper() == @"DOTNETVERSION")
                     {
-                        if (subKeyName != null && subKeyName.Length > 0)
+                        if (subKeyNames != null && subKeyNames.Length > 0)
                         {
                             if (m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info/WMIInfo[@expected]") != null)
                             {
                                 expected = m_configXmlDoc.SelectSingleNode(@"ConfigInfo/GroupInfo[@name='" + configSection + "']/Info/WMIInfo[@expected]").ParentNode.Attributes[0].Value;
                             }
-                            GetDotNetFrameworkVersion(subKeyName, displayName, expected, configRegKey);
+                            GetDotNetFrameworkVersion(subKeyNames, displayName, expected, configRegKey);
                         }
                         else
                         {
@@ -822,20 +822,20 @@ namespace Agilent.Instrumentation.InfoGathering
                     else if (displayName.ToUpper() == @"ACROBATVERSION")
                     {
                         string configOS = node.Attributes[@"os"].Value;
-                        // OSTYPE is reset for each node and only set when the attribute exists,
+                        // configOSType is reset for each node and only set when the attribute exists,
                         // so a node without ostype is skipped.
                         if (node.Attributes["ostype"] != null)
                         {
-                            OSTYPE = node.Attributes["ostype"].Value;
+                            configOSType = node.Attributes["ostype"].Value;
                         }
-                        if (configOS == m_osVersionCode && OSTYPE == OSType)
+                        if (configOS == m_osVersionCode && configOSType == OSType)
                         {
 
-                            if (subKeyName != null && subKeyName.Length > 0)
+                            if (subKeyNames != null && subKeyNames.Length > 0)
                             {
-                                GetAcrobatRdrVersion(subKeyName, displayName);
+                                GetAcrobatRdrVersion(subKeyNames, displayName);
                             }
-                            else if (!HasKeyInNameVauleCollection(m_nameValColl, displayName))
+                            else if (!HasKeyInNameValueCollection(m_nameValColl, displayName))
                             {
                                 AddNameValueToCollection(displayName, objRM.GetString("m_NotInstalled", originalCulture));
                                 AddNameValueToCollection("AcrobatVersionCount", "0");
@@ -847,14 +847,14 @@ namespace Agilent.Instrumentation.InfoGathering
                     {
 
                         if (node.Attributes["ostype"] != null)
-                            OSTYPE = node.Attributes["ostype"].Value;
-                        if (OSTYPE == OSType)
+                            configOSType = node.Attributes["ostype"].Value;
+                        if (configOSType == OSType)
                         {
-                            if (subKeyName != null && subKeyName.Length > 0)
+                            if (subKeyNames != null && subKeyNames.Length > 0)
                             {
                                 // Only the first sub key is read, and its default value is passed
                                 // on for the version.
-                                configRegKey = configRegKey + @"\" + subKeyName[0];
+                                configRegKey = configRegKey + @"\" + subKeyNames[0];
                                 try
                                 {
 
@@ -882,17 +882,17 @@ namespace Agilent.Instrumentation.InfoGathering
                         string configOS = node.Attributes["os"].Value;
                         if (node.Attributes["ostype"] != null)
                         {
-                            OSTYPE = node.Attributes["ostype"].Value;
+                            configOSType = node.Attributes["ostype"].Value;
                         }
                         if (configOS == m_osVersionCode)
                         {
                             // Runs only when the node's ostype and the machine OS type are both
                             // 32-bit or both 64-bit.
-                            if (string.Equals(OSTYPE, OSTypeEnum.Bit32.ToString()) && string.Equals(OSType, OSTypeEnum.Bit32.ToString()))
+                            if (string.Equals(configOSType, OSTypeEnum.Bit32.ToString()) && string.Equals(OSType, OSTypeEnum.Bit32.ToString()))
                             {
                                 GetBootPVersion(configRegKey, displayName, expected);
                             }
-                            else if (string.Equals(OSTYPE, OSTypeEnum.Bit64.ToString()) && string.Equals(OSType, OSTypeEnum.Bit64.ToString()))
+                            else if (string.Equals(configOSType, OSTypeEnum.Bit64.ToString()) && string.Equals(OSType, OSTypeEnum.Bit64.ToString()))
                             {
                                 GetBootPVersion(configRegKey, displayName, expected);
                             }

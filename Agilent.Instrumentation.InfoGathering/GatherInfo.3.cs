@@ -44,8 +44,8 @@ namespace Agilent.Instrumentation.InfoGathering
             int activeVirusProtection = 0;
             XmlNodeList xmlInfoNodes = null;
             string strOutput = null;
-            string stringOutput = string.Empty;
-            string strOrderOsCode = m_osVersionCode;
+            string foundNames = string.Empty;
+            string strOsCode = m_osVersionCode;
 
             try
             {
@@ -78,9 +78,9 @@ namespace Agilent.Instrumentation.InfoGathering
                         }
 
                         //Query the wmi namespace and class
-                        if (string.IsNullOrEmpty(strOs) || (string.IsNullOrEmpty(strOs) == false && strOs == strOrderOsCode))
+                        if (string.IsNullOrEmpty(strOs) || (string.IsNullOrEmpty(strOs) == false && strOs == strOsCode))
                         {
-                            ManagementObjectCollection objomObj = null;
+                            ManagementObjectCollection avProducts = null;
                             // A filter value with two or more comma-separated entries becomes an
                             // OR chain. For example, filtername "State" with filtervalue "a,b"
                             // gives "State='a' OR State='b'". A single entry gives one equality
@@ -99,24 +99,24 @@ namespace Agilent.Instrumentation.InfoGathering
                                         strCompareValue = strCompareValue + " OR " + wmiFilterProperty[0] + "='" + val + "'";
                                     }
                                 }
-                                objomObj = this.ExecuteWMIQuery(wmiNamespaceAndClassName[0], "SELECT * FROM " + wmiNamespaceAndClassName[1] + " WHERE " + strCompareValue);
+                                avProducts = this.ExecuteWMIQuery(wmiNamespaceAndClassName[0], "SELECT * FROM " + wmiNamespaceAndClassName[1] + " WHERE " + strCompareValue);
                             }
                             else if (wmiFilterProperty[1].Split(',').Length <= 1)
                             {
-                                objomObj = this.ExecuteWMIQuery(wmiNamespaceAndClassName[0], "SELECT * FROM " + wmiNamespaceAndClassName[1] + " WHERE " + wmiFilterProperty[0] + "='" + wmiFilterProperty[1].Split(',')[0] + "'");
+                                avProducts = this.ExecuteWMIQuery(wmiNamespaceAndClassName[0], "SELECT * FROM " + wmiNamespaceAndClassName[1] + " WHERE " + wmiFilterProperty[0] + "='" + wmiFilterProperty[1].Split(',')[0] + "'");
                             }
-                            if (objomObj != null && objomObj.Count > 0)
+                            if (avProducts != null && avProducts.Count > 0)
                             {
-                                foreach (ManagementObject objMObj in objomObj)
+                                foreach (ManagementObject objMObj in avProducts)
                                 {
                                     string avsVal = objMObj["displayName"].ToString();
-                                    // Names already present in stringOutput are skipped, so a
+                                    // Names already present in foundNames are skipped, so a
                                     // product returned by more than one query or node is listed
-                                    // only once. stringOutput starts as empty rather than null, so
+                                    // only once. foundNames starts as empty rather than null, so
                                     // the null test always passes.
-                                    if (stringOutput != null && !stringOutput.Contains(avsVal))
+                                    if (foundNames != null && !foundNames.Contains(avsVal))
                                     {
-                                        stringOutput = stringOutput + avsVal;
+                                        foundNames = foundNames + avsVal;
                                         strOutput = strOutput + avsVal + " " + objRM.GetString("m_isOn", originalCulture);
                                         activeVirusProtection = 1;
                                         strOutput += Environment.NewLine;
@@ -166,7 +166,7 @@ namespace Agilent.Instrumentation.InfoGathering
             List<string> listOfSocket = new List<string>();
             int socketCount = 0;
             int procCount = 0;
-            string hyperTheadingValue = string.Empty;
+            string hyperThreadingValue = string.Empty;
             string strVal;
             try
             {
@@ -181,16 +181,16 @@ namespace Agilent.Instrumentation.InfoGathering
                 }
                 socketCount = listOfSocket.Count;
                 // HyperThreading is enabled if WMILogical Count is greater than Win32_processor count
-                hyperTheadingValue = (procCount > socketCount) ? "yes" : "no";
+                hyperThreadingValue = (procCount > socketCount) ? "yes" : "no";
             }
-            catch (Exception exmo)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Failed to get the WMIConfig value", "Error");
-                ExceptionHandler.Publish(exmo);
+                ExceptionHandler.Publish(ex);
             }
             // An empty string is returned when reading the objects fails, for example when
             // SocketDesignation is null.
-            return hyperTheadingValue;
+            return hyperThreadingValue;
         }
         #region GPIB and NIC Information (iolibs)
         /// <summary>
@@ -234,11 +234,11 @@ namespace Agilent.Instrumentation.InfoGathering
                     this.AddNameValueToCollection(infoName, objRM.GetString("m_NotAvailable", originalCulture));
                 }
             }
-            catch (Exception gg)
+            catch (Exception ex)
             {
                 this.AddNameValueToCollection(infoName, objRM.GetString("m_NotRetrievable", originalCulture));
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetGPIBInterface on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(gg);
+                ExceptionHandler.Publish(ex);
             }
         }
         #endregion
@@ -255,8 +255,8 @@ namespace Agilent.Instrumentation.InfoGathering
             string value = string.Empty;
             try
             {
-                string[] strWMIValListNsp = strNamespaceClass.Split('/');
-                ManagementObjectCollection objWMIModel = ExecuteWMIQuery(strWMIValListNsp[0], "SELECT * FROM " + strWMIValListNsp[1]);
+                string[] wmiNamespaceAndClassName = strNamespaceClass.Split('/');
+                ManagementObjectCollection objWMIModel = ExecuteWMIQuery(wmiNamespaceAndClassName[0], "SELECT * FROM " + wmiNamespaceAndClassName[1]);
                 // When the query returns null, neither the readable entry nor the check key is
                 // written.
                 if (objWMIModel != null)
@@ -378,10 +378,10 @@ namespace Agilent.Instrumentation.InfoGathering
                     }
                 }
             }
-            catch (Exception wx)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetNetworkPowerSetting on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(wx);
+                ExceptionHandler.Publish(ex);
             }
         }
         #endregion
@@ -403,15 +403,15 @@ namespace Agilent.Instrumentation.InfoGathering
                 ManagementObjectCollection wmiObjects = ExecuteWMIQuery
                     (wmiNamespaceAndClassName[0], "SELECT * FROM " + wmiNamespaceAndClassName[1]);
                 GetWMINameSpaceClassPropertyFilter(infoName, ref wmiInfo);
-                string driverType;
+                string driveType;
                 double diskSpace;
                 foreach (ManagementObject wmiObj in wmiObjects)
                 {
-                    driverType = wmiObj[wmiInfo.wmiFilterName].ToString();
+                    driveType = wmiObj[wmiInfo.wmiFilterName].ToString();
                     // Tabs are turned into spaces before the Contains test, so a configured filter
                     // written with spaces can still match values that contain tabs.
-                    driverType = driverType.Replace("\t", " ");
-                    if (driverType.Contains(wmiInfo.wmiFilterValue))
+                    driveType = driveType.Replace("\t", " ");
+                    if (driveType.Contains(wmiInfo.wmiFilterValue))
                     {
                         diskSpace = 0;
                         diskSpace = Convert.ToDouble(wmiObj.GetPropertyValue(wmiInfo.wmiProperty));
@@ -436,10 +436,10 @@ namespace Agilent.Instrumentation.InfoGathering
                     AddNameValueToCollection(infoName, objRM.GetString("m_NotRetrievable", originalCulture));
                 }
             }
-            catch (Exception sp)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetHardDiskSize on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(sp);
+                ExceptionHandler.Publish(ex);
                 AddNameValueToCollection(infoName, objRM.GetString("m_NotRetrievable", originalCulture));
             }
         }
@@ -461,7 +461,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string strRegValName = regKeyValue[1];
             string strOs = regKeyValue[2];
             string[] registryKeySubKey = null;
-            string[] registryKeySubKeyValue = null;
+            string[] userSubKeys = null;
             bool regValueRetrieved = false;
             try
             {
@@ -475,19 +475,19 @@ namespace Agilent.Instrumentation.InfoGathering
                     {
                         if (regSubKey == strRegKey.Substring(strRegKey.LastIndexOf("\\") + 1))
                         {
-                            registryKeySubKeyValue = EnumerateKeys(strRegKey);
-                            if (registryKeySubKeyValue != null && registryKeySubKeyValue.Length > 0)
+                            userSubKeys = EnumerateKeys(strRegKey);
+                            if (userSubKeys != null && userSubKeys.Length > 0)
                             {
-                                foreach (string subKeyVal in registryKeySubKeyValue)
+                                foreach (string userSubKey in userSubKeys)
                                 {
                                     // Only subkeys whose names contain "S-1-5-21-" are read, which
                                     // skips the other per-user subkeys under the same key. Each
                                     // matching subkey writes its own result, so on a machine with
                                     // several such profiles the last one read is the one that
                                     // stays in the collection.
-                                    if (subKeyVal.Contains("S-1-5-21-"))
+                                    if (userSubKey.Contains("S-1-5-21-"))
                                     {
-                                        object regValue = GetRegistryValue(strRegKey + "\\" + subKeyVal, strRegValName, Microsoft.Win32.RegistryValueKind.DWord);
+                                        object regValue = GetRegistryValue(strRegKey + "\\" + userSubKey, strRegValName, Microsoft.Win32.RegistryValueKind.DWord);
                                         string regValueString = Convert.ToString(regValue);
                                         AddNameValueToCollection(expectedCheck, regValueString);
                                         regValueRetrieved = true;
@@ -521,10 +521,10 @@ namespace Agilent.Instrumentation.InfoGathering
                     AddNameValueToCollection(infoName, objRM.GetString("m_NotRetrievable", originalCulture));
                 }
             }
-            catch (Exception gk)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetSecurityAlertsNotificationSetting on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(gk);
+                ExceptionHandler.Publish(ex);
                 AddNameValueToCollection(infoName, objRM.GetString("m_NotRetrievable", originalCulture));
             }
         }
@@ -565,10 +565,10 @@ namespace Agilent.Instrumentation.InfoGathering
                     AddNameValueToCollection(serviceCheckKey, "0");
                 }
             }
-            catch (Exception lm)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetServiceState on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(lm);
+                ExceptionHandler.Publish(ex);
                 strWmiOut = objRM.GetString("m_NotRetrievable", originalCulture);
                 AddNameValueToCollection(serviceCheckKey, "0");
             }
@@ -631,10 +631,10 @@ namespace Agilent.Instrumentation.InfoGathering
                     AddNameValueToCollection(expectedCheck, "0");
                 }
             }
-            catch (Exception firewire)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetFreePCISlot on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(firewire);
+                ExceptionHandler.Publish(ex);
             }
         }
         #endregion
@@ -708,31 +708,31 @@ namespace Agilent.Instrumentation.InfoGathering
                             productNoInfo = new ProductNumberInfo();
                             foreach (string product in valueReadFromIni.Split(','))
                             {
-                                string strGlobalValueCode = ir.ReadString(sectionNameFromXml + "," + product, "InstType", null);
+                                string instTypeCode = ir.ReadString(sectionNameFromXml + "," + product, "InstType", null);
 
-                                if (!string.IsNullOrEmpty(strGlobalValueCode))
+                                if (!string.IsNullOrEmpty(instTypeCode))
                                 {
-                                    sbInfos.Append(strGlobalValueCode);
+                                    sbInfos.Append(instTypeCode);
                                     sbInfos.Append(",");
                                 }
 
                                 // A section without ProductNumbers matches no product number.
-                                string produtcNo = ir.ReadString(sectionNameFromXml + "," + product, "ProductNumbers", string.Empty);
+                                string productNo = ir.ReadString(sectionNameFromXml + "," + product, "ProductNumbers", string.Empty);
                                 //Cem/SD check then !useLcCemsd 
                                 if (useLcCemsd == false)
                                 {
-                                    if (produtcNo.Contains(productNoInfo.strCEMSd))
+                                    if (productNo.Contains(productNoInfo.strCEMSd))
                                     {
                                         AddNameValueToCollection(keyNameLcCemsd, "1");
                                         useLcCemsd = true;
                                     }
-                                    if (produtcNo.Contains(productNoInfo.strLCMSD))
+                                    if (productNo.Contains(productNoInfo.strLCMSD))
                                     {
                                         AddNameValueToCollection(keyNameLcCemsd, "1");
                                         useLcCemsd = true;
                                     }
                                 }
-                                if (use7890A == false && produtcNo.Contains(productNoInfo.str7890A))
+                                if (use7890A == false && productNo.Contains(productNoInfo.str7890A))
                                 {
                                     AddNameValueToCollection(keyName7890AInstType, "1");
                                     use7890A = true;
@@ -763,10 +763,10 @@ namespace Agilent.Instrumentation.InfoGathering
                     }//If parameter not null
                 }
             }
-            catch (Exception jk)
+            catch (Exception ex)
             {
                 Trace.WriteLineIf(GatherInfo.traceSwitch.TraceError, "Error: Error in method GetInstrumentType on system( " + this.MachineName + ").");
-                ExceptionHandler.Publish(jk);
+                ExceptionHandler.Publish(ex);
             }
         }
         #endregion

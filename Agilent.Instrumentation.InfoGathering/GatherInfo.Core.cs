@@ -305,7 +305,7 @@ namespace Agilent.Instrumentation.InfoGathering
         /// <summary>
         /// Tells whether the collection holds the key (even with a null value).
         /// </summary>
-        private bool HasKeyInNameVauleCollection(NameValueCollection nameValueCollection, string key)
+        private bool HasKeyInNameValueCollection(NameValueCollection nameValueCollection, string key)
         {
             if (nameValueCollection != null)
             {
@@ -476,7 +476,7 @@ namespace Agilent.Instrumentation.InfoGathering
                     versionCount++;
                 }
             }
-            if (versionCount == 0 && !HasKeyInNameVauleCollection(m_nameValColl, displayName))
+            if (versionCount == 0 && !HasKeyInNameValueCollection(m_nameValColl, displayName))
             {
                 AddNameValueToCollection(displayName, objRM.GetString("m_NotInstalled", originalCulture));
             }

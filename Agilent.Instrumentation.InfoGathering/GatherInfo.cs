@@ -166,7 +166,7 @@ namespace Agilent.Instrumentation.InfoGathering
                 GetWindowsUpdateStatus();
                 GetLanguageForNonUnicode();
                 GetGPIBLibraryVersion();
-                GetAgilentIOLiraryVersion();
+                GetAgilentIOLibraryVersion();
                 GetBITSIsAPIStatus();
                 GetBITSManagerStatus();
                 GetMsOfficeVersion();
@@ -193,7 +193,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sResult = null;
             string[] sMicrosoftKeys = null;
 
-            Match z = null;
+            Match productMatch = null;
             try
             {
                 // Each OS-matching RegInfo node names a parent key under HKEY_LOCAL_MACHINE. Each
@@ -230,12 +230,12 @@ namespace Agilent.Instrumentation.InfoGathering
                                             // Redistributable", so "Microsoft Visual C++ 2010 x86
                                             // Redistributable" matches. The pattern is unanchored,
                                             // so any surrounding text is ignored.
-                                            z = Regex.Match(sResult, "Microsoft Visual C\\+\\+ \\w.+ Redistributable");
-                                            if (z.Success)
+                                            productMatch = Regex.Match(sResult, "Microsoft Visual C\\+\\+ \\w.+ Redistributable");
+                                            if (productMatch.Success)
                                                 break;
                                         }
                                     }
-                                    if (z.Success)
+                                    if (productMatch.Success)
                                         break;
                                 }
                             }
@@ -246,9 +246,9 @@ namespace Agilent.Instrumentation.InfoGathering
                             }
                         }
                     }
-                    // z stays null when no node matched the OS type or none was read. That case is
+                    // productMatch stays null when no node matched the OS type or none was read. That case is
                     // reported as not installed.
-                    if (z != null && z.Success)
+                    if (productMatch != null && productMatch.Success)
                     {
                         AddNameValueToCollection("VC++RedistributableModules", objRM.GetString("m_Installed"));
                     }
@@ -274,7 +274,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sResult = null;
             string[] sMicrosoftKeys = null;
 
-            Match z = null;
+            Match productMatch = null;
             try
             {
                 XmlNodeList XmlNodeListOfVSTools = m_configXmlDoc.SelectNodes("ConfigInfo/GroupInfo[@name='VS2010ToolsForOfficeRuntime']/Info[@name='VS2010ToolsForOfficeRuntime']/RegInfo");
@@ -299,12 +299,12 @@ namespace Agilent.Instrumentation.InfoGathering
                                         sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
-                                            z = Regex.Match(sResult, "Microsoft Visual Studio 2010 Tools for Office Runtime");
-                                            if (z.Success)
+                                            productMatch = Regex.Match(sResult, "Microsoft Visual Studio 2010 Tools for Office Runtime");
+                                            if (productMatch.Success)
                                                 break;
                                         }
                                     }
-                                    if (z.Success)
+                                    if (productMatch.Success)
                                         break;
                                 }
                             }
@@ -315,7 +315,7 @@ namespace Agilent.Instrumentation.InfoGathering
                             }
                         }
                     }
-                    if (z != null && z.Success)
+                    if (productMatch != null && productMatch.Success)
                     {
                         AddNameValueToCollection("VS2010ToolsForOfficeRuntime", objRM.GetString("m_Installed"));
                     }
@@ -341,7 +341,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sResult = null;
             string[] sMicrosoftKeys = null;
 
-            Match z = null;
+            Match productMatch = null;
 
             try
             {
@@ -367,18 +367,18 @@ namespace Agilent.Instrumentation.InfoGathering
                                         sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
-                                            z = Regex.Match(sResult, "Agilent Installation Qualification Tool");
-                                            if (z.Success)
+                                            productMatch = Regex.Match(sResult, "Agilent Installation Qualification Tool");
+                                            if (productMatch.Success)
                                                 break;
                                             // Either of the two product names counts as installed.
                                             // The first name is tried before the second on each
                                             // subkey.
-                                            z = Regex.Match(sResult, "Agilent Software Verification Tool");
-                                            if (z.Success)
+                                            productMatch = Regex.Match(sResult, "Agilent Software Verification Tool");
+                                            if (productMatch.Success)
                                                 break;
                                         }
                                     }
-                                    if (z.Success)
+                                    if (productMatch.Success)
                                         break;
                                 }
                             }
@@ -389,7 +389,7 @@ namespace Agilent.Instrumentation.InfoGathering
                             }
                         }
                     }
-                    if (z != null && z.Success)
+                    if (productMatch != null && productMatch.Success)
                     {
                         AddNameValueToCollection("AgilentIQTSV", objRM.GetString("m_Installed"));
                     }
@@ -415,7 +415,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sResult = null;
             string[] sMicrosoftKeys = null;
 
-            Match z = null;
+            Match productMatch = null;
 
             try
             {
@@ -441,12 +441,12 @@ namespace Agilent.Instrumentation.InfoGathering
                                         sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                         if (!string.IsNullOrEmpty(sResult))
                                         {
-                                            z = Regex.Match(sResult, "ICP-MS MassHunter Workstation");
-                                            if (z.Success)
+                                            productMatch = Regex.Match(sResult, "ICP-MS MassHunter Workstation");
+                                            if (productMatch.Success)
                                                 break;
                                         }
                                     }
-                                    if (z.Success)
+                                    if (productMatch.Success)
                                         break;
                                 }
                             }
@@ -457,7 +457,7 @@ namespace Agilent.Instrumentation.InfoGathering
                             }
                         }
                     }
-                    if (z != null && z.Success)
+                    if (productMatch != null && productMatch.Success)
                     {
                         AddNameValueToCollection("ICPMSMassHunter", objRM.GetString("m_Installed"));
                     }
@@ -483,7 +483,7 @@ namespace Agilent.Instrumentation.InfoGathering
             string sResult = null;
             string[] sMicrosoftKeys = null;
 
-            Match z = null;
+            Match productMatch = null;
 
             try
             {
@@ -510,12 +510,12 @@ namespace Agilent.Instrumentation.InfoGathering
                                     sResult = Convert.ToString(GetRegistryValue(@"HKEY_LOCAL_MACHINE\" + sKey + "\\" + s, sValue, RegistryValueKind.String));
                                     if (!string.IsNullOrEmpty(sResult))
                                     {
-                                        z = Regex.Match(sResult, "ICP-MS MassHunter Online Help Video");
-                                        if (z.Success)
+                                        productMatch = Regex.Match(sResult, "ICP-MS MassHunter Online Help Video");
+                                        if (productMatch.Success)
                                             break;
                                     }
                                 }
-                                if (z.Success)
+                                if (productMatch.Success)
                                     break;
                             }
                             catch (Exception ex)
@@ -525,7 +525,7 @@ namespace Agilent.Instrumentation.InfoGathering
                             }
                         }
                     }
-                    if (z != null && z.Success)
+                    if (productMatch != null && productMatch.Success)
                     {
                         AddNameValueToCollection("MassHunterOnlineHelpVideo", objRM.GetString("m_Installed"));
                     }
@@ -626,8 +626,8 @@ namespace Agilent.Instrumentation.InfoGathering
                             // "C:\Windows\Resources\Themes\aero.theme" gives "aero.theme". Because
                             // \w excludes spaces and most punctuation, "My Theme.theme" gives only
                             // "Theme.theme".
-                            Match z = Regex.Match(sResult, @"\w+\.theme$");
-                            sLastWord = z.Value.ToString();
+                            Match themeMatch = Regex.Match(sResult, @"\w+\.theme$");
+                            sLastWord = themeMatch.Value.ToString();
                         }
                     }
                     catch (Exception ex)
@@ -738,11 +738,11 @@ namespace Agilent.Instrumentation.InfoGathering
 
             try
             {
-                XmlNode XmlNodeOfTheme = m_configXmlDoc.SelectSingleNode("ConfigInfo/GroupInfo[@name='UserAccountControl']/Info[@name='UserAccountControl']/RegInfo");
-                if (XmlNodeOfTheme != null)
+                XmlNode XmlNodeOfUAC = m_configXmlDoc.SelectSingleNode("ConfigInfo/GroupInfo[@name='UserAccountControl']/Info[@name='UserAccountControl']/RegInfo");
+                if (XmlNodeOfUAC != null)
                 {
-                    sKey = XmlNodeOfTheme.Attributes["key"].Value;
-                    sValue = XmlNodeOfTheme.Attributes["value"].Value;
+                    sKey = XmlNodeOfUAC.Attributes["key"].Value;
+                    sValue = XmlNodeOfUAC.Attributes["value"].Value;
 
                     try
                     {
@@ -827,17 +827,17 @@ namespace Agilent.Instrumentation.InfoGathering
                                 subkeyNames = EnumerateKeys(sKey);
                                 if (subkeyNames != null)
                                 {
-                                    foreach (string str in subkeyNames)
+                                    foreach (string subkeyName in subkeyNames)
                                     {
                                         // The subkey's values are listed on the target machine
                                         // through WMI, as its subkeys are.
-                                        sSubKey = sKey + "\\" + str;
+                                        sSubKey = sKey + "\\" + subkeyName;
                                         subKeyValueNames = EnumerateValues(sSubKey);
                                         if (subKeyValueNames != null)
                                         {
-                                            foreach (string str1 in subKeyValueNames)
+                                            foreach (string valueName in subKeyValueNames)
                                             {
-                                                if (str1 == sValue)
+                                                if (valueName == sValue)
                                                 {
                                                     isPostgresqlInstalled = true;
                                                     break;
