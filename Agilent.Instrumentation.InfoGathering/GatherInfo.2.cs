@@ -653,8 +653,8 @@ namespace Agilent.Instrumentation.InfoGathering
                     //Get IOlibrarySure version
                     if (configNode != null)
                     {
-                        configRegKey = configNode.Attributes["key"].Value.ToString();
-                        configRegInfo = configNode.Attributes["value"].Value.ToString();
+                        configRegKey = configNode.Attributes["key"].Value;
+                        configRegInfo = configNode.Attributes["value"].Value;
                         object RegValue = GetRegistryValue(configRegKey, configRegInfo, RegistryValueKind.String);
                         if (RegValue != null)
                         {
@@ -706,8 +706,8 @@ namespace Agilent.Instrumentation.InfoGathering
                     //Get GPIBLibrary version
                     if (configNode != null)
                     {
-                        configRegKey = configNode.Attributes["key"].Value.ToString();
-                        configRegInfo = configNode.Attributes["value"].Value.ToString();
+                        configRegKey = configNode.Attributes["key"].Value;
+                        configRegInfo = configNode.Attributes["value"].Value;
                         object RegValue = GetRegistryValue(configRegKey, configRegInfo, RegistryValueKind.String);
                         if (RegValue != null)
                         {
@@ -755,8 +755,8 @@ namespace Agilent.Instrumentation.InfoGathering
 
                     if (configNode != null)
                     {
-                        regKey = configNode.Attributes["key"].Value.ToString();
-                        regInfo = configNode.Attributes["value"].Value.ToString();
+                        regKey = configNode.Attributes["key"].Value;
+                        regInfo = configNode.Attributes["value"].Value;
                         // The registry string is parsed as hexadecimal and reported in decimal,
                         // e.g. "0409" becomes "1033"; an empty or non-hex value throws and no
                         // entry is added.
@@ -1046,9 +1046,7 @@ namespace Agilent.Instrumentation.InfoGathering
                 // Execute the method
                 ManagementBaseObject outParams = managementHandler.InvokeMethod(methodName, paramsOfMethod, null);
                 // Work with the result
-                string[] subKeys = (string[])outParams["sNames"];
-
-                return subKeys;
+                return (string[])outParams["sNames"];
             }
             catch (Exception ex)
             {

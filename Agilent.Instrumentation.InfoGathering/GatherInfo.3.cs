@@ -74,7 +74,7 @@ namespace Agilent.Instrumentation.InfoGathering
                         strOs = null;
                         if (xmlInfonode.Attributes["os"] != null)
                         {
-                            strOs = xmlInfonode.Attributes["os"].Value.ToString();
+                            strOs = xmlInfonode.Attributes["os"].Value;
                         }
 
                         //Query the wmi namespace and class
@@ -130,7 +130,7 @@ namespace Agilent.Instrumentation.InfoGathering
                 // The count key is written only when at least one active product was found. When
                 // none was found, the count key is not written at all, instead of being written as
                 // 0.
-                if (!string.IsNullOrEmpty(infoName) && Convert.ToInt32(activeVirusProtection) > 0)
+                if (!string.IsNullOrEmpty(infoName) && activeVirusProtection > 0)
                 {
                     this.AddNameValueToCollection(infoName, activeVirusProtection.ToString());
                 }
@@ -312,15 +312,14 @@ namespace Agilent.Instrumentation.InfoGathering
                 string strAdapterPNPIDKey = null;
                 string strAdapterPowerKey = null;
                 string strOutput = string.Empty;
-                XmlDocument xmlDoc = this.m_configXmlDoc;
                 // The os code is inserted without quotes, so the XPath compares @os as a number.
                 // If no node matches, both registry names stay null, and the enumeration below
                 // then runs with a null key.
-                XmlNode xmlNode = xmlDoc.SelectSingleNode("ConfigInfo / GroupInfo / Info[@name='" + infoName + "']/RegInfo[@os=" + m_osVersionCode + "]");
+                XmlNode xmlNode = this.m_configXmlDoc.SelectSingleNode("ConfigInfo / GroupInfo / Info[@name='" + infoName + "']/RegInfo[@os=" + m_osVersionCode + "]");
                 if (xmlNode != null)
                 {
-                    strAdapterPNPIDKey = xmlNode.Attributes["key"].Value.ToString();
-                    strAdapterPowerKey = xmlNode.Attributes["value"].Value.ToString();
+                    strAdapterPNPIDKey = xmlNode.Attributes["key"].Value;
+                    strAdapterPowerKey = xmlNode.Attributes["value"].Value;
                 }
                 adapterKeys = EnumerateKeys(strAdapterPNPIDKey);
                 string[] wmiNamespaceAndClassName = strNamespaceClass.Split('/');
@@ -428,7 +427,7 @@ namespace Agilent.Instrumentation.InfoGathering
                     // The bytes are divided by 1024 three times and rounded to two places. For
                     // example, 536870912000 bytes gives 500. A total of zero is reported as not
                     // retrievable instead of "0".
-                    totalSpace = Math.Round(Convert.ToDouble(totalSpace / 1024 / 1024 / 1024), 2);
+                    totalSpace = Math.Round(totalSpace / 1024 / 1024 / 1024, 2);
                     AddNameValueToCollection(infoName, totalSpace.ToString());
                 }
                 else

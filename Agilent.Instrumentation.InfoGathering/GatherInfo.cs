@@ -627,7 +627,7 @@ namespace Agilent.Instrumentation.InfoGathering
                             // \w excludes spaces and most punctuation, "My Theme.theme" gives only
                             // "Theme.theme".
                             Match themeMatch = Regex.Match(sResult, @"\w+\.theme$");
-                            sLastWord = themeMatch.Value.ToString();
+                            sLastWord = themeMatch.Value;
                         }
                     }
                     catch (Exception ex)
