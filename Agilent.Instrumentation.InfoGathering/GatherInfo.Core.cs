@@ -323,7 +323,7 @@ namespace Agilent.Instrumentation.InfoGathering
 
         #region WMI and INI checks
         /// <summary>
-        /// Runs the checks of GatherInfo.3.cs for the config: each Info whose WMIInfo has a class and a
+        /// Runs the checks of GatherInfo.WmiAndIniChecks.cs for the config: each Info whose WMIInfo has a class and a
         /// property, by class (Win32_Service, Win32_LogicalDisk, Win32_CDROMDrive, Win32_NetworkAdapter,
         /// Win32_SystemSlot, Win32_Processor; any other class is a GPIB/NIC interface lookup); the RegInfo of
         /// the SecurityAlerts group for the OS code; the VirusProtection and InstrumentType groups. The
