@@ -230,9 +230,9 @@ namespace Agilent.MVC.ACEViewer
 		/// <summary>
 		/// Gets a collection of String containing the section fields matching the given Token
 		/// </summary>
-		/// <param name="sectionName"></param>
+		/// <param name="sectionFieldName"></param>
 		/// <returns></returns>
-		public List<string> GetSectionFieldNames(string sectionName)
+		public List<string> GetSectionFieldNames(string sectionFieldName)
 		{
 			List<string> collectedSectionFields = new List<string>();
 			
@@ -240,10 +240,10 @@ namespace Agilent.MVC.ACEViewer
 			{
 				// The lookup uses the full field name as stored in Fields, markers included, not
 				// the short name from GetSectionNames.
-				ACEField field = GetField(sectionName);
+				ACEField field = GetField(sectionFieldName);
 				if (field == null)
 				{
-					Trace.WriteLine("There is no AceField associated with the section name" + sectionName);
+					Trace.WriteLine("There is no AceField associated with the section name" + sectionFieldName);
 					return null;
 				}
 			    
@@ -259,7 +259,7 @@ namespace Agilent.MVC.ACEViewer
 			}
 			catch(Exception e)
 			{
-				Trace.WriteLineIf(traceSwitch.TraceError, "Could not return the fields of section " + sectionName + e.Message,"ERROR");
+				Trace.WriteLineIf(traceSwitch.TraceError, "Could not return the fields of section " + sectionFieldName + e.Message,"ERROR");
 				throw new Exception("Could not return the fields of section " + e.Message);
 			}
 
@@ -511,11 +511,11 @@ namespace Agilent.MVC.ACEViewer
 					{
 						pdfField.Value = aceField.Value;
 					}
-					catch(System.Exception pdfFieldValue)
+					catch(System.Exception valueException)
 					{
 						//for NumberField Control,the exception is thrown in the PDFField type setter.
 						// so need to catch the exception raised by setter.
-						ExceptionHandler.Publish(pdfFieldValue);
+						ExceptionHandler.Publish(valueException);
 					}
 					
 					pdfField.Tooltip = aceField.ToolTip;
@@ -1059,9 +1059,9 @@ namespace Agilent.MVC.ACEViewer
 		/// This method imports the data from the specified file to the PDF document instance.
 		/// </summary>
 		/// <param name="fileName"></param>
-		/// <param name="isReadOnly"></param>
+		/// <param name="includeReadOnly"></param>
 		/// <returns></returns>
-		public bool ImportDataFromFile(string fileName, bool isReadOnly, ref string[] token)
+		public bool ImportDataFromFile(string fileName, bool includeReadOnly, ref string[] failedFieldNames)
 		{
             bool iSucceeded = true;
             List<string> conversionFailedFields = new List<string>();
@@ -1092,9 +1092,9 @@ namespace Agilent.MVC.ACEViewer
 					}
 					bool readOnly = pFld.ReadOnly;
 
-					// With isReadOnly false, fields that are read-only in the source file are not
+					// With includeReadOnly false, fields that are read-only in the source file are not
 					// imported.
-					if(!isReadOnly)
+					if(!includeReadOnly)
 						if(readOnly)
 							continue;
 					
@@ -1149,7 +1149,7 @@ namespace Agilent.MVC.ACEViewer
                 // This runs even when the import throws, so the caller always receives the names
                 // of fields whose values could not be assigned.
                 if (conversionFailedFields != null)
-                   token = conversionFailedFields.ToArray();
+                   failedFieldNames = conversionFailedFields.ToArray();
                 if (pDFDocument != null)
                     pDFDocument.Dispose();
             }
@@ -1269,10 +1269,10 @@ namespace Agilent.MVC.ACEViewer
                         _fields[name].FieldState = ValidationState.Valid;
                     else
                         if (_fields[name].FieldState == ValidationState.MandatoryInValid)
-                            _aceViewer.SetToolStripItemVisiblity(ValidationState.MandatoryInValid, true);
+                            _aceViewer.SetToolStripItemVisibility(ValidationState.MandatoryInValid, true);
                         else
                             if (_fields[name].FieldState == ValidationState.NonmandatoryInValid)
-                                _aceViewer.SetToolStripItemVisiblity(ValidationState.NonmandatoryInValid, true);
+                                _aceViewer.SetToolStripItemVisibility(ValidationState.NonmandatoryInValid, true);
                 }
             }
             catch (System.Exception ex)
@@ -2326,18 +2326,18 @@ namespace Agilent.MVC.ACEViewer
                     }
                     txt.TextAlign = _field.TextAlign;
                     txt.BackColor = _backColor;
-                    bool bgColor;
+                    bool hideBorder;
                     // The border is hidden when the widget has no border, or when its border color
                     // equals its fill color. The picture box color is not involved here.
                     if (_border != null)
-                        bgColor = txt.BackColor.R == _border.BorderColor.R && txt.BackColor.G == _border.BorderColor.G && txt.BackColor.B == _border.BorderColor.B;
+                        hideBorder = txt.BackColor.R == _border.BorderColor.R && txt.BackColor.G == _border.BorderColor.G && txt.BackColor.B == _border.BorderColor.B;
                     else
-                        bgColor = true;
+                        hideBorder = true;
 
                     // * To make the text invisible
                     // *     (i)  Check to see if the back Color matches that of the picture box. Yes? If yes turn off border. No? Keep it as is.
                     // *     (ii) Forecolor of text should be same as the background color of the picture box. (Make it black)
-                    if (bgColor)
+                    if (hideBorder)
                     {
                         txt.BorderStyle = BorderStyle.None;
                     }
@@ -2398,14 +2398,12 @@ namespace Agilent.MVC.ACEViewer
                     foreach (ACEFieldAppearance fa in Page.FieldAppearances)
                     {
 
-                        // Despite its name, this holds the bottom edge of the candidate
-                        // appearance.
-                        int top = fa.Top + fa.Height;
+                        int faBottom = fa.Top + fa.Height;
 
                         if (fa.Top >= this._top
                             && fa.Top < currBottom
-                            && top > _top
-                            && top <= currBottom)
+                            && faBottom > _top
+                            && faBottom <= currBottom)
                         {
                             // The section's own appearance always satisfies the range test, so it
                             // is skipped here. Other section appearances that lie inside this one
@@ -2495,18 +2493,18 @@ namespace Agilent.MVC.ACEViewer
 
                 // The CurrentFieldAppearance assignment above runs before the read-only check, so
                 // Tab navigation also starts from a read-only field that was entered.
-                bool eventFired; 
+                bool valuesReloaded; 
                 // GetValueset would be called for update content on the Combobox.
                 // If GetValueSet is called then AcevalueSet must be initialized at the time of Save.
                 if (this.Field.ReadOnly)
                     return;
 
-                eventFired = false;
+                valuesReloaded = false;
 
                 // True means the field's items were replaced by the mapping library, and the combo
                 // branch below must reload its list.
                 if(SetFieldValues!= null)
-                    eventFired = SetFieldValues();
+                    valuesReloaded = SetFieldValues();
                 if(sender.GetType() == typeof(System.Windows.Forms.TextBox))
                 {
                     // The guard stops txt_TextChanged from validating this programmatic change.
@@ -2531,7 +2529,7 @@ namespace Agilent.MVC.ACEViewer
                     // clears the selection. It is written back afterwards; for a drop-down list it
                     // is matched against the item display names.
                     _page.Document.CurrentFieldValue = ((System.Windows.Forms.ComboBox)sender).Text;
-                    if (eventFired)
+                    if (valuesReloaded)
                     {
                         ((System.Windows.Forms.ComboBox)sender).Items.Clear();
 
@@ -3128,51 +3126,51 @@ namespace Agilent.MVC.ACEViewer
                 bool isSucceeded = false;
                 try
                 {
-                    System.Windows.Forms.LinkLabel const_Link = new System.Windows.Forms.LinkLabel();
-                    const_Link.Name = _field.Name;
-                    const_Link.Tag = _id;
-                    const_Link.TabIndex = _tabOrderIndex;
+                    System.Windows.Forms.LinkLabel lnkLabel = new System.Windows.Forms.LinkLabel();
+                    lnkLabel.Name = _field.Name;
+                    lnkLabel.Tag = _id;
+                    lnkLabel.TabIndex = _tabOrderIndex;
                     if (_field.ReadOnly)
                     {
-                        const_Link.TabStop = false;
-                        const_Link.TabIndex = 0;
+                        lnkLabel.TabStop = false;
+                        lnkLabel.TabIndex = 0;
                     }
-                    const_Link.Visible = _visible;
+                    lnkLabel.Visible = _visible;
 
-                    const_Link.BackColor = _backColor;
-                    bool backColor;
+                    lnkLabel.BackColor = _backColor;
+                    bool hideBorder;
                     if (_border != null)
-                        backColor = const_Link.BackColor.R == _border.BorderColor.R && const_Link.BackColor.G == _border.BorderColor.G && const_Link.BackColor.B == _border.BorderColor.B;
+                        hideBorder = lnkLabel.BackColor.R == _border.BorderColor.R && lnkLabel.BackColor.G == _border.BorderColor.G && lnkLabel.BackColor.B == _border.BorderColor.B;
                     else
-                        backColor = true;
+                        hideBorder = true;
 
                     // * To make the text invisible
                     // *     (i)  Check to see if the back Color matches that of the picture box. Yes? If yes turn off border. No? Keep it as is.
                     // *     (ii) Forecolor of text should be same as the background color of the picture box. (Make it black)
-                    if (backColor)
+                    if (hideBorder)
                     {
-                        const_Link.BorderStyle = System.Windows.Forms.BorderStyle.None;
+                        lnkLabel.BorderStyle = System.Windows.Forms.BorderStyle.None;
                     }
                     else
                     {
-                        const_Link.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+                        lnkLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                     }
 
-                    const_Link.ForeColor = _foreColor;
-                    const_Link.Font = _font;
-                    const_Link.Height = _height;
-                    const_Link.Left = _left;
-                    const_Link.Width = _width;
-                    const_Link.Top = _top;
-                    const_Link.ImeMode = System.Windows.Forms.ImeMode.On;
-                    const_Link.MouseHover += new EventHandler(lnkLabel_MouseHover);
-                    const_Link.Click += new EventHandler(lnkLabel_Click);
+                    lnkLabel.ForeColor = _foreColor;
+                    lnkLabel.Font = _font;
+                    lnkLabel.Height = _height;
+                    lnkLabel.Left = _left;
+                    lnkLabel.Width = _width;
+                    lnkLabel.Top = _top;
+                    lnkLabel.ImeMode = System.Windows.Forms.ImeMode.On;
+                    lnkLabel.MouseHover += new EventHandler(lnkLabel_MouseHover);
+                    lnkLabel.Click += new EventHandler(lnkLabel_Click);
                     // The link text is the field value, which for push-button links is the button
                     // caption.
-                    const_Link.Text = _field.Value; // Sets Text Inside the Textbox
+                    lnkLabel.Text = _field.Value; // Sets Text Inside the Textbox
 
-                    pictureBox.Controls.Add(const_Link);
-                    const_Link.BringToFront();
+                    pictureBox.Controls.Add(lnkLabel);
+                    lnkLabel.BringToFront();
                     isSucceeded = true;
 
                 }
@@ -3886,13 +3884,13 @@ namespace Agilent.MVC.ACEViewer
 					CultureInfo cultureInfo = GetCultureInfo(numDecimalPlaces, seperatorStyle);
 					cultureInfo.NumberFormat.CurrencySymbol = currencySymbol;
 
-					double f;
+					double number;
 					// The input is parsed with the thread's current culture, whatever separator
 					// style the format names. With 2 decimals and style 0, "1234.5" becomes
 					// "1,234.50".
-					if (Double.TryParse(fieldValue, out f))
+					if (Double.TryParse(fieldValue, out number))
 					{
-                        formattedValue = f.ToString("n", cultureInfo);
+                        formattedValue = number.ToString("n", cultureInfo);
 						isFormatted = true;
 					}
 				}
@@ -3903,13 +3901,13 @@ namespace Agilent.MVC.ACEViewer
 
 					CultureInfo cultureInfo = GetCultureInfo(numDecimalPlaces, seperatorStyle);
 
-					double f;
-					if (Double.TryParse(fieldValue, out f))
+					double number;
+					if (Double.TryParse(fieldValue, out number))
 					{
 						// The stored value is a fraction. With 1 decimal and style 0, "0.25"
 						// becomes 25, then "25.0", then "25.0%".
-						f = f * 100;
-                        formattedValue = f.ToString("n", cultureInfo);
+						number = number * 100;
+                        formattedValue = number.ToString("n", cultureInfo);
                         formattedValue = formattedValue + '%';
 						isFormatted = true;
 					}
@@ -4178,9 +4176,9 @@ namespace Agilent.MVC.ACEViewer
             /// reverse of the field order, so swapping the arguments swaps what is shown and what
             /// is saved.
             /// </summary>
-            public ComboItem(string sValue, string sTest)
+            public ComboItem(string sValue, string sName)
             {
-                this.Name = sTest;
+                this.Name = sName;
                 this.Value = sValue;
             }
 

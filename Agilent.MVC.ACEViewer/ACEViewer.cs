@@ -54,11 +54,11 @@ namespace Agilent.MVC.ACEViewer
         private ACEDocument _aceDocument;
         private int _currentPageNumber;
         private bool nonNumberedKeyEntered = false;
-        private bool OpenPage = false;
-        // This flag determines when bottom has been hit
-        private int bottomFlag = 0;
-        // This flag determines when top has been hit
-        private int topFlag = 0;
+        private bool openPageRequested = false;
+        // This counter determines when bottom has been hit
+        private int bottomHitCount = 0;
+        // This counter determines when top has been hit
+        private int topHitCount = 0;
 
         // This debug mode flag is set to true if the system uses it at the time of initialization or explicitly.
         private static bool debugMode = false;
@@ -405,7 +405,7 @@ namespace Agilent.MVC.ACEViewer
             this.toolStripButtonUnlock.Size = new System.Drawing.Size(58, 20);
             this.toolStripButtonUnlock.Text = "Unlock";
             this.toolStripButtonUnlock.ToolTipText = "Press to unlock the form for editing.";
-            this.toolStripButtonUnlock.Click += new System.EventHandler(this.toolStripButtonEdit_Click);
+            this.toolStripButtonUnlock.Click += new System.EventHandler(this.toolStripButtonUnlock_Click);
             // 
             // toolStripSeparator9
             // 
@@ -517,8 +517,8 @@ namespace Agilent.MVC.ACEViewer
         {
             // The edge counters restart on every page change. Hits gathered on the previous page
             // must not carry over into a new page turn.
-            bottomFlag = 0;
-            topFlag = 0;
+            bottomHitCount = 0;
+            topHitCount = 0;
             
             
             // With no document, nothing is drawn and the toolbar state is left as it was.
@@ -849,22 +849,22 @@ namespace Agilent.MVC.ACEViewer
             {
                 // The visible bottom edge is the scroll value plus one page of scroll. When this
                 // passes Maximum, the view sits at the bottom of the page.
-                int maxVal = panel1.VerticalScroll.LargeChange + panel1.VerticalScroll.Value;
+                int visibleBottom = panel1.VerticalScroll.LargeChange + panel1.VerticalScroll.Value;
 
-                if (maxVal > panel1.VerticalScroll.Maximum)
+                if (visibleBottom > panel1.VerticalScroll.Maximum)
                 {
                     // A page turn needs the edge to be hit on two wheel events in a row, so
-                    // bottomFlag must exceed 1. One wheel notch that just reaches the bottom does
+                    // bottomHitCount must exceed 1. One wheel notch that just reaches the bottom does
                     // not jump pages. Each wheel event away from the edge decrements the opposite
                     // counter.
-                    bottomFlag++;
+                    bottomHitCount++;
 
-                    if (topFlag != 0)
-                        topFlag--;
+                    if (topHitCount != 0)
+                        topHitCount--;
 
                     // The last page never advances. The horizontal offset is captured before Open,
                     // because Open toggles AutoScroll and that resets the scroll position.
-                    if (_currentPageNumber != AceDocument.PageCount && bottomFlag > 1)
+                    if (_currentPageNumber != AceDocument.PageCount && bottomHitCount > 1)
                     {
                         if (panel1.HorizontalScroll.Visible)
                             prevHorizontalScrollValue = panel1.HorizontalScroll.Value;
@@ -884,12 +884,12 @@ namespace Agilent.MVC.ACEViewer
                 }
                 else if (panel1.VerticalScroll.Value <= 0 && !openTrigger)
                 {
-                    topFlag++;
+                    topHitCount++;
 
-                    if (bottomFlag != 0)
-                        bottomFlag--;
+                    if (bottomHitCount != 0)
+                        bottomHitCount--;
 
-                    if (_currentPageNumber > 1 && topFlag > 1)
+                    if (_currentPageNumber > 1 && topHitCount > 1)
                     {
                         if (panel1.HorizontalScroll.Visible)
                             prevHorizontalScrollValue = panel1.HorizontalScroll.Value;
@@ -909,11 +909,11 @@ namespace Agilent.MVC.ACEViewer
                 }
                 else
                 {
-                    if (bottomFlag != 0)
-                        bottomFlag--;
+                    if (bottomHitCount != 0)
+                        bottomHitCount--;
 
-                    if (topFlag != 0)
-                        topFlag--;
+                    if (topHitCount != 0)
+                        topHitCount--;
                 }
 
             }
@@ -1110,7 +1110,7 @@ namespace Agilent.MVC.ACEViewer
         /// <param name="e"></param>
         private void aceFieldAppearance_FocusChanged(object sender, EventArgs e)
         {
-            string str = string.Empty;
+            string controlName = string.Empty;
             try
             {
                 if (sender != null)
@@ -1123,7 +1123,7 @@ namespace Agilent.MVC.ACEViewer
                         if (cntrl.Name == ((ACEDocument.ACEFieldAppearance)sender).Field.Name
                             && Convert.ToInt16(cntrl.Tag) == ((ACEDocument.ACEFieldAppearance)sender).Tag)
                         {
-                            str = cntrl.Name;
+                            controlName = cntrl.Name;
                             cntrl.Focus();
                             // The focused field is shown on white. RestoreColor later sets it back
                             // to the appearance's fill colour.
@@ -1135,7 +1135,7 @@ namespace Agilent.MVC.ACEViewer
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(traceSwitch.TraceError, "Could not Focus on " + str + " control. " + ex.Message, "ERROR");
+                Trace.WriteLineIf(traceSwitch.TraceError, "Could not Focus on " + controlName + " control. " + ex.Message, "ERROR");
             }
         }
 
@@ -1146,7 +1146,7 @@ namespace Agilent.MVC.ACEViewer
         /// <param name="e"></param>
         private void aceFieldAppearance_RestoreColor(object sender, EventArgs e)
         {
-            string str = string.Empty;
+            string controlName = string.Empty;
             try
             {
                 if (sender != null)
@@ -1156,7 +1156,7 @@ namespace Agilent.MVC.ACEViewer
                         if (cntrl.Name == ((ACEDocument.ACEFieldAppearance)sender).Field.Name
                             && Convert.ToInt16(cntrl.Tag) == ((ACEDocument.ACEFieldAppearance)sender).Tag)
                         {
-                            str = cntrl.Name;
+                            controlName = cntrl.Name;
                             cntrl.BackColor = ((ACEDocument.ACEFieldAppearance)sender).FillColor;
                             break;
                         }
@@ -1165,7 +1165,7 @@ namespace Agilent.MVC.ACEViewer
             }
             catch (Exception ex)
             {
-                Trace.WriteLineIf(traceSwitch.TraceError, "Could not change the color of " + str + " control" + ex.Message, "ERROR");
+                Trace.WriteLineIf(traceSwitch.TraceError, "Could not change the color of " + controlName + " control" + ex.Message, "ERROR");
             }
         }
 
@@ -1287,9 +1287,9 @@ namespace Agilent.MVC.ACEViewer
            // Set Percentage for distance from left
            toolStripBottom.Padding = new Padding((maxWidth - buttonsWidth) / 2, 0, 0, 0);
 
-            // Get width of the Unlock button and its seperator
+            // Get the width left over beside the buttons, the Unlock button and its separators
             // - 25 is for the scrollbar
-            int toolbarWidth = maxWidth - 25 - toolStripBottom.Padding.Left - buttonsWidth -
+            int unlockMargin = maxWidth - 25 - toolStripBottom.Padding.Left - buttonsWidth -
                                toolStripSeparator10.Width - toolStripSeparator9.Width -
                                toolStripButtonUnlock.Width;
 
@@ -1297,10 +1297,10 @@ namespace Agilent.MVC.ACEViewer
 
             // When the control is too narrow for the Unlock button, the margin from the designer
             // or the last fit is kept as it is.
-            if (toolbarWidth > 0)
+            if (unlockMargin > 0)
             {
                 //// Set the Distance of Unlock Button From the Right End
-                toolStripSeparator10.Margin = new Padding(toolbarWidth, 0, 0, 0);
+                toolStripSeparator10.Margin = new Padding(unlockMargin, 0, 0, 0);
 
             }
         }
@@ -1348,7 +1348,7 @@ namespace Agilent.MVC.ACEViewer
             {
                 e.Handled = true;
             }
-            else if (OpenPage == true)
+            else if (openPageRequested == true)
             {
                 try
                 {
@@ -1357,12 +1357,12 @@ namespace Agilent.MVC.ACEViewer
                     // example "3 / 12" splits to "3", "/", "12" and page 3 opens. Empty text makes
                     // the index throw, and a non-numeric first token makes Convert throw; both are
                     // caught below.
-                    string[] PageNumber = ((ToolStripTextBox)sender).Text.Split(new string[] { "of", "o", "f", " " },
+                    string[] pageTokens = ((ToolStripTextBox)sender).Text.Split(new string[] { "of", "o", "f", " " },
                                                                                 StringSplitOptions.RemoveEmptyEntries);
                     // Split never returns null entries, so this check does not guard against empty
                     // text.
-                    if (PageNumber[0] != null)
-                        Open(Convert.ToInt32(PageNumber[0]));
+                    if (pageTokens[0] != null)
+                        Open(Convert.ToInt32(pageTokens[0]));
                 }
                 catch (Exception ex)
                 {
@@ -1382,7 +1382,7 @@ namespace Agilent.MVC.ACEViewer
         {
             nonNumberedKeyEntered = false;
 
-            OpenPage = false;
+            openPageRequested = false;
 
             // Only the digit row, the numeric keypad and Backspace pass through. Enter marks the
             // text for opening on the following KeyPress, and every other key is marked to be
@@ -1393,7 +1393,7 @@ namespace Agilent.MVC.ACEViewer
             {
                 if (e.KeyCode == Keys.Return)
                 {
-                    OpenPage = true;
+                    openPageRequested = true;
                 }
                 else
                 {
@@ -1485,7 +1485,7 @@ namespace Agilent.MVC.ACEViewer
         /// </summary>
         /// <param name="sender">Sender object.</param>
         /// <param name="e">Event parameters.</param>
-        private void toolStripButtonEdit_Click(object sender, EventArgs e)
+        private void toolStripButtonUnlock_Click(object sender, EventArgs e)
         {
             // Unlocking makes the page editable, which also disables this button, before
             // subscribers are told.
@@ -1499,7 +1499,7 @@ namespace Agilent.MVC.ACEViewer
         #endregion UI Control Events
 
         #region Validation State Event
-        internal void SetToolStripItemVisiblity(ValidationState validationState, bool bIsVisible)
+        internal void SetToolStripItemVisibility(ValidationState validationState, bool bIsVisible)
         {
             try
             {

@@ -38,7 +38,7 @@ namespace Agilent.MVC.ACEViewer
         private float topMargin = 80;
         private float minBottomMargin = 90;
         private float offset, pageHeight;
-        private int pdfPageCount;
+        private int lastPageIndex;
 
         private PDFFile pdfFile, templatePdfFile;
 
@@ -143,7 +143,7 @@ namespace Agilent.MVC.ACEViewer
 
                 for (int index = 0; index < fileDetails.Length; index++)
                 {
-                    string pdfFileName;
+                    string tempFileName;
                     do
                     {
                         string targetFileDirectoryName = Path.GetDirectoryName(targetFilePath);
@@ -151,9 +151,9 @@ namespace Agilent.MVC.ACEViewer
                         // never removes an existing file. The name is created only when a resource
                         // file is imported.
                         int tempFileIndex = rdm.Next();
-                        pdfFileName = Path.Combine(targetFileDirectoryName, tempFileIndex.ToString() + ".temp");
+                        tempFileName = Path.Combine(targetFileDirectoryName, tempFileIndex.ToString() + ".temp");
                     }
-                    while (File.Exists(pdfFileName)); // Solve the exisiting file delete problem
+                    while (File.Exists(tempFileName)); // Solve the exisiting file delete problem
 
                     PDFFileDetails pdfFileDetails = fileDetails[index];
 
@@ -175,15 +175,15 @@ namespace Agilent.MVC.ACEViewer
                             return false;
                         }
                         Trace.WriteLineIf(traceSwitch.TraceInfo, "Imported the resource file " + pdfFileDetails.ResourceFileName);
-                        if (!acePDFDocument.Save(pdfFileName))
+                        if (!acePDFDocument.Save(tempFileName))
                         {
-                            Trace.WriteLineIf(traceSwitch.TraceError, "Failed to save the file " + pdfFileDetails.PdfFileName + " to " + pdfFileName, "ERROR");
+                            Trace.WriteLineIf(traceSwitch.TraceError, "Failed to save the file " + pdfFileDetails.PdfFileName + " to " + tempFileName, "ERROR");
                             return false;
                         }
-                        Trace.WriteLineIf(traceSwitch.TraceInfo, "Saved the file " + pdfFileDetails.PdfFileName + " to " + pdfFileName);
+                        Trace.WriteLineIf(traceSwitch.TraceInfo, "Saved the file " + pdfFileDetails.PdfFileName + " to " + tempFileName);
                         // The imported copy is loaded from the saved temp file before the imported
                         // document is closed.
-                        pdfFile = PDFFile.FromFile(pdfFileName);
+                        pdfFile = PDFFile.FromFile(tempFileName);
                         acePDFDocument.Close(false);
                         #endregion
                     }
@@ -206,23 +206,23 @@ namespace Agilent.MVC.ACEViewer
                         // Zero-based index of the page holding the last header marker widget. If
                         // the template has no header marker, the array is empty, this throws, and
                         // the outer catch returns false.
-                        pdfPageCount = fieldDetails[fieldDetails.Length - 1].pageNumber;
+                        lastPageIndex = fieldDetails[fieldDetails.Length - 1].pageIndex;
 
-                        // Copies pages 0 through pdfPageCount inclusive. Each page-number field is
+                        // Copies pages 0 through lastPageIndex inclusive. Each page-number field is
                         // renamed with its one-based page number, e.g.
                         // "%abc_section_page_number_2%" on the second page.
-                        for (int pageCount = 0; pageCount <= pdfPageCount; pageCount++)
+                        for (int pageIndex = 0; pageIndex <= lastPageIndex; pageIndex++)
                         {
-                            PDFPage page = pages[pageCount];
+                            PDFPage page = pages[pageIndex];
                             pdfDocReport.Pages.Add(page);
-                            PDFPage reportPage = pdfDocReport.Pages[pageCount];
+                            PDFPage reportPage = pdfDocReport.Pages[pageIndex];
                             PDFFields reportFields = reportPage.Fields;
                             foreach (PDFField field in reportFields)
                             {
                                 string fieldName = field.Name;
                                 if (fieldName.ToLower().Contains(sectionPageNumberFieldName.ToLower()))
                                     pdfDocReport.Fields.RenameField(fieldName,
-                                        sectionPageNumberFieldName + (pageCount + 1).ToString() + '%',
+                                        sectionPageNumberFieldName + (pageIndex + 1).ToString() + '%',
                                         FieldRenameOptions.Duplicate);
                             }
                             // Page height comes from the last copied header page.
@@ -256,8 +256,8 @@ namespace Agilent.MVC.ACEViewer
                     {
                         // The temp file is deleted after its pages have been used. A failed delete
                         // is published and does not stop the report.
-                        if (File.Exists(pdfFileName))
-                            File.Delete(pdfFileName);
+                        if (File.Exists(tempFileName))
+                            File.Delete(tempFileName);
                     }
                     catch (Exception ex)
                     {
@@ -272,13 +272,13 @@ namespace Agilent.MVC.ACEViewer
                     // Every report page must carry a renamed page-number field. The first page
                     // without one throws, numbering stops for the remaining pages, and the report
                     // is still saved.
-                    for (int pageCount = 1; pageCount <= pdfDocReport.Pages.Count; pageCount++)
+                    for (int pageNumber = 1; pageNumber <= pdfDocReport.Pages.Count; pageNumber++)
                     {
-                        pdfDocReport.Fields[sectionPageNumberFieldName + pageCount.ToString() + '%'].ReadOnly = false;
+                        pdfDocReport.Fields[sectionPageNumberFieldName + pageNumber.ToString() + '%'].ReadOnly = false;
                         // Written as "page / total", e.g. "3 / 5". ReadOnly is cleared for the
                         // write and set again afterwards.
-                        pdfDocReport.Fields[sectionPageNumberFieldName + pageCount.ToString() + '%'].Value = pageCount.ToString() + " / " + pdfDocReport.Pages.Count;
-                        pdfDocReport.Fields[sectionPageNumberFieldName + pageCount.ToString() + '%'].ReadOnly = true;
+                        pdfDocReport.Fields[sectionPageNumberFieldName + pageNumber.ToString() + '%'].Value = pageNumber.ToString() + " / " + pdfDocReport.Pages.Count;
+                        pdfDocReport.Fields[sectionPageNumberFieldName + pageNumber.ToString() + '%'].ReadOnly = true;
                     }
                 }
                 catch (Exception ex)
@@ -388,9 +388,9 @@ namespace Agilent.MVC.ACEViewer
             List<PDFFieldDetails> fieldsInfoList = new List<PDFFieldDetails>();
 
             PDFImportedPage[] pages = pdfFile.ExtractPages();
-            for (int pageCount = 0; pageCount < pages.Length; pageCount++)
+            for (int pageIndex = 0; pageIndex < pages.Length; pageIndex++)
             {
-                PDFField containingSectionTokenField = pages[pageCount].Fields[fieldName];
+                PDFField containingSectionTokenField = pages[pageIndex].Fields[fieldName];
                 if (containingSectionTokenField != null)
                 {
                     containingSectionTokenField.ActivateFirstWidget();
@@ -398,8 +398,8 @@ namespace Agilent.MVC.ACEViewer
                     {
                         PDFFieldDetails fieldDetails = new PDFFieldDetails();
                         fieldDetails.field = containingSectionTokenField;
-                        fieldDetails.page = pages[pageCount];
-                        fieldDetails.pageNumber = pageCount;
+                        fieldDetails.page = pages[pageIndex];
+                        fieldDetails.pageIndex = pageIndex;
                         if (containingSectionTokenField.GetType().Name == "PDFTextBoxField")
                         {
                             fieldDetails.fieldAppearance = ((PDFTextBoxField)containingSectionTokenField).Appearance;
@@ -594,10 +594,10 @@ namespace Agilent.MVC.ACEViewer
                 PDFImportedPage[] templatePages = templatePdfFile.ExtractPages();
                 pdfDocReport.Pages.Add(templatePages[templatePages.Length - 1]);
                 pageHeight = templatePages[templatePages.Length - 1].Height;
-                // pdfPageCount stays the zero-based index of the last report page, so the number
-                // written below is pdfPageCount + 1. Example: header pages 0 and 1, and the first
+                // lastPageIndex stays the zero-based index of the last report page, so the number
+                // written below is lastPageIndex + 1. Example: header pages 0 and 1, and the first
                 // added page becomes index 2, named "...3%".
-                pdfPageCount++;
+                lastPageIndex++;
 
                 PDFPage page = pdfDocReport.Pages[pdfDocReport.Pages.Count - 1];
                 PDFFields fields = page.Fields;
@@ -606,7 +606,7 @@ namespace Agilent.MVC.ACEViewer
                     string fieldName = field.Name;
                     if (fieldName.ToLower().Contains(sectionPageNumberFieldName.ToLower()))
                         pdfDocReport.Fields.RenameField(fieldName,
-                            sectionPageNumberFieldName + (pdfPageCount + 1).ToString() + '%',
+                            sectionPageNumberFieldName + (lastPageIndex + 1).ToString() + '%',
                             FieldRenameOptions.Duplicate);
                 }
             }

@@ -13,7 +13,7 @@ namespace Agilent.MVC.ACEViewer
    /// </summary>
    internal struct PDFFieldDetails
    {
-      internal int pageNumber;
+      internal int pageIndex;
       internal PDFImportedPage page;
       internal PDFField field;
       internal PDFFieldAppearance fieldAppearance;
