@@ -463,7 +463,7 @@ namespace Agilent.MVC.ACEViewer
 				_fields = new Dictionary<string, ACEField>();
                 _sectionList = new List<ACEFieldAppearance>();
                 
-				bool iCreated = CreateACEDocument(pdfDocument);
+				CreateACEDocument(pdfDocument);
 				iSucceeded = true;
 			}
 			catch (Exception ex)
@@ -577,10 +577,8 @@ namespace Agilent.MVC.ACEViewer
 						while (pdfComboBoxField.Items.Count != 0)
 							pdfComboBoxField.Items.RemoveAt(0);
 						
-						int index = -1;
 						foreach (ComboItem item in aceField.Items)
 						{
-							index++;
 							PDFListItem pdfListItem = new PDFListItem(item.Name,item.Value);
 							pdfComboBoxField.Items.Add(pdfListItem);
 						}
@@ -4054,10 +4052,8 @@ namespace Agilent.MVC.ACEViewer
 
                         // Items are written as value elements carrying the data attribute. No
                         // selected attribute is written.
-                        int index = -1;
                         foreach (ComboItem item in Items)
                         {
-                            index++;
                             XmlElement xmlValueNode = xmlDataDoc.CreateElement("value");
                             XmlAttribute xmlDataAttr = xmlDataDoc.CreateAttribute("data");
 

@@ -607,8 +607,7 @@ namespace Agilent.MVC.ACEViewer
                 {
                     DrawPageDelegate tempDelegate = new DrawPageDelegate(DrawACEPage);
 
-                    object retVal = Invoke(tempDelegate, new object[] { pageNumber });
-                    return (bool)retVal;
+                    return (bool)Invoke(tempDelegate, new object[] { pageNumber });
                 }
 
                 // This is a 1-based page number against the zero-based Pages list. Anything
