@@ -2,9 +2,9 @@ using System.Windows.Forms;
 using O2S.Components.PDF4NET;
 using Infragistics.Win.UltraWinDataSource;
 using O2S.Components.PDF4NET.PDFFile;
-using O2S.Components.PDF4NET.Graphic.Text;
+using O2S.Components.PDF4NET.Graphics.Text;
 using O2S.Components.PDF4NET.Forms;
-using O2S.Components.PDF4NET.Graphic;
+using O2S.Components.PDF4NET.Graphics;
 
 namespace Agilent.MVC.ACEViewer
 {

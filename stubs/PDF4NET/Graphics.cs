@@ -100,12 +100,11 @@ namespace O2S.Components.PDF4NET.Graphics.Fonts
     }
 }
 
-namespace O2S.Components.PDF4NET.Graphic.Text
+namespace O2S.Components.PDF4NET.Graphics.Text
 {
     /// <summary>
-    /// Placeholder: the viewer imports the namespaces O2S.Components.PDF4NET.Graphic and
-    /// .Graphic.Text but uses no type from them; a namespace exists for the compiler only when it
-    /// holds a type.
+    /// Placeholder: the viewer imports the namespace O2S.Components.PDF4NET.Graphics.Text but uses no
+    /// type from it; a namespace exists for the compiler only when it holds a type.
     /// </summary>
     public static class NamespaceDoc
     {
